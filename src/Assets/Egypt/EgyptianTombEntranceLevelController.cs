@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EgyptianTombEntranceLevelController : LevelController 
+{
+	void Start ()
+	{
+		levelToLoadOnCompletion = "EgyptianBalance";
+	}
+}

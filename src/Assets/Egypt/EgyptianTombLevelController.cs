@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EgyptianTombLevelController : LevelController 
+{
+	void Start ()
+	{
+		levelToLoadOnCompletion = "EgyptianJigsaw";
+	}
+}

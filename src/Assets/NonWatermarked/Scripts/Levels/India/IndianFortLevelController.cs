@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IndianFortLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "IndianArt";
+	}
+}

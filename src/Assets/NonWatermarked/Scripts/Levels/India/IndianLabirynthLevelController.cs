@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class IndianLabirynthLevelController : LabirynthLevelController
+{
+	public override void Start()
+	{
+		base.Start();
+		
+		levelToLoadOnCompletion = "IndianUnderground";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IndianMechanismLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "IndianFlow";
+	}
+}

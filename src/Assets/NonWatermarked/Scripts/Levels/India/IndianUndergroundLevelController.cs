@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IndianUndergroundLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "IndianMirrors";
+	}
+}

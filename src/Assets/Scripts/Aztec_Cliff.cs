@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AztecCliff : LevelController {
+	
+	void Start () {
+		levelToLoadOnCompletion = "Comic 2";
+	}
+}

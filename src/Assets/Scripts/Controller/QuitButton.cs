@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class QuitButton : InputHandler {
+	
+	public override void OnMouseClick(){
+		Application.Quit();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MapMarkerController : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class ChineseDifferencesLevelController : LevelController {
+	
+	public Animation differencesAnimation;
+	public ParticleEmitter rightBoxEmitter;
+	
+	protected override IEnumerator PlayOutro()
+	{
+		DifferenceTriggerRendererHelper[] differences;
+		DifferenceTriggerRendererHelper difference;
+		Component[] buttons;
+		
+		CursorController.instance.SetCursorType(CursorController.CursorType.StandardCursor, 0.5f);
+		levelToLoadOnCompletion = "ChineseArt";
+		
+		differences = (DifferenceTriggerRendererHelper[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+		
+		yield return new WaitForSeconds(2);
+		
+		foreach (DifferenceTriggerRendererHelper d in differences) {
+			difference = (DifferenceTriggerRendererHelper)d;
+			Material material = difference.renderer.material;
+			material.SetFloat("_Alpha", 1);
+		}
+		
+		buttons = FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+
+		// pull all the buttons.
+		LevelTransitionsController.references.levelAudioController.TriggerEvent("PullAllButtons");
+		foreach(Component c in buttons){
+			c.SendMessage ("Pull");
+			yield return new WaitForSeconds (Random.value * 0.03f);
+		}
+		
+		yield return new WaitForSeconds(1.5f);
+		
+		LevelTransitionsController.references.levelAudioController.TriggerEvent("LevelCompleted");
+		rightBoxEmitter.Emit();
+		
+		yield return new WaitForSeconds(1.5f);
+		
+		differencesAnimation.clip = differencesAnimation.GetClip( "ChineseDifferencesOutro" );
+		differencesAnimation.Play();
+	}
+	
+}

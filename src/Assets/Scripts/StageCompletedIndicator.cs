@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections;
+
+public class StageCompletedIndicator : MonoBehaviour {
+	public virtual IEnumerator OnCompletedCoroutine() {
+		yield return 0;
+	}
+
+	public virtual void Completed() { }
+}

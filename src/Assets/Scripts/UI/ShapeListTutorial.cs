@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class ShapeListTutorial : TutorialDescriptor, IBookOverlay {
+	
+	private string shapesInfo;
+	
+	GUISkin skin;
+	
+	void Start() {
+		shapesInfo = LocManager.GetTextBySTRID(34);
+		skin = LevelTransitionsController.references.guiController.inGameGUISkin;
+	}
+	
+	public int DoOverlay() {
+		
+		DrawHeader(skin.customStyles[10]);
+		
+		Rect rect = 		new Rect(350, 370, 150, 350);
+		GUI.Label(rect, shapesInfo, skin.customStyles[9]);
+		
+		return 0;
+	}
+	
+	public object FetchCommandArgument() {
+		return null;
+	}
+	
+	public void OnShow() {
+	}
+	
+	public bool OnKeyPressed(KeyCode key) {
+		return false;
+	}	
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class JodieDebug {
+    public static bool cheating = true;
+    public static bool speedRun = false;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GreekAmphitheatreLevelController : LevelController
+{
+	void Start ()
+	{		
+		levelToLoadOnCompletion = "GreekBalance";
+	}
+}

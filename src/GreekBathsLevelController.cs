@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GreekBathsLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "GreekFlow";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GreekChestLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "GreekLabirynth";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GreekPoolLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "GreekChest";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GreekTempleLevelController : LevelController
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "GreekJigsaw";
+	}
+}

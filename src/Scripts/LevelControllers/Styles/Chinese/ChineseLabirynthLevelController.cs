@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChineseLabirynthLevelController : LabirynthLevelController {
+
+	public override void Start () {
+		base.Start();
+		
+		levelToLoadOnCompletion = "ChineseTemple";
+	}
+}

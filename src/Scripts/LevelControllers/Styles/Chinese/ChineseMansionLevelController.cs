@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChineseMansionLevelController : LevelController {
+	void Start() {
+		levelToLoadOnCompletion = "ChineseJungle";
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChineseStatueLevelController : LevelController {
+	void Start() {
+		levelToLoadOnCompletion = "ChineseBalance";
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChineseTempleInteriorLevelController : LevelController {
+	void Start() {
+		levelToLoadOnCompletion = "ChineseMatchTwo";
+	}
+}

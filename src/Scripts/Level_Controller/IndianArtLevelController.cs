@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IndianArtLevelController : LevelController 
+{
+	void Start()
+	{
+		levelToLoadOnCompletion = "Travel to Nepal";
+	}
+}

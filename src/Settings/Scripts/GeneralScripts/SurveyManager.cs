@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SurveyManager {
+	public static bool surveyBuild = false;
+
+	public static bool surveyOnQuit = true;
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class ItemCounterTutorial : TutorialDescriptor, IBookOverlay
+{
+    string counterInfo;
+    private GUISkin skin;
+    
+    void Start()
+    {
+        counterInfo = LocManager.GetTextBySTRID(35);
+
+        skin = LevelTransitionsController.references.guiController.inGameGUISkin;
+    }
+
+    public int DoOverlay()
+    {
+        DrawHeader(skin.customStyles[10]);
+
+        Rect infoRect = new Rect(300, 350, 180, 240);
+        GUI.Label(infoRect, counterInfo, skin.customStyles[9]);
+
+        return 0;
+    }
+
+    public object FetchCommandArgument()
+    {
+        return null;
+    }
+
+    public void OnShow()
+    {
+    }
+
+    public bool OnKeyPressed(KeyCode key)
+    {
+        return false;
+    }
+}
