@@ -6,6 +6,11 @@ public class FactorComponent
     float m_currentTime;
     float m_factor;
     bool m_isPaused;
+    float m_startTime;
+
+    // Read by loops that never call DoLoop: they advance with the game time since the last Reset
+    public bool IsFinished { get { return Time.time - m_startTime >= m_totalTime; } }
+    public float Factor { get { return Mathf.Clamp01( ( Time.time - m_startTime ) / m_totalTime ); } }
 
     public FactorComponent( float totalTime )
     {
@@ -17,6 +22,7 @@ public class FactorComponent
         m_factor = 0.0f;
         m_currentTime = 0.0f;
         m_totalTime = totalTime;
+        m_startTime = Time.time;
     }
 
     public bool DoLoop( float deltaTime )

@@ -66,8 +66,8 @@ public class ItemListController : MonoBehaviour
 		}
 	};
 
-	private List<OnScreenObjectDescriptor> allObjects;
-	private List<OnScreenObjectDescriptor> onScreenObjects;
+	private List<OnScreenObjectDescriptor> allObjects = new List<OnScreenObjectDescriptor>();
+	private List<OnScreenObjectDescriptor> onScreenObjects = new List<OnScreenObjectDescriptor>();
 
 	public Texture2D deleteTexture;
 
@@ -108,11 +108,11 @@ public class ItemListController : MonoBehaviour
 	// params for regular columns layout
 	public RegularColumns columnsLayout = new RegularColumns();
 
-	Dictionary<int, int> strIdToIndex;
+	Dictionary<int, int> strIdToIndex = new Dictionary<int, int>();
 
 	int separationValue;
 
-	Dictionary<int, float> colWidths;
+	Dictionary<int, float> colWidths = new Dictionary<int, float>();
 
 	public void Start()
 	{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class StageCompletedController : MonoBehaviour
@@ -161,6 +162,80 @@ public class StageCompletedController : MonoBehaviour
         }
     }
     
+    // Shows the level's picture with the completed text and the chapter's places, then hides them
+    public IEnumerator StageCompletedCoroutine(bool stage)
+    {
+        isStage=stage;
+        texture=LevelTransitionsController.references.levelController.onStageCompletedPicture;
+
+        string[] placeNames, visitedNames, unknownNames;
+        CollectLocations(out placeNames, out visitedNames, out unknownNames);
+
+        int count=visitedNames!=null?visitedNames.Length:0;
+        photos=new PhotoDesc[count];
+        for (int i=0; i<count; i++)
+        {
+            string fullName;
+            photos[i]=new PhotoDesc();
+            LevelsDatabase.instance.GetSceneProperties(visitedNames[i], out fullName, out photos[i].tex);
+            if (photos[i].tex==null)
+            {
+                photos[i].tex=emptyTex;
+            }
+            photos[i].drawRect=new Rect(60.0f+i*150.0f, 560.0f, 128.0f, 96.0f);
+            photos[i].angle=(i%2==0)?-5.0f:5.0f;
+        }
+        specialPhoto=count-1;
+
+        screenCenter=new Vector2(512.0f, 384.0f);
+        photoRect=new Rect(screenCenter.x-texture.width*0.5f, screenCenter.y-texture.height*0.5f, texture.width, texture.height);
+        groupRect=new Rect(0.0f, 0.0f, 1024.0f, 768.0f);
+
+        GameObject background=stageCompletedBackgroundPrefab!=null?(GameObject)Instantiate(stageCompletedBackgroundPrefab):null;
+        GameObject emitter=stageCompletedEmitterPrefab!=null?(GameObject)Instantiate(stageCompletedEmitterPrefab):null;
+
+        visible=true;
+        for (float t=0.0f; t<1.0f; t+=Time.deltaTime)
+        {
+            mainAlpha=t;
+            picturesAlpha=t;
+            scale=0.5f+t*0.5f;
+            angle=(1.0f-t)*0.2f;
+            yield return 0;
+        }
+        mainAlpha=1.0f;
+        picturesAlpha=1.0f;
+        scale=1.0f;
+        angle=0.0f;
+
+        for (float t=0.0f; t<1.0f; t+=Time.deltaTime)
+        {
+            textAlpha=t;
+            specialAlpha=t;
+            yield return 0;
+        }
+        textAlpha=1.0f;
+        specialAlpha=1.0f;
+
+        yield return new WaitForSeconds(2.0f);
+
+        for (float t=1.0f; t>0.0f; t-=Time.deltaTime)
+        {
+            mainAlpha=textAlpha=picturesAlpha=specialAlpha=t;
+            yield return 0;
+        }
+        visible=false;
+
+        if (background!=null)
+        {
+            DestroyObject(background);
+        }
+        if (emitter!=null)
+        {
+            DestroyObject(emitter);
+        }
+    }
+
     void OnGUI()
     {
         if ((texture==null) || (!visible))

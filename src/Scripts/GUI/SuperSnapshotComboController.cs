@@ -63,6 +63,16 @@ public class SuperSnapshotComboController : MonoBehaviour
 		alpha=0.0f;
 	}
 	
+	// Shows the combo text over a world position and emits the combo particles there
+	public void TriggerComboEffect(Vector3 position)
+	{
+		comboStartTime=Time.timeSinceLevelLoad;
+		Vector3 screenPosition=guiCamera.WorldToScreenPoint(position);
+		realScreenPosition=new Vector2(screenPosition.x/xFactor, (Screen.height-screenPosition.y)/yFactor);
+		thisTransform.position=position;
+		emitter.Emit();
+	}
+	
 	void Reset()
 	{
 		alpha=0.0f;

@@ -11,6 +11,7 @@ public class InGameGUI : MonoBehaviour {
 	// Editor shortcuts
 	public GUISkin inGameGUISkin;
 	public MeshRenderer guiBackground;
+	public Object needlePrefab;
 
 	private ItemListController itemList;
 	private FadeController fadeController;

@@ -11,7 +11,8 @@ public class ObjectsCalculator : MonoBehaviour, ILocalizedBehaviour
 		ItemList = 0,
 		Shapes = 1,
 		ItemCounter = 2,
-		Other = 3		
+		Other = 3,
+		Colors = 4
 	}
 
     [System.Serializable]

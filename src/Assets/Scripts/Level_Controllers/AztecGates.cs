@@ -28,7 +28,7 @@ public class AztecGates : LevelController {
 			material.SetFloat("_Alpha", 1);
 		}
 		
-		buttons = FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+		buttons = (Component[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 		
 		leftGateWing = GameObject.Find("Background_Left");
 		rightGateWing = GameObject.Find("Background_Right");

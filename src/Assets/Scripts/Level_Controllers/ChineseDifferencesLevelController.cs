@@ -26,7 +26,7 @@ public class ChineseDifferencesLevelController : LevelController {
 			material.SetFloat("_Alpha", 1);
 		}
 		
-		buttons = FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+		buttons = (Component[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 
 		// pull all the buttons.
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("PullAllButtons");

@@ -5,6 +5,8 @@ public class LevelController : MonoBehaviour {
 	public Texture2D onStageCompletedPicture = null;
 	public string levelToLoadOnCompletion;
 	public bool stageFinish = false;
+	public GameType gameType = GameType.SINGLE_PLAYER;
+	public ServerData serverData;
 	
 	public virtual void CompleteLevel() {
 		// Store progress

@@ -35,7 +35,7 @@ public class LogoController : InputHandler {
 	}
 
 	public IEnumerator LoadTextures() {
-		UriBuilder uri = new UriBuilder(Application.dataPath);
+		UriBuilder uri = new UriBuilder(new Uri(Application.dataPath));
 		uri.Path = System.IO.Path.Combine(uri.Path, "StreamingAssets/Title/intro.xml");
 
 		WWW www = new WWW(uri.Uri.AbsoluteUri);
@@ -71,13 +71,14 @@ public class LogoController : InputHandler {
 				element.textures.Add(tex);
 
 				var lco = LevelTransitionsController.references.levelController;
+				GameType gameType = lco != null ? lco.gameType : GameType.SINGLE_PLAYER;
 
-				Debug.Log("Load picture with gameType "+lco.gameType);
+				Debug.Log("Load picture with gameType "+gameType);
 
-				var serverData = LevelTransitionsController.references.levelController.serverData;
+				var serverData = lco != null ? lco.serverData : null;
 
 				string resourcePath = layer.Attributes["resource"].InnerText;
-				switch(lco.gameType) {
+				switch(gameType) {
 					case GameType.SINGLE_PLAYER:
 						Debug.Log("Load picture: common single player : "+resourcePath);
 						break;
@@ -138,6 +139,7 @@ public class LogoController : InputHandler {
 
 
 	public IEnumerator ShowLogos() {
+		InGameGUI.modalPanelsActive++;
 		
 		for (int i=0; i<logoSequence.elements.Count; i++) {
 			

@@ -183,7 +183,7 @@ public class MainMenuController : NoProgressLevelController
 			}
 			mat.SetFloat("_Alpha", 1f);
 
-			EnterProfileNameBox.instance.EnterProfileNameClosed += EnterNameResult;
+			EnterProfileNameBox.instance.EnterProfileNameBoxClosed += EnterNameResult;
 			EnterProfileNameBox.instance.Ask();
 		}
 		else

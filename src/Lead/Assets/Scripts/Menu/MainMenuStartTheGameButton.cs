@@ -31,7 +31,7 @@ public class MainMenuStartTheGameButton : MainMenuGUI3dButton
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("Click");
 
 		ProfileDesc activeProfile = ProfilesDatabase.instance.GetActiveProfile();
-		if (activeProfile.mode == ProfileDesc.GameMode.None)
+		if (activeProfile.mode == ProfileDesc.GameMode.Unknown)
 		{
 			ChooseGameModeBox.instance.ChooseGameModeBoxClosed += OnGameModeChosen;
 			ChooseGameModeBox.instance.Ask();
@@ -55,10 +55,10 @@ public class MainMenuStartTheGameButton : MainMenuGUI3dButton
 
 	private void OnGameModeChosen(ChooseGameModeBox.eResult r)
 	{
-		if (r != ChooseGameModeBox.eResult.Canceled)
+		if (r != ChooseGameModeBox.eResult.Undefined)
 		{
 			ProfileDesc activeProfile = ProfilesDatabase.instance.GetActiveProfile();
-			activeProfile.mode = (r == ChooseGameModeBox.eResult.Relaxed) ? ProfileDesc.GameMode.Relaxed : ProfileDesc.GameMode.Thriller;
+			activeProfile.mode = (r == ChooseGameModeBox.eResult.Relaxed) ? ProfileDesc.GameMode.Relaxed : ProfileDesc.GameMode.Challange;
 			ProfilesDatabase.instance.SaveProfiles();
 
 			if (activeProfile.currentScene == "")

@@ -1,0 +1,322 @@
+// The host's part: the objects of the game's scenes, built in code as the Unity editor's scenes
+// and prefabs held them, with blank placeholder art. Tests reuse these builders.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Host.RegisterScene("StartingScene", BuildStartingScene);
+		Host.RegisterScene("MainMenu", BuildMainMenu);
+	}
+
+	// ---- helpers ----
+
+	static Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
+
+	/// A blank placeholder texture
+	public static Texture2D Tex(string name, int width = 64, int height = 64)
+	{
+		Texture2D t;
+		if (!textures.TryGetValue(name, out t) || t == null)
+		{
+			t = new Texture2D(width, height) { name = name };
+			textures[name] = t;
+		}
+		return t;
+	}
+
+	public static GUISkin Skin(string name)
+	{
+		var skin = new GUISkin(64) { name = name };
+		return skin;
+	}
+
+	public static GameObject Go(string name, Transform parent = null)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	public static T Add<T>(GameObject go) where T : Component
+	{
+		return (T)go.AddComponent(typeof(T));
+	}
+
+	const float PixelsPerUnit = 102.4f;
+
+	/// The point of the ground (y = 0) under a GUI point (origin top left), seen by the game's camera
+	public static Vector3 Ground(float guiX, float guiY)
+	{
+		return new Vector3((guiX - 512f) / PixelsPerUnit, 0f, (384f - guiY) / PixelsPerUnit);
+	}
+
+	/// A box collider covering a GUI rect on the ground
+	public static BoxCollider Clickable(GameObject go, float guiX, float guiY, float width, float height)
+	{
+		go.transform.position = Ground(guiX + width / 2, guiY + height / 2);
+		var box = Add<BoxCollider>(go);
+		box.size = new Vector3(width / PixelsPerUnit, 0.2f, height / PixelsPerUnit);
+		return box;
+	}
+
+	public static MeshRenderer Renderer(GameObject go, string texture = null)
+	{
+		var r = Add<MeshRenderer>(go);
+		r.sharedMaterial = new Material((Shader)null) { name = go.name };
+		if (texture != null) r.sharedMaterial.mainTexture = Tex(texture);
+		r.sharedMaterial.SetFloat("_Alpha", 1f);
+		return r;
+	}
+
+	public static OneShotAudioController Audio(GameObject go, params string[] events)
+	{
+		var audio = (OneShotAudioController)go.GetComponent(typeof(OneShotAudioController)) ?? Add<OneShotAudioController>(go);
+		var table = new List<OneShotAudioController.AudioEvent>(audio.eventsTable);
+		foreach (string e in events)
+			table.Add(new OneShotAudioController.AudioEvent { eventName = e, audioClips = new[] { AudioClip.Create(e, 0.5f) } });
+		audio.eventsTable = table.ToArray();
+		return audio;
+	}
+
+	static readonly string[] CommonEvents = { "EnterNameShow", "ButtonClick", "ButtonHover", "ObjectPhotographed", "ObjectCollected", "Failed", "ListDing", "Pencil",
+		"BookArrives", "BookDeparts", "Click", "Hover", "HintReady", "UseHint", "FadeIn", "FadeOut", "DialogLoop", "LevelCompleted" };
+
+	/// A book whose animation has the clips BookController plays
+	public static GameObject BookPrefab()
+	{
+		var book = Go("Book");
+		Renderer(book, "book");
+		var anim = Add<Animation>(book);
+		anim.AddClip(new AnimationClip { name = "closed", length = 0.1f }, "closed");
+		anim.AddClip(new AnimationClip { name = "closed2open", length = 0.5f }, "closed2open");
+		anim.AddClip(new AnimationClip { name = "open2closed", length = 0.5f }, "open2closed");
+		return Host.Prefab(book);
+	}
+
+	/// A modal panel: a book that shows the descriptor's pages
+	public static GameObject BookPanel(string name, PanelDescriptor descriptor)
+	{
+		var panel = Go(name);
+		var controller = Add<BookPanelController>(panel);
+		Audio(panel, "ButtonHover", "ButtonClick", "BookArrives", "BookDeparts", "Click");
+		controller.bookPrefab = BookPrefab();
+		controller.panelDescriptor = descriptor;
+		controller.guiDepth = 1;
+		return Host.Prefab(panel);
+	}
+
+	public static T Descriptor<T>(string name) where T : PanelDescriptor
+	{
+		var go = Go(name);
+		var d = Add<T>(go);
+		d.bookContents = Tex(name + "Book", 1024, 768);
+		Host.Prefab(go);
+		return d;
+	}
+
+	static T Tutorial<T>(string name) where T : TutorialDescriptor
+	{
+		var go = Go(name);
+		var d = Add<T>(go);
+		d.bookContents = Tex(name + "Book", 1024, 768);
+		Host.Prefab(go);
+		return d;
+	}
+
+	static LocObject Loc(int id) { return new LocObject { stringId = id }; }
+
+	// ---- StartingScene ----
+
+	public static void BuildStartingScene()
+	{
+		var ltcGo = Go("LevelTransitionsController");
+		var ltc = Add<LevelTransitionsController>(ltcGo);
+		ltc.firstLevelToStart = "MainMenu";
+		ltc.blackTexture = Tex("black");
+		var fade = Add<FadeController>(Go("FadeController", ltcGo.transform));
+		fade.fadeTexture = Tex("black");
+		fade.depth = 2;
+
+		var persistent = Go("Persistent");
+		Add<DontDestroyOnLoad>(persistent);
+
+		Add<ProfilesDatabase>(Go("ProfilesDatabase", persistent.transform));
+
+		var cam = Go("Main Camera", persistent.transform);
+		cam.tag = "MainCamera";
+		var camera = Add<Camera>(cam);
+		camera.orthographic = true;
+		camera.orthographicSize = 3.75f;
+		cam.transform.localPosition = Vector3.up * 1000;
+		cam.transform.localRotation = Quaternion.Euler(90, 0, 0);
+		Add<ResolutionController>(cam);
+		Add<DynamicScaleAndFocusAnimator>(cam);
+		Add<GrayscaleEffect>(cam);
+		Add<PictureTakerController>(cam);
+
+		var logo = Add<LogoController>(Go("LogoController", persistent.transform));
+		logo.whiteTexture = Tex("white");
+		logo.blackTexture = Tex("black");
+
+		var progressGo = Go("ProgressBarController", persistent.transform);
+		var progress = Add<ProgressBarController>(progressGo);
+		progress.loadingScreenTexture = Tex("loadingScreen", 1024, 768);
+		progress.backgroundTexture = Tex("loadingBackground", 1024, 768);
+		progress.frameTexture = Tex("loadingFrame", 512, 64);
+		progress.barLeftTexture = Tex("barLeft", 16, 32);
+		progress.barMiddleTexture = Tex("barMiddle", 16, 32);
+		progress.barRightTexture = Tex("barRight", 16, 32);
+		progress.maskTexture = Tex("barMask", 16, 32);
+		progress.frameTopTexture = Tex("loadingFrameTop", 512, 64);
+		progress.notificator = Tex("notificator", 64, 64);
+		progress.skin = Skin("progressSkin");
+
+		// a screen-wide collider between the camera and the scene that blocks clicks while a box is open
+		var blockade = Go("GUICollider", persistent.transform);
+		Add<GUICollider>(blockade);
+		blockade.transform.position = new Vector3(0, 500, 0);
+		Add<BoxCollider>(blockade).size = new Vector3(20, 1, 20);
+
+		var levels = Add<LevelsDatabase>(Go("LevelsDatabase", persistent.transform));
+		levels.levels = new[] { new LevelsDatabase.LevelDesc { sceneName = "mainmenu", placeName = Loc(7) } };
+		levels.levelOrder = new string[0];
+
+		var comics = Add<ComicDatabase>(Go("ComicDatabase", persistent.transform));
+		comics.comics = new[]
+		{
+			new ComicDatabase.ComicDesc { sceneName = "comic 1", chapter = 0, comicName = Loc(8), comicDescription = Loc(9), previewTexture = Tex("comic1Preview") },
+			new ComicDatabase.ComicDesc { sceneName = "comic 2", chapter = 1, comicName = Loc(10), comicDescription = Loc(11), previewTexture = Tex("comic2Preview") },
+		};
+
+		var gui = Go("InGameGUI", persistent.transform);
+		var inGameGui = Add<InGameGUI>(gui);
+		inGameGui.inGameGUISkin = Skin("inGameGUISkin");
+		inGameGui.guiBackground = Renderer(Go("GuiBackground", gui.transform), "guiBackground");
+		var items = Add<ItemListController>(Go("ItemListController", gui.transform));
+		items.inGameGUISkin = inGameGui.inGameGUISkin;
+		var progressBar = Go("ProgressController", gui.transform);
+		Renderer(progressBar, "progress");
+		var pc = Add<ProgressController>(progressBar);
+		pc.guiCamera = camera;
+		pc.skin = inGameGui.inGameGUISkin;
+		pc.foregroundRenderer = Renderer(Go("ProgressGlow", progressBar.transform), "progressGlow");
+		var stage = Add<StageCompletedController>(Go("StageCompletedController", gui.transform));
+		stage.skin = inGameGui.inGameGUISkin;
+		stage.emptyTex = Tex("emptyPhoto", 128, 96);
+		var combo = Go("SuperSnapshotComboController", gui.transform);
+		Add<ParticleEmitter>(combo);
+		var comboController = Add<SuperSnapshotComboController>(combo);
+		comboController.guiSkin = inGameGui.inGameGUISkin;
+		comboController.guiCamera = camera;
+
+		foreach (var box in new[] { "EnterProfileNameBox", "AreYouSureMessageBox", "ChooseGameModeBox", "CongratulationsBox" })
+		{
+			var go = Go(box, persistent.transform);
+			switch (box)
+			{
+				case "EnterProfileNameBox": Add<EnterProfileNameBox>(go).skin = Skin(box); break;
+				case "AreYouSureMessageBox": Add<AreYouSureMessageBox>(go).skin = Skin(box); break;
+				case "ChooseGameModeBox": Add<ChooseGameModeBox>(go).skin = Skin(box); break;
+				case "CongratulationsBox": Add<CongratulationsBox>(go).skin = Skin(box); break;
+			}
+		}
+
+		Audio(Go("CommonAudioController", persistent.transform), CommonEvents);
+
+		var cursor = Add<CursorController>(Go("CursorController", persistent.transform));
+		cursor.cursorTexture = Tex("cursor", 32, 32);
+		var mirrorCursor = Go("MirrorCursor");
+		Renderer(mirrorCursor, "mirrorCursor");
+		cursor.mirrorCursorPrefab = Host.Prefab(mirrorCursor);
+		var flashlightCursor = Go("FlashlightCursor");
+		Renderer(flashlightCursor, "flashlightCursor");
+		cursor.flashlightCursorPrefab = Host.Prefab(flashlightCursor);
+
+		Add<VersionDisplay>(Go("VersionDisplay"));
+	}
+
+	// ---- MainMenu ----
+
+	public static void BuildMainMenu()
+	{
+		var root = Go("MainMenu");
+
+		var calculatorGo = Go("ObjectsCalculator", root.transform);
+		var calculator = Add<ObjectsCalculator>(calculatorGo);
+		calculator.showGui = false;
+		calculator.phases = new[] { new ObjectsCalculator.Phase { objectives = Loc(0), ambientClipName = "", controllers = new TriggerController[0] } };
+		calculator.transitionParameters.fadeFromBlackDuration = 0.5f;
+
+		var audioGo = Go("LevelAudioController", root.transform);
+		Audio(audioGo, "Hover", "Click");
+		Add<LevelAudioController>(audioGo);
+
+		var menuGo = Go("MainMenuController", root.transform);
+		var menu = Add<MainMenuController>(menuGo);
+		menu.cliff = Go("Cliff", root.transform).transform;
+		menu.city = Go("City", root.transform).transform;
+		menu.mountains = Go("Mountains", root.transform).transform;
+		menu.sky = Go("Sky", root.transform).transform;
+		menu.logoRenderer = Renderer(Go("Logo", root.transform), "logo");
+		menu.roadSign = Go("RoadSign", root.transform).transform;
+
+		var buttons = new List<GameObject>();
+
+		var start = Go("StartTheGame", root.transform);
+		Clickable(start, 362, 250, 300, 60);
+		var startButton = Add<MainMenuStartTheGameButton>(start);
+		startButton.glowRenderer = Renderer(Go("Glow", start.transform), "startGlow");
+		startButton.behavior = MainMenuGUI3dButton.eBehavior.StartGame;
+		buttons.Add(start);
+
+		var quit = Go("Quit", root.transform);
+		Clickable(quit, 412, 610, 200, 50);
+		var quitButton = Add<MainMenuQuitButton>(quit);
+		quitButton.glowRenderer = Renderer(Go("Glow", quit.transform), "quitGlow");
+		quitButton.behavior = MainMenuGUI3dButton.eBehavior.Exit;
+		buttons.Add(quit);
+
+		buttons.Add(TextButton<MainMenuOptionsButton>(root, "Options", 12, 412, 340));
+		buttons.Add(TextButton<MainMenuHelpButton>(root, "Help", 13, 412, 410));
+		buttons.Add(TextButton<MainMenuComicBrowserButton>(root, "Comics", 14, 412, 480));
+		buttons.Add(TextButton<MainMenuClickToChangeProfileButton>(root, "ChangeProfile", 15, 412, 540));
+		menu.enableOnCutsceneEnd = buttons.ToArray();
+
+		var profiles = Add<MainMenuProfilesButton>(Go("ProfilesButton", root.transform));
+		profiles.skin = Skin("profilesButtonSkin");
+
+		var options = Descriptor<OptionsPanelDescriptor>("OptionsPanel");
+		options.gear = Tex("gear");
+		var profilesPanel = Descriptor<ProfilesPanelDescriptor>("ProfilesPanel");
+		profilesPanel.selectionTexture = Tex("selection");
+		profilesPanel.selectionColorTexture = Tex("selectionColor");
+		var comicsPanel = Descriptor<ComicBrowserPanelDescriptor>("ComicBrowserPanel");
+		comicsPanel.selectionTexture = Tex("selection");
+		var help = Descriptor<HelpPanelDescriptor>("HelpPanel");
+		help.masterOverlay = true;
+		help.tutorialPrefabs = new TutorialDescriptor[] { Tutorial<ItemListTutorial>("ItemListTutorial"), Tutorial<ShapeListTutorial>("ShapeListTutorial"), Tutorial<PenalityTutorial>("PenalityTutorial") };
+
+		menu.optionsPanelPrefab = BookPanel("OptionsPanelPrefab", options);
+		menu.profilePanelPrefab = BookPanel("ProfilesPanelPrefab", profilesPanel);
+		menu.comicBrowserPanelPrefab = BookPanel("ComicBrowserPanelPrefab", comicsPanel);
+		menu.helpPanelPrefab = BookPanel("HelpPanelPrefab", help);
+	}
+
+	static GameObject TextButton<T>(GameObject root, string name, int textId, float x, float y) where T : MainMenuGUIButton
+	{
+		var go = Go(name, root.transform);
+		Clickable(go, x, y, 200, 40);
+		var button = Add<T>(go);
+		button.text = Loc(textId);
+		var text = Go("Text", go.transform);
+		button.textRenderer = Renderer(text);
+		button.textMesh = Add<TextMesh>(text);
+		Add<TextMesh>(Go("Shadow", text.transform));
+		button.textSelected = Color.white;
+		button.textNotSelected = Color.gray;
+		return go;
+	}
+}

@@ -1,0 +1,5 @@
+public enum GameType
+{
+	SINGLE_PLAYER,
+	MULTI_PLAYER
+}

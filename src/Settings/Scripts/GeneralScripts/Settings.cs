@@ -1,0 +1,5 @@
+// Build switches
+public static class Settings
+{
+	public static bool disableMusic = false;
+}
