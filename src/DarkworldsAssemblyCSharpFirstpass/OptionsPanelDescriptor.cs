@@ -40,6 +40,9 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 		this.soundVolumeLabel = LM.GetTextBySTRID(21);
 		this.hardwareCursorLabel = LM.GetTextBySTRID(88);
 		this.mainMenu = (Application.loadedLevelName == "MainMenu");
+		this.labelRect = new Rect(120f, 200f, 785f, 50f);
+		this.fullScreenToggleRect = new Rect(527f, 410f, 355f, 32f);
+		this.hardwareCursorRect = new Rect(527f, 460f, 355f, 32f);
 	}
 
 	public int DoOverlay()

@@ -259,7 +259,8 @@ namespace UnityEngine
 		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, new GUIContent(text), style); }
 		public static bool Button(Rect r, Texture t, GUIStyle style) { return Button(r, new GUIContent(t), style); }
 		public static bool Button(Rect r, GUIContent c) { return Button(r, c, skin.button); }
-		public static bool Button(Rect r, GUIContent c, GUIStyle style)
+		public static bool Button(Rect r, GUIContent c, GUIStyle style) { return Control(r, c, style, "button", c.text != "" ? c.text : c.tooltip); }
+		static bool Control(Rect r, GUIContent c, GUIStyle style, string kind, string label)
 		{
 			string id = NextId();
 			Hover(r, c);
@@ -268,7 +269,7 @@ namespace UnityEngine
 			switch (e.type)
 			{
 				case EventType.Repaint:
-					Draw("button", r, c.text != "" ? c.text : c.tooltip, c.image, style);
+					Draw(kind, r, label, c.image, style);
 					break;
 				case EventType.MouseDown:
 					if (e.button == 0 && enabled && MouseIn(r)) { downAt[key] = id; GUIUtility.hotControl = id.GetHashCode() | 1; e.Use(); }
@@ -285,7 +286,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return Toggle(r, value, new GUIContent(text), style); }
 		public static bool Toggle(Rect r, bool value, GUIContent c, GUIStyle style)
 		{
-			if (Button(r, c, style)) return !value;
+			if (Control(r, c, style, "toggle", (value ? "[x] " : "[ ] ") + c.text)) return !value;
 			return value;
 		}
 

@@ -538,6 +538,8 @@ namespace UnityEngine
 		{
 			var list = Behaviours().Where(mb => mb.started && mb.enabled && FindMethod(mb.GetType(), "OnGUI", 0) != null).ToList();
 			// front (low depth) first for input, back (high depth) first for painting
+			// (at the same depth the script that gets the input first is painted last, on top)
+			if (paint) list.Reverse();
 			list = paint ? list.OrderByDescending(mb => mb.guiDepth).ToList() : list.OrderBy(mb => mb.guiDepth).ToList();
 			foreach (var mb in list)
 			{

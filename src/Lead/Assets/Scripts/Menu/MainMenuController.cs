@@ -28,6 +28,10 @@ public class MainMenuController : NoProgressLevelController
 	// Use this for initialization
 	void Start()
 	{
+		sComicBrowserPanelPrefab = comicBrowserPanelPrefab;
+		sProfilePanelPrefab = profilePanelPrefab;
+		sOptionsPanelPrefab = optionsPanelPrefab;
+		sHelpPanelPrefab = helpPanelPrefab;
 		LevelTransitionsController.references.LevelStarted += OnLevelStarted;
 
 		// hide these controls at game start
