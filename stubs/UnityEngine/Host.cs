@@ -117,9 +117,22 @@ namespace UnityEngine
 			}
 		}
 
+		/// What the last repaint drew, back to front, after the clickable objects the main camera sees
 		public static string ScreenText()
 		{
 			var sb = new System.Text.StringBuilder();
+			Camera cam = Camera.main;
+			if (cam != null)
+				foreach (var g in LiveObjects().Where(o => o.activeSelf && o.layer != 2).ToList())
+					foreach (var c in g.components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
+					{
+						Bounds b = c.bounds;
+						Vector3 p1 = cam.WorldToScreenPoint(b.min), p2 = cam.WorldToScreenPoint(b.max);
+						var r = new Rect(Math.Min(p1.x, p2.x), UnityEngine.Screen.height - Math.Max(p1.y, p2.y), Math.Abs(p2.x - p1.x), Math.Abs(p2.y - p1.y));
+						if (r.xMax <= 0 || r.yMax <= 0 || r.x >= UnityEngine.Screen.width || r.y >= UnityEngine.Screen.height || r.width >= UnityEngine.Screen.width) continue;
+						var text = g.GetComponentInChildren(typeof(TextMesh)) as TextMesh;
+						sb.AppendLine(string.Format("{0,-7} {1,-22} {2}", "object", r, g.name + (text != null && text.text != "" ? " \"" + text.text + "\"" : "")));
+					}
 			foreach (var d in Screen) sb.AppendLine(d.ToString());
 			return sb.ToString();
 		}
