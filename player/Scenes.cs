@@ -65,7 +65,7 @@ public static class Scenes
 	public static MeshRenderer Renderer(GameObject go, string texture = null)
 	{
 		var r = Add<MeshRenderer>(go);
-		r.sharedMaterial = new Material((Shader)null) { name = go.name };
+		r.sharedMaterial = new Material() { name = go.name };
 		if (texture != null) r.sharedMaterial.mainTexture = Tex(texture);
 		r.sharedMaterial.SetFloat("_Alpha", 1f);
 		return r;
@@ -264,21 +264,8 @@ public static class Scenes
 		menu.roadSign = Go("RoadSign", root.transform).transform;
 
 		var buttons = new List<GameObject>();
-
-		var start = Go("StartTheGame", root.transform);
-		Clickable(start, 362, 250, 300, 60);
-		var startButton = Add<MainMenuStartTheGameButton>(start);
-		startButton.glowRenderer = Renderer(Go("Glow", start.transform), "startGlow");
-		startButton.behavior = MainMenuGUI3dButton.eBehavior.StartGame;
-		buttons.Add(start);
-
-		var quit = Go("Quit", root.transform);
-		Clickable(quit, 412, 610, 200, 50);
-		var quitButton = Add<MainMenuQuitButton>(quit);
-		quitButton.glowRenderer = Renderer(Go("Glow", quit.transform), "quitGlow");
-		quitButton.behavior = MainMenuGUI3dButton.eBehavior.Exit;
-		buttons.Add(quit);
-
+		buttons.Add(GlowButton<MainMenuStartTheGameButton>(root, "StartTheGame", MainMenuGUI3dButton.eBehavior.StartGame, new Rect(362, 250, 300, 60)));
+		buttons.Add(GlowButton<MainMenuQuitButton>(root, "Quit", MainMenuGUI3dButton.eBehavior.Exit, new Rect(412, 610, 200, 50)));
 		buttons.Add(TextButton<MainMenuOptionsButton>(root, "Options", 12, 412, 340));
 		buttons.Add(TextButton<MainMenuHelpButton>(root, "Help", 13, 412, 410));
 		buttons.Add(TextButton<MainMenuComicBrowserButton>(root, "Comics", 14, 412, 480));
@@ -303,6 +290,16 @@ public static class Scenes
 		menu.profilePanelPrefab = BookPanel("ProfilesPanelPrefab", profilesPanel);
 		menu.comicBrowserPanelPrefab = BookPanel("ComicBrowserPanelPrefab", comicsPanel);
 		menu.helpPanelPrefab = BookPanel("HelpPanelPrefab", help);
+	}
+
+	static GameObject GlowButton<T>(GameObject root, string name, MainMenuGUI3dButton.eBehavior behavior, Rect rect) where T : MainMenuGUI3dButton
+	{
+		var go = Go(name, root.transform);
+		Clickable(go, rect.x, rect.y, rect.width, rect.height);
+		var button = Add<T>(go);
+		button.glowRenderer = Renderer(Go("Glow", go.transform), name + "Glow");
+		button.behavior = behavior;
+		return go;
 	}
 
 	static GameObject TextButton<T>(GameObject root, string name, int textId, float x, float y) where T : MainMenuGUIButton

@@ -19,11 +19,9 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
 		public static void LoadLevel(string name) { Host.RequestLoad(name); }
 		public static void Quit() { Host.ApplicationQuit(); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public sealed class Time
@@ -85,7 +83,6 @@ namespace UnityEngine
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Host.Print("Warning: " + message); }
 		public static void LogError(object message) { Host.Print("Error: " + message); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public sealed class PlayerPrefs
@@ -161,7 +158,6 @@ namespace UnityEngine
 			}
 		}
 		public string text { get { return file != null ? File.ReadAllText(file) : ""; } }
-		public byte[] bytes { get { return file != null ? File.ReadAllBytes(file) : new byte[0]; } }
 		public Texture2D texture { get { return file != null ? (Texture2D)LoadAsset(file, typeof(Texture2D)) : null; } }
 		public AudioClip audioClip { get { return file != null ? (AudioClip)LoadAsset(file, typeof(AudioClip)) : null; } }
 		public void LoadImageIntoTexture(Texture2D tex)

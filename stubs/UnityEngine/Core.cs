@@ -50,7 +50,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
 		public static void Destroy(Object obj, float t) { Host.Destroy(obj); }
 		public static void DestroyObject(Object obj) { Host.Destroy(obj); }
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { Host.Keep(target); }
 		public static Object FindObjectOfType(Type type) { var a = Host.FindObjects(type); return a.Length > 0 ? (Object)a.GetValue(0) : null; }
 		public static Object[] FindObjectsOfType(Type type) { return (Object[])Host.FindObjects(type); }
@@ -153,7 +152,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 		public void Invoke(string methodName, float time) { Host.InvokeLater(this, methodName, time); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class GameObject : Object
@@ -185,7 +183,6 @@ namespace UnityEngine
 			get { return activeSelf; }
 			set { Host.SetActive(this, value); }
 		}
-		public bool activeInHierarchy { get { return activeSelf; } }
 		public void SetActive(bool value) { Host.SetActive(this, value); }
 		public void SetActiveRecursively(bool state)
 		{
@@ -276,10 +273,6 @@ namespace UnityEngine
 			foreach (var g in Host.LiveObjects()) if (g.activeSelf && g.tag == tag) return g;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Host.LiveObjects().Where(g => g.activeSelf && g.tag == tag).ToArray();
-		}
 	}
 
 	public class Transform : Component, IEnumerable
@@ -351,15 +344,9 @@ namespace UnityEngine
 			return cur;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform p) { for (var x = this; x != null; x = x.parentT) if (x == p) return true; return false; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint(p); }
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position = position + (space == Space.World ? t : TransformDirection(t)); }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Vector3 target) { forward = target - position; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		internal override void CopyFrom(Component src, Func<object, object> map)
 		{

@@ -31,7 +31,6 @@ namespace UnityEngine
 		public KeyCode keyCode;
 		public char character;
 		public static Event current;
-		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag || type == EventType.MouseMove; } }
 		public void Use() { if (type != EventType.Repaint && type != EventType.Layout) type = EventType.Used; }
 	}
@@ -45,11 +44,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return new Vector3(mouse.x, Screen.height - mouse.y, 0); } }
 		internal static Vector2 guiMousePosition { get { return mouse; } }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetMouseButton(int b) { return buttons[b]; }
-		public static bool GetMouseButtonDown(int b) { return buttonsDown[b]; }
-		public static bool GetMouseButtonUp(int b) { return buttonsUp[b]; }
-		public static bool anyKeyDown { get { return down.Count > 0 || buttonsDown[0] || buttonsDown[1]; } }
 		internal static void Apply(Event e)
 		{
 			down.Clear();
@@ -76,27 +71,22 @@ namespace UnityEngine
 		public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
 		public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
 		public GUIContent(Texture image) { this.image = image; }
-		public static GUIContent none { get { return new GUIContent(); } }
 	}
 
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = Color.black;
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState();
 		public int fontSize;
 		public bool wordWrap;
-		public float fixedWidth, fixedHeight;
 		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name; }
 		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; hover = other.hover; active = other.active; fontSize = other.fontSize; wordWrap = other.wordWrap; }
-		public static GUIStyle none { get { return new GUIStyle("none"); } }
 		/// A deterministic measure: 8 pixels a character (scaled by fontSize), 16 pixels a line.
 		public Vector2 CalcSize(GUIContent content)
 		{
@@ -108,7 +98,6 @@ namespace UnityEngine
 			if (content.image != null) { w += content.image.width; h = Math.Max(h, content.image.height); }
 			return new Vector2(w, h);
 		}
-		public float CalcHeight(GUIContent content, float width) { return CalcSize(content).y; }
 	}
 
 	public class ScriptableObject : Object { }
@@ -131,7 +120,6 @@ namespace UnityEngine
 	public sealed class GUIUtility
 	{
 		public static int hotControl;
-		public static int keyboardControl;
 		public static void RotateAroundPivot(float angle, Vector2 pivot)
 		{
 			Vector2 p = GUI.Unclip(pivot);
@@ -312,10 +300,7 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name) { nextName = name; }
 		public static void FocusControl(string name) { focusName = name; }
-		public static string GetNameOfFocusedControl() { return focusName ?? ""; }
 
-		public static string TextField(Rect r, string text) { return TextArea(r, text, -1, skin.textField); }
-		public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return TextArea(r, text, maxLength, style); }
 		public static string TextArea(Rect r, string text, int maxLength, GUIStyle style)
 		{
 			string name = nextName;

@@ -6,6 +6,4 @@ using UnityEngine;
 public class GrayscaleEffect : MonoBehaviour
 {
 	public float factor;
-	public Texture textureRamp;
-	public float rampOffset;
 }

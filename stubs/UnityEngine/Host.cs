@@ -96,7 +96,6 @@ namespace UnityEngine
 		public static void MouseMove(float x, float y) { Queue(new Event { type = EventType.MouseMove, mousePosition = new Vector2(x, y) }); }
 		public static void KeyDown(KeyCode key, char c = '\0') { Queue(new Event { type = EventType.KeyDown, keyCode = key, character = c }); }
 		public static void KeyUp(KeyCode key) { Queue(new Event { type = EventType.KeyUp, keyCode = key }); }
-		public static int PendingInput { get { return input.Count; } }
 
 		/// Clicks at a point in GUI space (origin top left) and runs the frames the click takes.
 		public static void Click(float x, float y, int button = 0) { MouseDown(x, y, button); MouseUp(x, y, button); Step(); Step(); }

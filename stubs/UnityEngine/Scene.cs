@@ -14,7 +14,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 		public static Camera main
 		{
 			get
@@ -132,8 +131,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : BoxCollider { }
-
 	public sealed class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
@@ -202,7 +199,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (own == null) { own = shared != null ? (Material)Object.Instantiate(shared) : new Material((Shader)null); own.name = (shared != null ? shared.name : "Default") + " (Instance)"; }
+				if (own == null) { own = shared != null ? (Material)Object.Instantiate(shared) : new Material(); own.name = (shared != null ? shared.name : "Default") + " (Instance)"; }
 				return own;
 			}
 			set { shared = value; own = value; }
@@ -216,19 +213,12 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
 
 	public class Material : Object
 	{
 		Dictionary<string, object> props = new Dictionary<string, object>();
-		public Shader shader;
-		public Material(Shader s) { shader = s; }
-		public Material(Material m) { shader = m.shader; props = new Dictionary<string, object>(m.props); }
+		public Material() { }
 		T Get<T>(string n) { object v; return props.TryGetValue(n, out v) && v is T ? (T)v : default(T); }
 		public void SetFloat(string n, float v) { props[n] = v; }
 		public float GetFloat(string n) { return Get<float>(n); }
@@ -241,11 +231,9 @@ namespace UnityEngine
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_offset"] = v; }
 		public Vector2 GetTextureOffset(string n) { return Get<Vector2>(n + "_ST_offset"); }
 		public void SetTextureScale(string n, Vector2 v) { props[n + "_ST_scale"] = v; }
-		public bool HasProperty(string n) { return props.ContainsKey(n); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		internal Material Copy() { return new Material(this) { name = name }; }
+		internal Material Copy() { return new Material { name = name, props = new Dictionary<string, object>(props) }; }
 	}
 
 	public class Texture : Object
@@ -262,7 +250,6 @@ namespace UnityEngine
 		internal void SetSize(int width, int height) { w = width; h = height; pixels = null; }
 		public Color[] GetPixels() { return (Color[])(pixels ?? (pixels = Enumerable.Repeat(Color.white, w * h).ToArray())).Clone(); }
 		public void SetPixels(Color[] c) { pixels = (Color[])c.Clone(); }
-		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 	}
 
@@ -271,7 +258,6 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public int vertexCount { get { return vertices.Length; } }
 		public void RecalculateNormals() { }
-		public void RecalculateBounds() { }
 	}
 
 	public class MeshFilter : Component
@@ -317,14 +303,12 @@ namespace UnityEngine
 		public int particleCount { get { return list.Count; } }
 		public void Emit() { Emit((int)maxEmission); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) list.Add(new Particle { position = transform.position, energy = maxEnergy, color = Color.white }); }
-		public void ClearParticles() { list.Clear(); }
 	}
-	public class ParticleAnimator : Component { public bool autodestruct; }
+	public class ParticleAnimator : Component { }
 
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public bool isReadyToPlay { get { return true; } }
 		/// Length of a WAV file from its header; other files count as one second.
 		internal static float ReadLength(string file)
 		{
@@ -356,12 +340,8 @@ namespace UnityEngine
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { startedAt = -1f; offset = 0; }
 		public void Pause() { if (startedAt >= 0) { offset += Time.time - startedAt; startedAt = -1f; } }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
 	}
-
-	public class AudioListener : Behaviour { public static float volume = 1f; }
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -404,7 +384,6 @@ namespace UnityEngine
 			playing = name; playStart = Time.time;
 			return true;
 		}
-		public bool CrossFade(string name) { return Play(name); }
 		public void Stop() { playing = null; }
 		public bool isPlaying
 		{
@@ -416,7 +395,6 @@ namespace UnityEngine
 				return Time.time - playStart < s.clip.length / Math.Max(Math.Abs(s.speed), 1e-4f);
 			}
 		}
-		public bool IsPlaying(string name) { return playing == name && isPlaying; }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 		internal override void CopyFrom(Component src, Func<object, object> map)
 		{
@@ -425,7 +403,4 @@ namespace UnityEngine
 			foreach (var s in a.states) states.Add(new AnimationState { clip = s.clip, name = s.name, speed = s.speed, wrapMode = s.wrapMode });
 		}
 	}
-
-	public class GUIText : Behaviour { public string text = ""; }
-	public class GUITexture : Behaviour { public Texture texture; public Color color = Color.gray; }
 }
