@@ -72,12 +72,12 @@ namespace UnityEngine
 			Event ev = input.Count > 0 ? input.Dequeue() : null;
 			Input.Apply(ev);
 			foreach (var mb in Behaviours().ToList())
-				if (!mb.started && mb.awoken && mb.enabled && Alive(mb)) { mb.started = true; Call(mb, "Start", null, true); }
-			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "Update", null, false);
+				if (!mb.started && mb.awoken && mb.enabled && Alive(mb)) { mb.started = true; Call(mb, "Start", null); }
+			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "Update", null);
 			foreach (var inv in invokes.Where(i => i.Key <= Time.time).ToList()) { invokes.Remove(inv); inv.Value(); }
 			ResumeCoroutines(false);
 			foreach (var rb in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) if (!rb.destroyed) rb.Simulate(Time.deltaTime);
-			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "LateUpdate", null, false);
+			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "LateUpdate", null);
 			Hover();
 			if (ev != null) GuiPass(ev, false);
 			GuiPass(new Event { type = EventType.Layout }, true);
@@ -171,9 +171,9 @@ namespace UnityEngine
 			if (!mb.awoken)
 			{
 				mb.awoken = true;
-				Call(mb, "Awake", null, false);
+				Call(mb, "Awake", null);
 			}
-			if (mb.enabled && !mb.enableSent && Alive(mb)) { mb.enableSent = true; Call(mb, "OnEnable", null, false); }
+			if (mb.enabled && !mb.enableSent && Alive(mb)) { mb.enableSent = true; Call(mb, "OnEnable", null); }
 		}
 
 		internal static void SetActive(GameObject go, bool value)
@@ -187,7 +187,7 @@ namespace UnityEngine
 				else
 				{
 					StopCoroutines(mb, null);
-					if (mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null, false); }
+					if (mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null); }
 				}
 			}
 		}
@@ -196,8 +196,8 @@ namespace UnityEngine
 		{
 			var mb = b as MonoBehaviour;
 			if (mb == null || !mb.awoken || !Alive(mb)) return;
-			if (b.enabled && !mb.enableSent) { mb.enableSent = true; Call(mb, "OnEnable", null, false); }
-			else if (!b.enabled && mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null, false); }
+			if (b.enabled && !mb.enableSent) { mb.enableSent = true; Call(mb, "OnEnable", null); }
+			else if (!b.enabled && mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null); }
 		}
 
 		internal static void Keep(Object target)
@@ -266,8 +266,8 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				StopCoroutines(mb, null);
-				if (mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null, false); }
-				if (mb.awoken) Call(mb, "OnDestroy", null, false);
+				if (mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null); }
+				if (mb.awoken) Call(mb, "OnDestroy", null);
 			}
 			c.destroyed = true;
 		}
@@ -384,8 +384,8 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// Calls a message on a behaviour; an IEnumerator result runs as a coroutine when asked.
-		internal static bool Call(MonoBehaviour mb, string name, object arg, bool coroutine)
+		/// Calls a message on a behaviour; an IEnumerator result (but Awake's) runs as a coroutine.
+		internal static bool Call(MonoBehaviour mb, string name, object arg)
 		{
 			MethodInfo m = (arg != null ? FindMethod(mb.GetType(), name, 1) : null) ?? FindMethod(mb.GetType(), name, 0);
 			if (m == null) return false;
@@ -394,7 +394,7 @@ namespace UnityEngine
 			try
 			{
 				object r = m.Invoke(mb, ps.Length == 1 ? new[] { arg } : null);
-				if (r is IEnumerator && (coroutine || name != "Awake")) StartCoroutine(mb, (IEnumerator)r, null);
+				if (r is IEnumerator && name != "Awake") StartCoroutine(mb, (IEnumerator)r, null);
 			}
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
 			return true;
@@ -405,7 +405,7 @@ namespace UnityEngine
 			if (!go.activeSelf || go.destroyed) return false;
 			bool any = false;
 			foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
-				if (!mb.destroyed) any |= Call(mb, name, arg, true);
+				if (!mb.destroyed) any |= Call(mb, name, arg);
 			return any;
 		}
 
@@ -416,12 +416,12 @@ namespace UnityEngine
 
 		internal static void InvokeLater(MonoBehaviour mb, string name, float delay)
 		{
-			invokes.Add(new KeyValuePair<float, Action>(Time.time + delay, () => { if (Alive(mb)) Call(mb, name, null, false); }));
+			invokes.Add(new KeyValuePair<float, Action>(Time.time + delay, () => { if (Alive(mb)) Call(mb, name, null); }));
 		}
 
 		public static void ApplicationQuit()
 		{
-			foreach (var mb in Behaviours().ToList()) Call(mb, "OnApplicationQuit", null, false);
+			foreach (var mb in Behaviours().ToList()) Call(mb, "OnApplicationQuit", null);
 			QuitRequested = true;
 		}
 
@@ -522,7 +522,7 @@ namespace UnityEngine
 			Application.loadedLevel = scenes.Keys.ToList().IndexOf(name);
 			Time.LevelLoaded();
 			Build(builder);
-			foreach (var mb in Behaviours().ToList()) Call(mb, "OnLevelWasLoaded", Application.loadedLevel, false);
+			foreach (var mb in Behaviours().ToList()) Call(mb, "OnLevelWasLoaded", Application.loadedLevel);
 			op.done = true;
 		}
 
@@ -558,7 +558,7 @@ namespace UnityEngine
 				if (!Alive(mb) || !mb.enabled) continue;
 				Event.current = paint ? new Event { type = ev.type, mousePosition = Input.guiMousePosition } : ev;
 				GUI.BeginCall(mb, paint && ev.type == EventType.Repaint ? Screen : null);
-				Call(mb, "OnGUI", null, false);
+				Call(mb, "OnGUI", null);
 				mb.guiDepth = GUI.depth;
 			}
 			Event.current = null;

@@ -35,10 +35,7 @@ public class LogoController : InputHandler {
 	}
 
 	public IEnumerator LoadTextures() {
-		UriBuilder uri = new UriBuilder(new Uri(Application.dataPath));
-		uri.Path = System.IO.Path.Combine(uri.Path, "StreamingAssets/Title/intro.xml");
-
-		WWW www = new WWW(uri.Uri.AbsoluteUri);
+		WWW www = new WWW(LevelManager.GetStreamingAssetsResource("Title/intro.xml"));
 		yield return www;
 
 		XmlDocument doc = new XmlDocument();
