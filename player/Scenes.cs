@@ -117,7 +117,14 @@ public static class Scenes
 		return d;
 	}
 
-	static T Tutorial<T>(string name) where T : TutorialDescriptor
+	static OptionsPanelDescriptor OptionsDescriptor()
+	{
+		var options = Descriptor<OptionsPanelDescriptor>("OptionsPanel");
+		options.gear = Tex("gear");
+		return options;
+	}
+
+	public static T Tutorial<T>(string name) where T : TutorialDescriptor
 	{
 		var go = Go(name);
 		var d = Add<T>(go);
@@ -197,6 +204,10 @@ public static class Scenes
 		inGameGui.guiBackground = Renderer(Go("GuiBackground", gui.transform), "guiBackground");
 		var items = Add<ItemListController>(Go("ItemListController", gui.transform));
 		items.inGameGUISkin = inGameGui.inGameGUISkin;
+		items.deleteTexture = Tex("delete");
+		items.itemNotFoundColor = Color.black;
+		items.itemFoundColor = Color.gray;
+		items.itemTransparentColor = new Color(0, 0, 0, 0);
 		var progressBar = Go("ProgressController", gui.transform);
 		Renderer(progressBar, "progress");
 		var pc = Add<ProgressController>(progressBar);
@@ -211,8 +222,9 @@ public static class Scenes
 		var comboController = Add<SuperSnapshotComboController>(combo);
 		comboController.guiSkin = inGameGui.inGameGUISkin;
 		comboController.guiCamera = camera;
+		BuildHud(gui, inGameGui);
 
-		foreach (var box in new[] { "EnterProfileNameBox", "AreYouSureMessageBox", "ChooseGameModeBox", "CongratulationsBox" })
+		foreach (var box in new[] { "EnterProfileNameBox", "AreYouSureMessageBox", "ChooseGameModeBox", "CongratulationsBox", "TimesUpMessageBox" })
 		{
 			var go = Go(box, persistent.transform);
 			switch (box)
@@ -221,6 +233,7 @@ public static class Scenes
 				case "AreYouSureMessageBox": Add<AreYouSureMessageBox>(go).skin = Skin(box); break;
 				case "ChooseGameModeBox": Add<ChooseGameModeBox>(go).skin = Skin(box); break;
 				case "CongratulationsBox": Add<CongratulationsBox>(go).skin = Skin(box); break;
+				case "TimesUpMessageBox": Add<TimesUpMessageBox>(go).skin = Skin(box); break;
 			}
 		}
 
@@ -236,6 +249,66 @@ public static class Scenes
 		cursor.flashlightCursorPrefab = Host.Prefab(flashlightCursor);
 
 		Add<VersionDisplay>(Go("VersionDisplay"));
+	}
+
+	const float HudHeight = 100f;
+
+	/// A HUD button: a collider over a GUI rect, above the level's objects
+	static GameObject HudButton(string name, Transform parent, float guiX, float guiY, float size)
+	{
+		var go = Go(name, parent);
+		Clickable(go, guiX, guiY, size, size);
+		go.transform.position += Vector3.up * HudHeight;
+		return go;
+	}
+
+	/// InGameGUI's in-level parts: pause, notepads, hint button, clock
+	static void BuildHud(GameObject gui, InGameGUI inGameGui)
+	{
+		var pause = Add<InGamePauseToggler>(HudButton("InGamePauseToggler", gui.transform, 0, 708, 60));
+		pause.inGameGui = inGameGui;
+		var pausePanel = Descriptor<InGamePausePanelDescriptor>("InGamePausePanel");
+		pausePanel.gear = Tex("gear");
+		pausePanel.smallGear = Tex("smallGear", 44, 44);
+		pausePanel.optionsPanelDescriptor = OptionsDescriptor();
+		pausePanel.tutorialDescriptor = Tutorial<ItemListTutorial>("ItemListTutorial");
+		pause.inGamePausePanelPrefab = BookPanel("InGamePausePanelPrefab", pausePanel);
+
+		var notepad = Add<NotepadController>(HudButton("NotepadController", gui.transform, 155, 0, 60));
+		notepad.skin = inGameGui.inGameGUISkin;
+		notepad.notepadTexture = Tex("notepad", 320, 120);
+		var staticNotepad = Go("StaticNotepadController", gui.transform);
+		Renderer(staticNotepad, "staticNotepad");
+		Add<StaticNotepadController>(staticNotepad);
+
+		var hint = HudButton("HintButtonController", gui.transform, 904, 648, 120);
+		Audio(hint, "HintReady", "UseHint");
+		foreach (var part in new[] { "Glow", "ButtonShadow", "Flash", "HintDisplay" }) Renderer(Go(part, hint.transform), part);
+		var particles = Go("HintParticles", hint.transform);
+		Add<ParticleEmitter>(particles);
+		Add<ParticleAnimator>(particles);
+		Add<ParticleRenderer>(particles);
+		Add<HintParticles>(particles);
+		Add<HintButtonController>(hint);
+
+		var clock = HudButton("TimerController", gui.transform, 904, 0, 120);
+		Add<AudioSource>(clock);
+		Audio(clock, "FadeIn", "FadeOut");
+		var timer = Add<TimerController>(clock);
+		timer.backgroundRenderer = Renderer(Go("ClockBackground", clock.transform), "clock");
+		timer.pointer1Renderer = Renderer(Go("ClockPointer1", clock.transform), "clockPointer1");
+		timer.pointer2Renderer = Renderer(Go("ClockPointer2", clock.transform), "clockPointer2");
+		timer.blackBlendingPlaneRenderer = Renderer(Go("BlackBlendingPlane", clock.transform), "black");
+		timer.relaxedBackground = timer.challangeBackground = timer.backgroundRenderer.sharedMaterial;
+		timer.relaxedBigPointerTexture = timer.relaxedSmallPointerTexture = timer.challangePointerTexture = timer.pointer1Renderer.sharedMaterial;
+		var glow = Go("ClockGlow");
+		Renderer(glow, "clockGlow");
+		timer.guiClockGlowPrefab = Host.Prefab(glow);
+		var penalty = Go("PenalityTutorialBook", clock.transform);
+		Audio(penalty, "BookArrives", "BookDeparts", "Click");
+		var penaltyBook = Add<TutorialBookController>(penalty);
+		penaltyBook.bookPrefab = BookPrefab();
+		penaltyBook.tutorials = new TutorialDescriptor[] { Tutorial<PenalityTutorial>("PenalityTutorial") };
 	}
 
 	// ---- MainMenu ----
@@ -275,8 +348,7 @@ public static class Scenes
 		var profiles = Add<MainMenuProfilesButton>(Go("ProfilesButton", root.transform));
 		profiles.skin = Skin("profilesButtonSkin");
 
-		var options = Descriptor<OptionsPanelDescriptor>("OptionsPanel");
-		options.gear = Tex("gear");
+		var options = OptionsDescriptor();
 		var profilesPanel = Descriptor<ProfilesPanelDescriptor>("ProfilesPanel");
 		profilesPanel.selectionTexture = Tex("selection");
 		profilesPanel.selectionColorTexture = Tex("selectionColor");

@@ -16,7 +16,7 @@ namespace UnityEngine
 		static List<MonoBehaviour> pendingAwake;
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Object> destroyQueue = new List<Object>();
-		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		static Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase); // scene names match in any case, as in Unity
 		static string pendingLevel;
 		static AsyncOperation pendingOp;
 		static List<KeyValuePair<float, Action>> invokes = new List<KeyValuePair<float, Action>>();
@@ -518,7 +518,7 @@ namespace UnityEngine
 				return;
 			}
 			foreach (var g in objects.ToList()) if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g);
-			Application.loadedLevelName = name;
+			Application.loadedLevelName = name = scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase));
 			Application.loadedLevel = scenes.Keys.ToList().IndexOf(name);
 			Time.LevelLoaded();
 			Build(builder);

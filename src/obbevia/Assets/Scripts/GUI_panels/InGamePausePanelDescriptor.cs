@@ -49,6 +49,41 @@ public class InGamePausePanelDescriptor : PanelDescriptor, IBookOverlay {
 
 	Rect labelRect							= new Rect(120, 175, 785, 512);
 	
+	void Start()
+	{
+		skin									= LevelTransitionsController.references.guiController.inGameGUISkin;
+		pauseText								= LocManager.GetTextBySTRID(106);
+		resumeGame								= LocManager.GetTextBySTRID(107);
+		options									= LocManager.GetTextBySTRID(80);
+		help									= LocManager.GetTextBySTRID(13);
+		exitTheGame								= LocManager.GetTextBySTRID(75);
+		finishPercentage						= LocManager.GetTextBySTRID(108);
+		playTime								= LocManager.GetTextBySTRID(57);
+		longestHitSeries						= LocManager.GetTextBySTRID(59);
+		accuracyPercentage						= LocManager.GetTextBySTRID(58);
+		
+		profileDesc								= ProfilesDatabase.instance.GetActiveProfile();
+		accuracy								= profileDesc.hits + profileDesc.failures != 0 ? (float)profileDesc.hits / (profileDesc.hits + profileDesc.failures) : 1f;
+		accuracyString							= System.String.Format("{0:0%}", accuracy);
+		progressString							= System.String.Format("{0:0%}", (float)profileDesc.levelsCompleted.Count / Mathf.Max(1, LevelsDatabase.instance.levelOrder.Length));
+		timePlayed								= System.TimeSpan.FromSeconds((int)profileDesc.playTime).ToString();
+		
+		buttonRects								= new Rect[4];
+		statsRects								= new Rect[4];
+		for(int i = 0; i < 4; ++i)
+		{
+			buttonRects[i]						= new Rect(180, 260 + i * 70, 260, 40);
+			statsRects[i]						= new Rect(560, 260 + i * 50, 360, 30);
+		}
+		
+		angles									= new float[4];
+		velocities								= new float[4];
+		initialDistances						= new float[4];
+		distances								= new float[4];
+		selectionTimes							= new float[4];
+		maxDistances							= new float[] { 20, 20, 20, 20 };
+	}
+	
 	public int DoOverlay () 
 	{
 		Color c									= GUI.color;

@@ -1,0 +1,178 @@
+using UnityEngine;
+using Xunit;
+
+// Playing a hidden-object level: a small GreekTemple built in code, started from the main menu
+public class LevelTests
+{
+	static FotoTriggerController[] items;
+	static ObjectsCalculator.eMechanicType hud;
+	static float timeLimit;
+
+	// two phases: two items, then one; a tutorial book at the start
+	static void BuildTemple()
+	{
+		var root = Scenes.Go("GreekTemple");
+		items = new[] { TestLevels.Item(root, 61, 0, 200, 300), TestLevels.Item(root, 62, 1, 600, 500), TestLevels.Item(root, 63, 2, 400, 200) };
+		var first = TestLevels.Phase(hud, 29, items[0], items[1]);
+		first.tutorial = TestLevels.Tutorial<ItemListTutorial>(root);
+		var calculator = TestLevels.Calculator(root, first, TestLevels.Phase(hud, 34, items[2]));
+		calculator.levelTimeLimit = timeLimit;
+		if (hud == ObjectsCalculator.eMechanicType.Shapes)
+		{
+			var container = Scenes.Go("Shapes", root.transform);
+			Scenes.Add<GuiShapesContainerController>(container);
+			foreach (var item in items) TestLevels.Shape(container, item);
+		}
+		var level = Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
+		level.onStageCompletedPicture = Scenes.Tex("templeCompleted", 512, 384);
+	}
+
+	static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
+
+	static void Find(FotoTriggerController item)
+	{
+		TestLevels.Click(item);
+		Host.Run(3f);
+	}
+
+	// the tutorial book shows at the level's start and closes on a click or on Escape
+	static void CloseTutorial(bool escape = false)
+	{
+		Host.Run(3f);
+		Assert.True(GameHost.ShowsTexture("ItemListTutorialBook"));
+		if (escape) Host.Key(KeyCode.Escape);
+		else Host.Click(512, 384);
+		Host.Run(2f);
+		Assert.False(GameHost.ShowsTexture("ItemListTutorialBook"));
+	}
+
+	[Fact]
+	public void ItemsPhasesHintPauseResumeAndCompletion()
+	{
+		hud = ObjectsCalculator.eMechanicType.ItemList;
+		timeLimit = 120f;
+		TestLevels.Play("GreekTemple", BuildTemple);
+		Assert.Equal("GreekTemple", Application.loadedLevelName);
+		CloseTutorial();
+		Assert.True(GameHost.Shows("GAME DESIGN") && GameHost.Shows("PROGRAMMING"));
+
+		// the notepad opens with the phase's objectives
+		Host.Click(185, 30);
+		Host.Run(1.5f);
+		Assert.True(GameHost.Shows("Find the objects on the list hidden in the picture."));
+
+		Find(items[0]);
+		Assert.True(GameHost.ShowsTexture("delete"));
+		Assert.True(ProfilesDatabase.instance.IsItemFound(0));
+		Find(items[1]);
+		Host.Run(3f);
+		Assert.Equal(1, Profile.currentPhase);
+		Assert.True(GameHost.Shows("ART"));
+
+		// three quick miss-clicks speed up the clock and show the penalty tutorial
+		float before = TimerController.instance.GetTimeLeft();
+		for (int i = 0; i < 3; i++) Host.Click(900, 400);
+		Host.Run(3f);
+		Assert.True(GameHost.ShowsTexture("PenalityTutorialBook"));
+		Host.Click(512, 384);
+		Host.Run(3f);
+		Assert.True(before - TimerController.instance.GetTimeLeft() > 6f);
+
+		// the hint points at the item that is left
+		var particles = (ParticleEmitter)((Component)Object.FindObjectOfType(typeof(HintParticles))).GetComponent(typeof(ParticleEmitter));
+		Host.Click(964, 708);
+		Host.Run(0.5f);
+		Assert.True(particles.particleCount > 0);
+		Assert.True(Profile.hintLevel < 0.1f);
+
+		// pause: resume, then options and help, then exit to the main menu after confirming
+		Host.Key(KeyCode.Escape);
+		Host.Run(2f);
+		Assert.True(GameHost.Shows("Resume game"));
+		Host.Click(310, 280);
+		Host.Run(2f);
+		Assert.False(GameHost.Shows("Resume game"));
+		Host.Key(KeyCode.Escape);
+		Host.Run(2f);
+		Host.Click(310, 350);
+		Host.Run(2f);
+		Assert.True(GameHost.Shows("Music volume"));
+		Host.Click(307, 646);
+		Host.Run(2f);
+		Host.Click(310, 420);
+		Host.Run(2f);
+		Assert.True(GameHost.ShowsTexture("ItemListTutorialBook"));
+		Host.Click(512, 384);
+		Host.Run(2f);
+		Host.Click(310, 490);
+		Host.Run(1f);
+		Host.Click(440, 452);
+		Host.Run(6f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// continue: phase 2 with its item, the found ones gone
+		Host.Click(512, 280);
+		Host.Run(6f);
+		Assert.Equal("GreekTemple", Application.loadedLevelName);
+		Assert.True(GameHost.Shows("ART"));
+		Assert.False(GameHost.Shows("GAME DESIGN"));
+		Find(items[2]);
+		Host.Run(2f);
+		Assert.True(GameHost.ShowsTexture("templeCompleted"));
+		Host.Run(6f);
+		Assert.Contains(Host.Log, l => l.Contains("Level 'GreekJigsaw'"));
+		Assert.Equal("greekjigsaw", Profile.currentScene);
+	}
+
+	[Fact]
+	public void TimeRunsOutAndRestartReloads()
+	{
+		hud = ObjectsCalculator.eMechanicType.ItemList;
+		timeLimit = 8f;
+		TestLevels.Play("GreekTemple", BuildTemple);
+		CloseTutorial();
+		Find(items[0]);
+		Host.Run(8f);
+		Assert.True(GameHost.Shows("Time's up!"));
+		Host.Click(512, 370);
+		Host.Run(6f);
+		Assert.Equal("GreekTemple", Application.loadedLevelName);
+		Assert.False(GameHost.Shows("Time's up!"));
+		Assert.True(TimerController.instance.GetTimeLeft() > 6f);
+	}
+
+	[Theory]
+	[InlineData(ObjectsCalculator.eMechanicType.Shapes)]
+	[InlineData(ObjectsCalculator.eMechanicType.ItemCounter)]
+	public void OtherHudsCollectTheirItems(ObjectsCalculator.eMechanicType type)
+	{
+		hud = type;
+		timeLimit = 120f;
+		TestLevels.Play("GreekTemple", BuildTemple);
+		CloseTutorial(true);
+		if (type == ObjectsCalculator.eMechanicType.ItemCounter) Assert.True(GameHost.Shows("2"));
+		Find(items[0]);
+		Find(items[1]);
+		Host.Run(3f);
+		Assert.Equal(1, Profile.currentPhase);
+	}
+
+	[Fact]
+	public void FiveQuickFindsShowTheCombo()
+	{
+		TestLevels.Play("GreekTemple", () =>
+		{
+			var root = Scenes.Go("GreekTemple");
+			items = new FotoTriggerController[5];
+			for (int i = 0; i < 5; i++) items[i] = TestLevels.Item(root, 61 + i, i, 100 + 150 * i, 400);
+			TestLevels.Calculator(root, TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, items));
+			Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
+		});
+		foreach (var item in items)
+		{
+			TestLevels.Click(item);
+			Host.Run(0.5f);
+		}
+		Assert.True(GameHost.Shows("Super snapshot combo!"));
+	}
+}
