@@ -140,6 +140,7 @@ public class Match2SwitchCollector : RightButtonInputHandler
 	IEnumerator CollectPicturesCoroutine()
 	{
 		Match2Switch selected = firstSwitchSelected;
+		Match2Switch partner = secondSwitchSelected;
 		
 		yield return new WaitForSeconds(0.5f);
 		
@@ -147,7 +148,7 @@ public class Match2SwitchCollector : RightButtonInputHandler
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		LevelTransitionsController.references.calculator.CollectPicture(selected);
+		LevelTransitionsController.references.calculator.CollectPicture(partner);
 		
 		Match2SwitchCollector.pairSelected = false;
 	}

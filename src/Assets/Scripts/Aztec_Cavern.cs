@@ -4,8 +4,11 @@ using System.Collections;
 public class AztecCavern : LevelController {
 	public InGameDialogController interestingArt;
 	
-	protected override IEnumerator PlayOutro() {
+	void Start() {
 		levelToLoadOnCompletion = "AztecArt";
+	}
+
+	protected override IEnumerator PlayOutro() {
 		AztecCavernPilarAnimation pilar = (AztecCavernPilarAnimation)FindObjectOfType(typeof(AztecCavernPilarAnimation));
 		yield return StartCoroutine(pilar.Animate());
 	}

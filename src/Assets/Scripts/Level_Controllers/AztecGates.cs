@@ -6,6 +6,10 @@ public class AztecGates : LevelController {
 	public Texture2D leftGateWingTextureFiltered;
 	public Texture2D rightGateWingTextureFiltered;
 	
+	void Start() {
+		levelToLoadOnCompletion = "AztecCliff";
+	}
+
 	protected override IEnumerator PlayOutro()
 	{
 		DifferenceTriggerRendererHelper[] differences;
@@ -17,7 +21,6 @@ public class AztecGates : LevelController {
 		Vector3 originalPositionRightGateWing;
 		
 		CursorController.instance.SetCursorType(CursorController.CursorType.StandardCursor, 0.5f);
-		levelToLoadOnCompletion = "AztecCliff";
 		
 		differences = (DifferenceTriggerRendererHelper[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 		

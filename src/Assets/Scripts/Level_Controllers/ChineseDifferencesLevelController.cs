@@ -7,6 +7,10 @@ public class ChineseDifferencesLevelController : LevelController {
 	public Animation differencesAnimation;
 	public ParticleEmitter rightBoxEmitter;
 	
+	void Start() {
+		levelToLoadOnCompletion = "ChineseArt";
+	}
+
 	protected override IEnumerator PlayOutro()
 	{
 		DifferenceTriggerRendererHelper[] differences;
@@ -14,7 +18,6 @@ public class ChineseDifferencesLevelController : LevelController {
 		Component[] buttons;
 		
 		CursorController.instance.SetCursorType(CursorController.CursorType.StandardCursor, 0.5f);
-		levelToLoadOnCompletion = "ChineseArt";
 		
 		differences = (DifferenceTriggerRendererHelper[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 		

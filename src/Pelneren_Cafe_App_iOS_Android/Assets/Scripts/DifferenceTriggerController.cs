@@ -73,10 +73,10 @@ public class DifferenceTriggerController : TriggerController
             helper.gameObject.transform.rotation = Quaternion.identity;
             helper.SetParticleTemplates(onPushEmitter, onPullEmitter);
         }
+        levelAudioController = (LevelAudioController)FindObjectOfType(typeof(LevelAudioController));
         if (differenceDrawing)
         {
             guiDrawingMaterial = differenceDrawing.renderer.material;
-            levelAudioController = (LevelAudioController)FindObjectOfType(typeof(LevelAudioController));
             guiDrawingMaterial.SetFloat("_Alpha", 0.0f);
         }
     }
