@@ -335,4 +335,138 @@ public class PuzzleTests
 		Host.Run(4f);
 		Assert.Equal("return from greece comic", Profile.currentScene);
 	}
+
+	// ---- balance ----
+
+	static ScaleController[] scales;
+
+	static WeightController Weight(float weight)
+	{
+		var go = Scenes.Go("Weight" + weight);
+		Scenes.Add<BoxCollider>(go).size = new Vector3(0.3f, 1f, 0.3f);
+		Part(go, "WeightPicture");
+		Scenes.Add<WeightController>(go).weight = weight;
+		Host.Prefab(go);
+		return (WeightController)go.GetComponent(typeof(WeightController));
+	}
+
+	static ScaleController Scale(GameObject root, string name, float guiX, params WeightController[] weights)
+	{
+		var go = Scenes.Go(name, root.transform);
+		go.transform.position = Scenes.Ground(guiX, 400);
+		Scenes.Add<BoxCollider>(go).size = new Vector3(1.5f, 0.2f, 1f);
+		Scenes.Renderer(go, "scale");
+		for (int i = 1; i <= 3; i++) Scenes.Go("Slot " + i, go.transform).transform.localPosition = Vector3.right * 0.45f * (i - 2);
+		var scale = Scenes.Add<ScaleController>(go);
+		scale.startingWeights = weights;
+		scale.minWeight = 0;
+		scale.maxWeight = 4;
+		scale.scalesTopZPosition = go.transform.position.z;
+		scale.scalesBottomZPosition = go.transform.position.z;
+		return scale;
+	}
+
+	// two scales: 2 and 1 on the left, 1 on the right
+	static void BuildBalance()
+	{
+		var root = Root("AncientCityBalance");
+		scales = new[] { Scale(root, "Left", 300, Weight(2), Weight(1)), Scale(root, "Right", 700, Weight(1)) };
+		TestLevels.Calculator(root, Other());
+		var level = Scenes.Add<AncientCityBalanceLevelController>(Scenes.Go("LevelController", root.transform));
+		level.levelToLoadOnCompletion = "AncientCityFreeRobin";
+		level.animationsToPlay = new Animation[0];
+		level.emittersToEmit = new ParticleEmitter[0];
+	}
+
+	static void Move(ScaleController from, float weight, ScaleController to)
+	{
+		var w = System.Array.Find((WeightController[])Object.FindObjectsOfType(typeof(WeightController)), x => x.weight == weight && x.transform.parent.parent == from.transform);
+		Vector2 a = TestLevels.GuiPoint(w), b = TestLevels.GuiPoint(to);
+		Host.Drag(a.x, a.y, b.x, b.y);
+		Host.Run(0.5f);
+	}
+
+	[Fact]
+	public void WeightsDraggedBetweenScalesUntilTheyBalance()
+	{
+		TestLevels.Play("AncientCityBalance", BuildBalance);
+		Move(scales[0], 2, scales[1]);
+		Assert.Equal(1f, scales[0].GetMyWeight());
+		Assert.Equal(3f, scales[1].GetMyWeight());
+		Assert.NotEqual("ancientcityfreerobin", Profile.currentScene);
+
+		// dropped off any scale, a weight goes back to its slot
+		var w = (WeightController)scales[1].GetComponentInChildren(typeof(WeightController));
+		Vector2 p = TestLevels.GuiPoint(w);
+		Host.Drag(p.x, p.y, 500, 650);
+		Host.Run(0.5f);
+		Assert.Equal(3f, scales[1].GetMyWeight());
+
+		Move(scales[1], 2, scales[0]);
+		Move(scales[0], 1, scales[1]);
+		Assert.Equal(2f, scales[1].GetMyWeight());
+		Host.Run(2f);
+		Assert.Equal("ancientcityfreerobin", Profile.currentScene);
+		Host.Run(12f);
+		Assert.Equal(0f, Alpha(w.GetComponentInChildren(typeof(MeshRenderer))));
+	}
+
+	// ---- mirrors ----
+
+	static MirrorElementController turning;
+
+	static MirrorElementController Mirror(GameObject root, string name, float guiX, float guiY, params MirrorElementController.eDir[] sides)
+	{
+		var cell = Scenes.Go(name + "Cell", root.transform);
+		cell.transform.position = Scenes.Ground(guiX, guiY);
+		var go = Scenes.Go(name, cell.transform);
+		go.layer = 23;
+		Scenes.Add<BoxCollider>(go).size = new Vector3(0.6f, 5f, 0.6f);
+		Scenes.Renderer(go, "mirror");
+		var mirror = Scenes.Add<MirrorElementController>(go);
+		mirror.sides = sides;
+		return mirror;
+	}
+
+	static GameObject Effect(string name)
+	{
+		var go = Scenes.Go(name);
+		Scenes.Renderer(go, name);
+		return Host.Prefab(go);
+	}
+
+	// light from the west; the first mirror must turn it south to the second, which sends it east to the goal
+	static void BuildMirrors()
+	{
+		var root = Root("EasterishMirrors");
+		var light = Scenes.Add<LightController>(Scenes.Go("LightController", root.transform));
+		light.lightSourceTransform = Scenes.Go("Source", root.transform).transform;
+		light.lightSourceTransform.position = Scenes.Ground(100, 400) + Vector3.up * 0.5f;
+		light.lightRayPrefab = Effect("LightRay");
+		light.lightFlarePrefab = Effect("LightFlare");
+		light.wrongLightFlarePrefab = Effect("WrongLightFlare");
+		turning = Mirror(root, "Turning", 400, 400, MirrorElementController.eDir.West, MirrorElementController.eDir.North);
+		Mirror(root, "Fixed", 400, 600, MirrorElementController.eDir.North, MirrorElementController.eDir.East);
+		Mirror(root, "Goal", 700, 600, MirrorElementController.eDir.West, MirrorElementController.eDir.East).victoryElement = true;
+		TestLevels.Calculator(root, Other());
+		var level = Scenes.Add<EasterishMirrorsLevelController>(Scenes.Go("LevelController", root.transform));
+		level.levelToLoadOnCompletion = "EasterishArt";
+		level.objectsToEnableOnSuccess = new GameObject[0];
+	}
+
+	[Fact]
+	public void MirrorsTurnedUntilTheBeamReachesTheGoal()
+	{
+		TestLevels.Play("EasterishMirrors", BuildMirrors);
+		TestLevels.Click(turning);
+		Host.Run(0.5f);
+		Assert.NotNull(GameObject.Find("WrongLightFlare"));
+		TestLevels.Click(turning);
+		Host.Run(0.5f);
+		Assert.NotEqual("easterishart", Profile.currentScene);
+		TestLevels.Click(turning);
+		Host.Run(1f);
+		Assert.NotNull(GameObject.Find("LightFlare"));
+		Assert.Equal("easterishart", Profile.currentScene);
+	}
 }

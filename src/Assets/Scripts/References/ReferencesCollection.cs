@@ -36,6 +36,7 @@ public class ReferencesCollection {
 	public LevelMusicController levelMusicController;
 	public PictureTakerController cameraController;
 	public OneShotAudioController commonAudioController;
+	public GameObject jodie;
 	private int timerBlockadeCounter = 0;
 	private int inputBlockadeCounter = 0;
 
@@ -61,6 +62,7 @@ public class ReferencesCollection {
 		cameraController = (PictureTakerController) GameObject.FindObjectOfType(typeof(PictureTakerController));
 		levelMusicController = (LevelMusicController) GameObject.FindObjectOfType(typeof(LevelMusicController));
 		commonAudioController = (OneShotAudioController) GameObject.Find("CommonAudioController").GetComponent(typeof(OneShotAudioController));
+		jodie = GameObject.Find("Jodie");
 
 		if (levelMusicController != null) {
 			levelMusicController.transform.position = cameraController.transform.position;
