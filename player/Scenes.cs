@@ -81,8 +81,9 @@ public static class Scenes
 		return audio;
 	}
 
+	// the eleventh is the dialogs' typing loop (InGameDialogController)
 	static readonly string[] CommonEvents = { "EnterNameShow", "ButtonClick", "ButtonHover", "ObjectPhotographed", "ObjectCollected", "Failed", "ListDing", "Pencil",
-		"BookArrives", "BookDeparts", "Click", "Hover", "HintReady", "UseHint", "FadeIn", "FadeOut", "DialogLoop", "LevelCompleted" };
+		"BookArrives", "BookDeparts", "DialogLoop", "Hover", "HintReady", "UseHint", "FadeIn", "FadeOut", "Click", "LevelCompleted", "PhoneCall" };
 
 	/// A book whose animation has the clips BookController plays
 	public static GameObject BookPrefab()
@@ -195,7 +196,7 @@ public static class Scenes
 		comics.comics = new[]
 		{
 			new ComicDatabase.ComicDesc { sceneName = "comic 1", chapter = 0, comicName = Loc(8), comicDescription = Loc(9), previewTexture = Tex("comic1Preview") },
-			new ComicDatabase.ComicDesc { sceneName = "comic 2", chapter = 1, comicName = Loc(10), comicDescription = Loc(11), previewTexture = Tex("comic2Preview") },
+			new ComicDatabase.ComicDesc { sceneName = "comic 2", chapter = 1, comicName = Loc(17), comicDescription = Loc(18), previewTexture = Tex("comic2Preview") },
 		};
 
 		var gui = Go("InGameGUI", persistent.transform);
@@ -339,8 +340,8 @@ public static class Scenes
 		var buttons = new List<GameObject>();
 		buttons.Add(GlowButton<MainMenuStartTheGameButton>(root, "StartTheGame", MainMenuGUI3dButton.eBehavior.StartGame, new Rect(362, 250, 300, 60)));
 		buttons.Add(GlowButton<MainMenuQuitButton>(root, "Quit", MainMenuGUI3dButton.eBehavior.Exit, new Rect(412, 610, 200, 50)));
-		buttons.Add(TextButton<MainMenuOptionsButton>(root, "Options", 12, 412, 340));
-		buttons.Add(TextButton<MainMenuHelpButton>(root, "Help", 13, 412, 410));
+		buttons.Add(TextButton<MainMenuOptionsButton>(root, "Options", 80, 412, 340));
+		buttons.Add(TextButton<MainMenuHelpButton>(root, "Help", 16, 412, 410));
 		buttons.Add(TextButton<MainMenuComicBrowserButton>(root, "Comics", 14, 412, 480));
 		buttons.Add(TextButton<MainMenuClickToChangeProfileButton>(root, "ChangeProfile", 15, 412, 540));
 		menu.enableOnCutsceneEnd = buttons.ToArray();

@@ -12,7 +12,7 @@ public class TextShot : MonoBehaviour {
 	float stateChangeTime;
 	
 	float alpha;
-	Rect fullScreenRect;
+	Rect fullScreenRect = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 	
 	void ChangeState( ControlState newState )
 	{

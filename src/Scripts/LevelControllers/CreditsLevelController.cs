@@ -163,6 +163,7 @@ public class CreditsLevelController : NoProgressLevelController {
 			yield return 0.0f;
 		}
 		
-		yield return 0;
+		yield return new WaitForSeconds(3);
+		LevelTransitionsController.references.calculator.CompleteLevel();
 	}
 }

@@ -35,7 +35,7 @@ public class ComicDialogController : InputHandler {
 	bool skipRequest;
 	public static int STRID_LABEL_SKIP = 2;
 	
-	string textDisplayed;
+	string textDisplayed = "";
 	
 	string activeEntry;
 	

@@ -168,6 +168,12 @@ public class WorldMapTravelController : ComicComponent
 		myShotController.ForceSkip();
 	}
 	
+	// The camera follows the avatar from above
+	void SetCameraPosition(Vector3 position)
+	{
+		cameraTransform.position = position + Vector3.up * 1000;
+	}
+	
 	void CreateCityMarkerAtPosition(Vector3 position)
 	{
 		GameObject cityMarker = (GameObject)Instantiate(cityMarkerPrefab, position, Quaternion.identity);

@@ -55,7 +55,7 @@ public class InGamePausePanelDescriptor : PanelDescriptor, IBookOverlay {
 		pauseText								= LocManager.GetTextBySTRID(106);
 		resumeGame								= LocManager.GetTextBySTRID(107);
 		options									= LocManager.GetTextBySTRID(80);
-		help									= LocManager.GetTextBySTRID(13);
+		help									= LocManager.GetTextBySTRID(16);
 		exitTheGame								= LocManager.GetTextBySTRID(75);
 		finishPercentage						= LocManager.GetTextBySTRID(108);
 		playTime								= LocManager.GetTextBySTRID(57);
