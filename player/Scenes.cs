@@ -9,6 +9,7 @@ public static class Scenes
 	{
 		Host.RegisterScene("StartingScene", BuildStartingScene);
 		Host.RegisterScene("MainMenu", BuildMainMenu);
+		Host.RegisterScene("Credits", BuildCredits);
 	}
 
 	// ---- helpers ----
@@ -312,14 +313,10 @@ public static class Scenes
 		penaltyBook.tutorials = new TutorialDescriptor[] { Tutorial<PenalityTutorial>("PenalityTutorial") };
 	}
 
-	// ---- MainMenu ----
-
-	public static void BuildMainMenu()
+	/// What every scene without gameplay holds: one phase without the HUD, and the level's audio
+	static void MenuLevel(GameObject root)
 	{
-		var root = Go("MainMenu");
-
-		var calculatorGo = Go("ObjectsCalculator", root.transform);
-		var calculator = Add<ObjectsCalculator>(calculatorGo);
+		var calculator = Add<ObjectsCalculator>(Go("ObjectsCalculator", root.transform));
 		calculator.showGui = false;
 		calculator.phases = new[] { new ObjectsCalculator.Phase { objectives = Loc(0), ambientClipName = "", controllers = new TriggerController[0] } };
 		calculator.transitionParameters.fadeFromBlackDuration = 0.5f;
@@ -327,6 +324,30 @@ public static class Scenes
 		var audioGo = Go("LevelAudioController", root.transform);
 		Audio(audioGo, "Hover", "Click");
 		Add<LevelAudioController>(audioGo);
+	}
+
+	// ---- Credits ----
+
+	public static void BuildCredits()
+	{
+		var root = Go("Credits");
+		MenuLevel(root);
+		var credits = Add<CreditsLevelController>(Go("CreditsLevelController", root.transform));
+		credits.levelToLoadOnCompletion = "MainMenu";
+		var line = Go("Outline3dText");
+		Renderer(line, "creditsLine");
+		Add<TextMesh>(Go("Text", line.transform));
+		credits.outline3dTextPrefab = Host.Prefab(line);
+		credits.jodieLogoRenderer = Renderer(Go("JodieLogo", root.transform), "jodieLogo");
+	}
+
+	// ---- MainMenu ----
+
+	public static void BuildMainMenu()
+	{
+		var root = Go("MainMenu");
+
+		MenuLevel(root);
 
 		var menuGo = Go("MainMenuController", root.transform);
 		var menu = Add<MainMenuController>(menuGo);

@@ -1,0 +1,244 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Story and media: comics, the world map, music and ambience, credits, and the start at a named scene
+public class StoryTests
+{
+	static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
+
+	static LocObject Loc(int id) { return new LocObject { stringId = id }; }
+
+	/// A comic: a calculator with one phase a shot, and the IntroController that plays them
+	static IntroController Comic(GameObject root, string next, params GameObject[] shots)
+	{
+		var calculator = TestLevels.Calculator(root, System.Array.ConvertAll(shots, s => TestLevels.Phase(ObjectsCalculator.eMechanicType.Other, 0)));
+		calculator.showGui = false;
+		var intro = Scenes.Add<IntroController>(Scenes.Go("IntroController", root.transform));
+		intro.skin = Scenes.Skin("comicSkin");
+		intro.comicShots = shots;
+		intro.levelToLoadOnCompletion = next;
+		return intro;
+	}
+
+	static ComicShotController Shot(GameObject root, string name, bool interactive)
+	{
+		var shot = Scenes.Add<ComicShotController>(Scenes.Go(name, root.transform));
+		shot.isInteractive = interactive;
+		shot.musicEvent = "";
+		shot.ambientEvent = new ComicShotController.AmbientEventDesc();
+		shot.fadeTime = 0.5f;
+		return shot;
+	}
+
+	static ComicDialogController dialog;
+
+	// a dialog shot, then a caption
+	static void BuildComic()
+	{
+		var root = Scenes.Go("Comic 1");
+		var first = Shot(root, "Shot1", false);
+		dialog = Scenes.Add<ComicDialogController>(Scenes.Go("Dialog", first.transform));
+		dialog.skin = Scenes.Skin("dialogSkin");
+		dialog.dialogEntries = new[]
+		{
+			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.drBergen, text = Loc(1510), audioEventOnEndEntry = "" },
+			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.Jodie, text = Loc(1511), audioEventOnEndEntry = "" },
+		};
+		var second = Shot(root, "Shot2", false);
+		var caption = Scenes.Add<TextShot>(second.gameObject);
+		caption.text = Loc(9);
+		caption.myShotController = second;
+		caption.duration = 1f;
+		Comic(root, "GreekPathEntrance", first.gameObject, second.gameObject);
+	}
+
+	static void Skip()
+	{
+		Host.Click(912, 736);
+		Host.Run(1.5f);
+	}
+
+	[Fact]
+	public void ComicPlaysItsDialogsStoresProgressAndLoadsTheNextScene()
+	{
+		TestLevels.Play("Comic 1", BuildComic, false);
+		Assert.True(GameHost.Shows("Dr. Bergen: The world is in peril, Jodie."));
+		Assert.Equal("15_1_bergen02", ((AudioSource)dialog.GetComponent(typeof(AudioSource))).clip.name);
+		Skip();
+		Assert.True(GameHost.Shows("Jodie: Then there is no time to lose."));
+		Skip();
+		Assert.True(GameHost.Shows("How it all began"));
+		Host.Run(6f);
+		Assert.Contains("comic 1", Profile.comicsSeen);
+		Assert.Equal(1, Profile.currentChapter);
+		Assert.Equal("greekpathentrance", Profile.currentScene);
+		Assert.Contains(Host.Log, l => l.Contains("Level 'GreekPathEntrance'"));
+	}
+
+	[Fact]
+	public void EscapeSkipsTheComic()
+	{
+		TestLevels.Play("Comic 1", BuildComic, false);
+		Host.Key(KeyCode.Escape);
+		Host.Run(4f);
+		Assert.False(GameHost.Shows("How it all began"));
+		Assert.Equal("greekpathentrance", Profile.currentScene);
+	}
+
+	// ---- world map ----
+
+	static WorldMapTravelTargetController target;
+	static Transform avatar, destination;
+
+	static Transform Place(GameObject root, string name, float guiX, float guiY)
+	{
+		var go = Scenes.Go(name, root.transform);
+		go.transform.position = Scenes.Ground(guiX, guiY);
+		return go.transform;
+	}
+
+	// the map where the player picks a destination, then the journey there
+	static void BuildMap()
+	{
+		var root = Scenes.Go("Travel to Nepal");
+		var choose = Shot(root, "Choose", true);
+		var travel = Shot(root, "Travel", false);
+		var map = Scenes.Add<WorldMapTravelController>(choose.gameObject);
+		var journey = Scenes.Add<WorldMapTravelController>(travel.gameObject);
+		foreach (var c in new[] { map, journey })
+		{
+			c.skin = Scenes.Skin("mapSkin");
+			c.cameraAttachedObjects = new Transform[0];
+			c.waypoints = new WorldMapTravelController.Waypoint[0];
+			c.overlayTexts = new LocObject[0];
+			c.targets = new WorldMapTravelTargetController[0];
+		}
+		map.myShotController = choose;
+		journey.myShotController = travel;
+		journey.avatarSpeed = 2f;
+		avatar = Place(root, "Avatar", 100, 100);
+		journey.avatarTransform = avatar;
+		journey.cityMarkerPrefab = Host.Prefab(Scenes.Go("CityMarker"));
+
+		var lockerGo = Place(choose.gameObject, "Locked", 300, 600).gameObject;
+		Scenes.Add<MapLocker>(lockerGo).tooltip = Loc(1099998);
+		var targetGo = Place(choose.gameObject, "Tibet", 700, 300).gameObject;
+		Scenes.Add<BoxCollider>(targetGo).size = new Vector3(0.5f, 0.2f, 0.5f);
+		target = Scenes.Add<WorldMapTravelTargetController>(targetGo);
+		target.placeName = Loc(1099997);
+		target.levelToLoad = "IndianTomb";
+		target.travelController = journey;
+		destination = Place(root, "Lhasa", 700, 300);
+		target.waypoints = new[]
+		{
+			new WorldMapTravelController.Waypoint { transform = Place(root, "Delhi", 300, 300), name = Loc(1099996) },
+			new WorldMapTravelController.Waypoint { transform = destination, name = Loc(1099997) },
+		};
+		map.targets = new[] { target };
+		Comic(root, "", choose.gameObject, travel.gameObject);
+	}
+
+	static Vector2 OnScreen(Transform t)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(t.position);
+		return new Vector2(s.x, 768 - s.y);
+	}
+
+	[Fact]
+	public void TheAvatarTravelsToTheClickedDestination()
+	{
+		TestLevels.Play("Travel to Nepal", BuildMap, false);
+		Vector2 locker = OnScreen(((MapLocker)Object.FindObjectOfType(typeof(MapLocker))).transform);
+		Host.MouseMove(locker.x, locker.y);
+		Host.Run(0.5f);
+		Assert.True(GameHost.Shows("The sandy steppe"));
+
+		Vector2 p = OnScreen(target.transform);
+		Host.Click(p.x, p.y);
+		Host.Run(1f);
+		Assert.True(Vector3.Distance(avatar.position, destination.position) > 1f);
+		Host.Run(6f);
+		Assert.True(Vector3.Distance(avatar.position, destination.position) < 0.2f);
+		Assert.Equal("indiantomb", Profile.currentScene);
+	}
+
+	// ---- music and ambience ----
+
+	static AudioSource music;
+
+	static void BuildMusicLevel()
+	{
+		var root = Scenes.Go("GreekPool");
+		var item = TestLevels.Item(root, 61, 0, 300, 300);
+		var phase = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, item);
+		phase.ambientClipName = "Temple";
+		TestLevels.Calculator(root, phase);
+		var musicGo = Scenes.Go("LevelMusicController", root.transform);
+		music = Scenes.Add<AudioSource>(musicGo);
+		Scenes.Add<LevelMusicController>(musicGo).musicClips = new[] { new LevelMusicController.MusicTrackProperties { musicTrackClipName = "Greece", afterSilenceDuration = 60f } };
+		Scenes.Add<GreekPoolLevelController>(Scenes.Go("LevelController", root.transform));
+	}
+
+	static AudioSource Ambience()
+	{
+		var sources = (AudioSource[])Object.FindObjectsOfType(typeof(AudioSource));
+		return System.Array.Find(sources, s => s.clip != null && s.clip.name == "Temple");
+	}
+
+	[Fact]
+	public void MusicAndAmbienceFollowTheProfilesVolumes()
+	{
+		TestLevels.Play("GreekPool", BuildMusicLevel);
+		Host.Run(4f);
+		Assert.Equal("Greece", music.clip.name);
+		Assert.Equal(0.8f, music.volume, 2);
+		Assert.Equal(0.8f, Ambience().volume, 2);
+
+		// pause, options: lower the music and the ambience, apply, resume
+		Host.Key(KeyCode.Escape);
+		Host.Run(2f);
+		Host.Click(310, 350);
+		Host.Run(2f);
+		Host.Click(130 + 370 * 0.3f, 325);
+		Host.Click(130 + 370 * 0.4f, 420);
+		Host.Click(704, 646);
+		Host.Run(2f);
+		Host.Click(310, 280);
+		Host.Run(2f);
+		Assert.Equal(0.3f, music.volume, 2);
+		Assert.Equal(0.4f, Ambience().volume, 2);
+	}
+
+	[Fact]
+	public void CreditsFromTheOptionsPanelRollAndReturnToTheMenu()
+	{
+		GameHost.BootWithProfile("Bob");
+		Host.Click(512, 360);
+		Host.Run(2f);
+		Host.Click(700, 286);
+		Host.Run(4f);
+		Assert.Equal("Credits", Application.loadedLevelName);
+		Host.Run(100f);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LevelTxtStartsTheGameAtItsScene()
+	{
+		GameHost.BootWithProfile("Bob");
+		string file = Path.Combine(Application.dataPath, "level.txt");
+		File.WriteAllText(file, "GreekPool\n");
+		try
+		{
+			GameHost.Start();
+			Host.RegisterScene("GreekPool", BuildMusicLevel);
+			Host.Run(8f);
+			Assert.Equal("GreekPool", Application.loadedLevelName);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+}
