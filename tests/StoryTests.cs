@@ -86,6 +86,59 @@ public class StoryTests
 		Assert.Equal("greekpathentrance", Profile.currentScene);
 	}
 
+	// ---- dialogs in levels ----
+
+	static FotoTriggerController item;
+
+	static InGameDialogController.DialogEntry Line(int text, InGameDialogController.eActorName speaker, string left, string right)
+	{
+		return new InGameDialogController.DialogEntry
+		{
+			text = Loc(text), speakerName = speaker,
+			leftActor = new InGameDialogController.Actor { image = left == null ? null : Scenes.Tex(left, 200, 300) },
+			rightActor = new InGameDialogController.Actor { image = right == null ? null : Scenes.Tex(right, 200, 300) },
+		};
+	}
+
+	static void BuildDialogLevel()
+	{
+		var root = Scenes.Go("GreekTemple");
+		item = TestLevels.Item(root, 61, 0, 300, 300);
+		var phase = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, item);
+		phase.onStartDialog = Scenes.Add<InGameDialogController>(Scenes.Go("StartDialog", root.transform));
+		phase.onStartDialog.animations = new InGameDialogController.Animation[4];
+		phase.onStartDialog.dialogEntries = new[]
+		{
+			Line(1511, InGameDialogController.eActorName.Jodie, "jodie", null),
+			Line(1510, InGameDialogController.eActorName.Robin, "jodie", "robin"),
+		};
+		TestLevels.Calculator(root, phase);
+		Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
+	}
+
+	static Rect Drawn(string texture)
+	{
+		return Host.Screen.Find(d => d.texture == texture).rect;
+	}
+
+	[Fact]
+	public void LevelDialogShowsItsAvatarsAndAdvances()
+	{
+		TestLevels.Play("GreekTemple", BuildDialogLevel);
+		Host.Run(2f);
+		Assert.True(GameHost.Shows("Jodie: Then there is no time to lose."));
+		Assert.Equal(0f, Drawn("jodie").x);
+		Skip();
+		Assert.True(GameHost.Shows("Robin: The world is in peril, Jodie."));
+		Assert.Equal(1024f - 200f, Drawn("robin").x);
+		Skip();
+		Host.Run(2f);
+		Assert.False(GameHost.ShowsTexture("jodie"));
+		TestLevels.Click(item);
+		Host.Run(3f);
+		Assert.True(item.IsFound());
+	}
+
 	// ---- world map ----
 
 	static WorldMapTravelTargetController target;

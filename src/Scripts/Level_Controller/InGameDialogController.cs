@@ -93,8 +93,8 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 	private string activeEntry;
 
 	private float alpha;
-	private Rect r;
-	private Rect r2;
+	private Rect r = new Rect(Constants.INCBOBBLE_TEXTCHAT_LEFT, Constants.INCBOBBLE_TEXTCHAT_TOP, Constants.INCBOBBLE_TEXTCHAT_WIDTH, Constants.INCBOBBLE_TEXTCHAT_HEIGHT);
+	private Rect r2 = new Rect(Constants.INCBOBBLE_TEXTCHAT_SKIP_LEFT, Constants.INCBOBBLE_TEXTCHAT_SKIP_TOP, Constants.INCBOBBLE_TEXTCHAT_SKIP_WIDTH, Constants.INCBOBBLE_TEXTCHAT_SKIP_HEIGHT);
 
 	private int counter;
 
@@ -332,10 +332,11 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 	public IEnumerator ShowAvatar(AvatarParams avatarParams)
 	{
 		int actorIndex = (avatarParams.whereToDock == eDock.Left) ? 0 : 1;
+		avatarRect[actorIndex] = new Rect(0, 768 - avatarParams.actor.image.height, avatarParams.actor.image.width, avatarParams.actor.image.height);
 
 		float initial;
 		float final;
-		if(avatarParams.whereToDock == eDock.Left)
+		if(avatarParams.whereToDock == eDock.Right)
 		{
 			initial = 1024;
 			final = 1024 - avatarRect[actorIndex].width;
@@ -355,11 +356,11 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 		float cur;
 		while(fc.DoLoop(Time.deltaTime))
 		{
-			cur = Mathf.Lerp(final, initial, fc.GetFactorValue());
+			cur = Mathf.Lerp(initial, final, fc.GetFactorValue());
 			avatarRect[actorIndex].x = cur;
 			yield return 0;
 		}
-		avatarRect[actorIndex].x = initial;
+		avatarRect[actorIndex].x = final;
 		avatarTexture[actorIndex] = avatarParams.actor.image;
 		SetupAnimations();
 		yield break;
