@@ -349,6 +349,14 @@ public static class Scenes
 
 		MenuLevel(root);
 
+		// the start button starts before the menu hides it until the intro ends: it waits for the level's start to take keys
+		var start = GlowButton<MainMenuStartTheGameButton>(root, "StartTheGame", MainMenuGUI3dButton.eBehavior.StartGame, new Rect(362, 250, 300, 60));
+		var selector = Add<LevelSelector>(Go("LevelSelector", root.transform));
+		selector.enabled = false;
+		selector.scenes = new[] { "MainMenu", "Credits", "Comic 1" };
+		selector.style = Skin("levelSelectorSkin");
+		((MainMenuStartTheGameButton)start.GetComponent(typeof(MainMenuStartTheGameButton))).levelSelector = selector;
+
 		var menuGo = Go("MainMenuController", root.transform);
 		var menu = Add<MainMenuController>(menuGo);
 		menu.cliff = Go("Cliff", root.transform).transform;
@@ -359,7 +367,7 @@ public static class Scenes
 		menu.roadSign = Go("RoadSign", root.transform).transform;
 
 		var buttons = new List<GameObject>();
-		buttons.Add(GlowButton<MainMenuStartTheGameButton>(root, "StartTheGame", MainMenuGUI3dButton.eBehavior.StartGame, new Rect(362, 250, 300, 60)));
+		buttons.Add(start);
 		buttons.Add(GlowButton<MainMenuQuitButton>(root, "Quit", MainMenuGUI3dButton.eBehavior.Exit, new Rect(412, 610, 200, 50)));
 		buttons.Add(TextButton<MainMenuOptionsButton>(root, "Options", 80, 412, 340));
 		buttons.Add(TextButton<MainMenuHelpButton>(root, "Help", 16, 412, 410));

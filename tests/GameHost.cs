@@ -24,6 +24,7 @@ public static class GameHost
 		LevelTransitionsController.references = new ReferencesCollection();
 		InputHandler.modalsActive = 0;
 		InGameGUI.modalPanelsActive = 0;
+		LevelTransitionsController.cheatsEnabled = false;
 		Scenes.Register();
 		Host.LoadScene("StartingScene");
 	}

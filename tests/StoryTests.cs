@@ -294,4 +294,73 @@ public class StoryTests
 			File.Delete(file);
 		}
 	}
+
+	[Fact]
+	public void LoadingScreenNamesThePlace()
+	{
+		GameHost.BootWithProfile("Bob");
+		TestLevels.Register("GreekPool", BuildMusicLevel);
+		var levels = LevelsDatabase.instance;
+		levels.levels = new[] { levels.levels[0], new LevelsDatabase.LevelDesc { sceneName = "greekpool", placeName = Loc(1150000) } };
+		Host.Click(512, 280);
+		Host.Run(1f);
+		Host.Click(570, 430);
+		Host.Run(0.5f);
+		var label = Host.Screen.FindLast(d => d.text == "The monastery");
+		Assert.NotNull(label);
+		Assert.Equal(1024f, label.rect.width);
+	}
+
+	// ---- cursor ----
+
+	static void BuildCursorLevel()
+	{
+		var root = Scenes.Go("ChineseDifferences");
+		var first = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, TestLevels.Item(root, 61, 0, 300, 300));
+		first.cursorType = CursorController.CursorType.MirrorCursor;
+		var second = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, TestLevels.Item(root, 62, 1, 600, 500));
+		second.cursorType = CursorController.CursorType.ClonedCursor;
+		second.horizontalCursorDivider = 0.2f;
+		TestLevels.Calculator(root, first, second);
+		Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
+	}
+
+	static float[] CursorsX()
+	{
+		var all = (GameObject[])Object.FindObjectsOfType(typeof(GameObject));
+		return System.Array.ConvertAll(System.Array.FindAll(all, g => g.name.StartsWith("MirrorCursor")), g => g.transform.position.x);
+	}
+
+	[Fact]
+	public void CursorFollowsEachPhasesSetting()
+	{
+		TestLevels.Play("ChineseDifferences", BuildCursorLevel);
+		Host.MouseMove(300 + 20, 300 + 20);
+		Host.Run(0.5f);
+		float x = Scenes.Ground(320, 320).x;
+		Assert.Equal(new[] { -x }, CursorsX());
+
+		Host.Click(320, 320);
+		Host.Run(6f);
+		Host.MouseMove(320, 320);
+		Host.Run(0.5f);
+		var xs = CursorsX();
+		System.Array.Sort(xs);
+		Assert.Equal(x - 2f, xs[0], 2);
+		Assert.Equal(x + 2f, xs[1], 2);
+	}
+
+	[Fact]
+	public void CheatKeysOpenTheLevelSelector()
+	{
+		GameHost.BootWithProfile("Bob");
+		for (int i = 0; i < 3; i++) Host.Key(KeyCode.Alpha6, '6');
+		Assert.True(LevelTransitionsController.cheatsEnabled);
+		Host.Key(KeyCode.Space, ' ');
+		Host.Run(0.5f);
+		Assert.True(GameHost.Shows("Jodie Drake and The World in Peril"));
+		Host.Click(80, 85);
+		Host.Run(4f);
+		Assert.Equal("Credits", Application.loadedLevelName);
+	}
 }

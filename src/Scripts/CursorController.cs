@@ -128,7 +128,7 @@ public class CursorController : MonoBehaviour
 	void OnPhaseSwitched(int phase)
 	{
 		CursorController.CursorType cType = LevelTransitionsController.references.calculator.GetCursorType(phase);
-		float hDivider = LevelTransitionsController.references.calculator.GetHorizontalCursorDivider(0);
+		float hDivider = LevelTransitionsController.references.calculator.GetHorizontalCursorDivider(phase);
 		SetCursorType(cType, hDivider);
 	}
 

@@ -56,6 +56,14 @@ public class ProgressBarController : MonoBehaviour
 	
 	void Awake(){
 		instance = this;
+		fadeTime = 0.5f;
+		barWidth = frameTexture.width;
+		barHeight = frameTexture.height;
+		fullScreenRect = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
+		rect1 = new Rect(512 - barWidth / 2, 700, barWidth, barHeight);
+		rect2 = new Rect(512 - barWidth / 2, 700, 40, barHeight);
+		rect3 = rect1;
+		loadingTextRect = new Rect(0, 650, Constants.screenWidth, 40);
 	}
 	
 	void ChangeState(ControlState newState){
