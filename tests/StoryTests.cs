@@ -32,12 +32,15 @@ public class StoryTests
 	}
 
 	static ComicDialogController dialog;
+	static bool theEnd;
 
-	// a dialog shot, then a caption
+	// a dialog shot with its music, then a caption
 	static void BuildComic()
 	{
 		var root = Scenes.Go("Comic 1");
 		var first = Shot(root, "Shot1", false);
+		first.musicEvent = "Theme";
+		Scenes.Add<ComicMusicController>(Scenes.Go("ComicMusic", root.transform)).musicTracks = new[] { new ComicMusicController.MusicSample { name = "Theme", clipName = "Greece" } };
 		dialog = Scenes.Add<ComicDialogController>(Scenes.Go("Dialog", first.transform));
 		dialog.skin = Scenes.Skin("dialogSkin");
 		dialog.dialogEntries = new[]
@@ -45,6 +48,14 @@ public class StoryTests
 			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.drBergen, text = Loc(1510), audioEventOnEndEntry = "" },
 			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.Jodie, text = Loc(1511), audioEventOnEndEntry = "" },
 		};
+		if (theEnd)
+		{
+			var end = Scenes.Go("TheEnd", root.transform);
+			Scenes.Renderer(end, "theEnd");
+			var fireworks = Scenes.Add<TheEndAnimation>(end);
+			fireworks.myEmitter = fireworks.fireWorks1 = fireworks.fireWorks2 = fireworks.fireWorks3 = fireworks.fireWorks4 = Scenes.Add<ParticleEmitter>(end);
+			dialog.dialogEntries[1].animation = fireworks;
+		}
 		var second = Shot(root, "Shot2", false);
 		var caption = Scenes.Add<TextShot>(second.gameObject);
 		caption.text = Loc(9);
@@ -65,6 +76,7 @@ public class StoryTests
 		TestLevels.Play("Comic 1", BuildComic, false);
 		Assert.True(GameHost.Shows("Dr. Bergen: The world is in peril, Jodie."));
 		Assert.Equal("15_1_bergen02", ((AudioSource)dialog.GetComponent(typeof(AudioSource))).clip.name);
+		Assert.True(System.Array.Exists((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.isPlaying && a.clip != null && a.clip.name == "Greece"));
 		Skip();
 		Assert.True(GameHost.Shows("Jodie: Then there is no time to lose."));
 		Skip();
@@ -74,6 +86,23 @@ public class StoryTests
 		Assert.Equal(1, Profile.currentChapter);
 		Assert.Equal("greekpathentrance", Profile.currentScene);
 		Assert.Contains(Host.Log, l => l.Contains("Level 'GreekPathEntrance'"));
+	}
+
+	[Fact]
+	public void TheEndShowsTheCongratulationsThenTheComicGoesOn()
+	{
+		theEnd = true;
+		TestLevels.Play("Comic 1", BuildComic, false);
+		theEnd = false;
+		Skip();
+		Host.Run(1f);
+		Skip();
+		Host.Run(9f);
+		Assert.True(GameHost.Shows("You have saved the world!"));
+		Host.Click(512, 100);
+		Host.Run(3f);
+		Assert.False(GameHost.Shows("You have saved the world!"));
+		Assert.True(GameHost.Shows("How it all began"));
 	}
 
 	[Fact]
