@@ -110,7 +110,10 @@ public class LevelTests
 		Host.Run(6f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 
-		// continue: phase 2 with its item, the found ones gone
+		// the next start continues from the saved profile: phase 2 with its item, the found ones gone
+		GameHost.Start();
+		Host.RegisterScene("GreekTemple", BuildTemple);
+		Host.Run(4f);
 		Host.Click(512, 280);
 		Host.Run(6f);
 		Assert.Equal("GreekTemple", Application.loadedLevelName);
