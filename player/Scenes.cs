@@ -135,7 +135,18 @@ public static class Scenes
 		return d;
 	}
 
-	static LocObject Loc(int id) { return new LocObject { stringId = id }; }
+	/// A tutorial book with one page, shown by the scene's own code
+	public static TutorialBookController TutorialBook<T>(string name, Transform parent) where T : TutorialDescriptor
+	{
+		var go = Go(name, parent);
+		Audio(go, "BookArrives", "BookDeparts", "Click");
+		var book = Add<TutorialBookController>(go);
+		book.bookPrefab = BookPrefab();
+		book.tutorials = new TutorialDescriptor[] { Tutorial<T>(typeof(T).Name) };
+		return book;
+	}
+
+	public static LocObject Loc(int id) { return new LocObject { stringId = id }; }
 
 	// ---- StartingScene ----
 
@@ -306,11 +317,7 @@ public static class Scenes
 		var glow = Go("ClockGlow");
 		Renderer(glow, "clockGlow");
 		timer.guiClockGlowPrefab = Host.Prefab(glow);
-		var penalty = Go("PenalityTutorialBook", clock.transform);
-		Audio(penalty, "BookArrives", "BookDeparts", "Click");
-		var penaltyBook = Add<TutorialBookController>(penalty);
-		penaltyBook.bookPrefab = BookPrefab();
-		penaltyBook.tutorials = new TutorialDescriptor[] { Tutorial<PenalityTutorial>("PenalityTutorial") };
+		TutorialBook<PenalityTutorial>("PenalityTutorialBook", clock.transform);
 	}
 
 	/// What every scene without gameplay holds: one phase without the HUD, and the level's audio

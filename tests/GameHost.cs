@@ -34,6 +34,8 @@ public static class GameHost
 		get { return Path.Combine(ConfigDir, "Example Studio", "Jodie Drake and The World in Peril"); }
 	}
 
+	public static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
+
 	public static bool Shows(string text)
 	{
 		return Host.Screen.Exists(d => d.text != null && d.text.Contains(text));

@@ -5,16 +5,14 @@ using Xunit;
 public class LevelTests
 {
 	static FotoTriggerController[] items;
-	static ObjectsCalculator.eMechanicType hud;
-	static float timeLimit;
 
 	// two phases: two items, then one; a tutorial book at the start
-	static void BuildTemple()
+	static void BuildTemple(ObjectsCalculator.eMechanicType hud, float timeLimit)
 	{
 		var root = Scenes.Go("GreekTemple");
 		items = new[] { TestLevels.Item(root, 61, 0, 200, 300), TestLevels.Item(root, 62, 1, 600, 500), TestLevels.Item(root, 63, 2, 400, 200) };
 		var first = TestLevels.Phase(hud, 29, items[0], items[1]);
-		first.tutorial = TestLevels.Tutorial<ItemListTutorial>(root);
+		first.tutorial = Scenes.TutorialBook<ItemListTutorial>("TutorialBook", root.transform);
 		var calculator = TestLevels.Calculator(root, first, TestLevels.Phase(hud, 34, items[2]));
 		calculator.levelTimeLimit = timeLimit;
 		if (hud == ObjectsCalculator.eMechanicType.Shapes)
@@ -26,8 +24,6 @@ public class LevelTests
 		var level = Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
 		level.onStageCompletedPicture = Scenes.Tex("templeCompleted", 512, 384);
 	}
-
-	static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
 
 	static void Find(FotoTriggerController item)
 	{
@@ -49,9 +45,7 @@ public class LevelTests
 	[Fact]
 	public void ItemsPhasesHintPauseResumeAndCompletion()
 	{
-		hud = ObjectsCalculator.eMechanicType.ItemList;
-		timeLimit = 120f;
-		TestLevels.Play("GreekTemple", BuildTemple);
+		TestLevels.Play("GreekTemple", () => BuildTemple(ObjectsCalculator.eMechanicType.ItemList, 120f));
 		Assert.Equal("GreekTemple", Application.loadedLevelName);
 		CloseTutorial();
 		Assert.True(GameHost.Shows("GAME DESIGN") && GameHost.Shows("PROGRAMMING"));
@@ -66,7 +60,7 @@ public class LevelTests
 		Assert.True(ProfilesDatabase.instance.IsItemFound(0));
 		Find(items[1]);
 		Host.Run(3f);
-		Assert.Equal(1, Profile.currentPhase);
+		Assert.Equal(1, GameHost.Profile.currentPhase);
 		Assert.True(GameHost.Shows("ART"));
 
 		// three quick miss-clicks speed up the clock and show the penalty tutorial
@@ -83,7 +77,7 @@ public class LevelTests
 		Host.Click(964, 708);
 		Host.Run(0.5f);
 		Assert.True(particles.particleCount > 0);
-		Assert.True(Profile.hintLevel < 0.1f);
+		Assert.True(GameHost.Profile.hintLevel < 0.1f);
 
 		// pause: resume, then options and help, then exit to the main menu after confirming
 		Host.Key(KeyCode.Escape);
@@ -112,7 +106,7 @@ public class LevelTests
 
 		// the next start continues from the saved profile: phase 2 with its item, the found ones gone
 		GameHost.Start();
-		Host.RegisterScene("GreekTemple", BuildTemple);
+		Host.RegisterScene("GreekTemple", () => BuildTemple(ObjectsCalculator.eMechanicType.ItemList, 120f));
 		Host.Run(4f);
 		Host.Click(512, 280);
 		Host.Run(6f);
@@ -124,15 +118,13 @@ public class LevelTests
 		Assert.True(GameHost.ShowsTexture("templeCompleted"));
 		Host.Run(6f);
 		Assert.Contains(Host.Log, l => l.Contains("Level 'GreekJigsaw'"));
-		Assert.Equal("greekjigsaw", Profile.currentScene);
+		Assert.Equal("greekjigsaw", GameHost.Profile.currentScene);
 	}
 
 	[Fact]
 	public void TimeRunsOutAndRestartReloads()
 	{
-		hud = ObjectsCalculator.eMechanicType.ItemList;
-		timeLimit = 8f;
-		TestLevels.Play("GreekTemple", BuildTemple);
+		TestLevels.Play("GreekTemple", () => BuildTemple(ObjectsCalculator.eMechanicType.ItemList, 8f));
 		CloseTutorial();
 		Find(items[0]);
 		Host.Run(8f);
@@ -149,15 +141,13 @@ public class LevelTests
 	[InlineData(ObjectsCalculator.eMechanicType.ItemCounter)]
 	public void OtherHudsCollectTheirItems(ObjectsCalculator.eMechanicType type)
 	{
-		hud = type;
-		timeLimit = 120f;
-		TestLevels.Play("GreekTemple", BuildTemple);
+		TestLevels.Play("GreekTemple", () => BuildTemple(type, 120f));
 		CloseTutorial(true);
 		if (type == ObjectsCalculator.eMechanicType.ItemCounter) Assert.True(GameHost.Shows("2"));
 		Find(items[0]);
 		Find(items[1]);
 		Host.Run(3f);
-		Assert.Equal(1, Profile.currentPhase);
+		Assert.Equal(1, GameHost.Profile.currentPhase);
 	}
 
 	[Fact]

@@ -5,13 +5,6 @@ using Xunit;
 // The puzzle kinds, each in a small level built in code, solved by the clicks and drags a player makes
 public class PuzzleTests
 {
-	static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
-
-	static GameObject Root(string name)
-	{
-		return Scenes.Go(name);
-	}
-
 	static ObjectsCalculator.Phase Other(params TriggerController[] controllers)
 	{
 		return TestLevels.Phase(ObjectsCalculator.eMechanicType.Other, 29, controllers);
@@ -28,13 +21,13 @@ public class PuzzleTests
 
 	static void BuildGates()
 	{
-		var root = Root("AztecGates");
+		var root = Scenes.Go("AztecGates");
 		differences.Clear();
 		for (int d = 0; d < 2; d++)
 		{
 			var go = Scenes.Go("Difference" + d, root.transform);
 			var difference = Scenes.Add<DifferenceTriggerController>(go);
-			difference.objectName = new LocObject { stringId = 61 + d };
+			difference.objectName = Scenes.Loc(61 + d);
 			difference.objectId = d;
 			if (d == 0) difference.differenceDrawing = Part(root, "Drawing0").gameObject;
 			foreach (float x in new[] { 200f, 700f })
@@ -71,7 +64,7 @@ public class PuzzleTests
 		TestLevels.Click(differences[1].transform.FindChild("Right"));
 		Host.Run(4f);
 		Assert.True(differences[1].IsFound());
-		Assert.Equal("azteccliff", Profile.currentScene);
+		Assert.Equal("azteccliff", GameHost.Profile.currentScene);
 		Assert.DoesNotContain(Host.Log, l => l.Contains("NullReferenceException"));
 		Host.Run(20f);
 		Assert.Contains(Host.Log, l => l.Contains("Level 'AztecCliff'"));
@@ -83,7 +76,7 @@ public class PuzzleTests
 
 	static void BuildMatchTwo()
 	{
-		var root = Root("GreekMatchTwo");
+		var root = Scenes.Go("GreekMatchTwo");
 		var collectorGo = Scenes.Go("Switches", root.transform);
 		switches.Clear();
 		for (int i = 0; i < 4; i++)
@@ -91,7 +84,7 @@ public class PuzzleTests
 			var go = Scenes.Go("Switch" + i, collectorGo.transform);
 			Scenes.Clickable(go, 200 + 160 * i, 300, 100, 100);
 			var s = Scenes.Add<Match2Switch>(go);
-			s.objectName = new LocObject { stringId = 61 + i };
+			s.objectName = Scenes.Loc(61 + i);
 			s.objectId = i;
 			s.switchType = Match2Switch.eSwitchType.Match2;
 			s.symbolRenderer = Part(go, "Symbol");
@@ -145,7 +138,7 @@ public class PuzzleTests
 		Host.Run(0.5f);
 		TestLevels.Click(other.myPair);
 		Host.Run(3f);
-		Assert.Equal("greekcliff", Profile.currentScene);
+		Assert.Equal("greekcliff", GameHost.Profile.currentScene);
 	}
 
 	// ---- jigsaw ----
@@ -155,7 +148,7 @@ public class PuzzleTests
 
 	static void BuildJigsaw()
 	{
-		var root = Root("EgyptianJigsaw");
+		var root = Scenes.Go("EgyptianJigsaw");
 		var organizer = Scenes.Go("Puzzle", root.transform);
 		pieces.Clear();
 		for (int k = 0; k < 20; k++)
@@ -166,7 +159,7 @@ public class PuzzleTests
 			Scenes.Renderer(go, "piece" + k);
 			Scenes.Add<BoxCollider>(go).size = new Vector3(PieceSize, 0.1f, PieceSize);
 			var piece = Scenes.Add<PuzzleElementController>(go);
-			piece.objectName = new LocObject { stringId = 0 };
+			piece.objectName = Scenes.Loc(0);
 			foreach (var slot in new[] { "SlotN", "SlotS", "SlotE", "SlotW" })
 			{
 				var s = Scenes.Go(slot, go.transform);
@@ -207,7 +200,7 @@ public class PuzzleTests
 		var group = GameObject.Find("Programatically Created PuzzleGroup");
 		Assert.Equal(20, group.transform.GetChildCount());
 		Host.Run(2f);
-		Assert.Equal("egyptianart", Profile.currentScene);
+		Assert.Equal("egyptianart", GameHost.Profile.currentScene);
 	}
 
 	// ---- pipes ----
@@ -239,7 +232,7 @@ public class PuzzleTests
 	// source - A - B - victory in a row, C under B; B's corner and C's straight pipe are to be swapped
 	static void BuildFlow()
 	{
-		var root = Root("GreekFlow");
+		var root = Scenes.Go("GreekFlow");
 		var source = (FlowStaticPipeController)Slot<FlowStaticPipeController>(root, "Source", 0, 0);
 		source.waterRenderer = Part(source.gameObject, "SourceWater");
 		var a = Slot<FlowSlotController>(root, "A", 1, 0);
@@ -285,7 +278,7 @@ public class PuzzleTests
 		Host.Run(1f);
 		Assert.Equal(corner, slots[3].myPipe);
 		Host.Run(3f);
-		Assert.Equal("greekpool", Profile.currentScene);
+		Assert.Equal("greekpool", GameHost.Profile.currentScene);
 	}
 
 	// ---- labyrinth ----
@@ -295,7 +288,7 @@ public class PuzzleTests
 
 	static void BuildLabyrinth()
 	{
-		var root = Root("GreekLabirynth");
+		var root = Scenes.Go("GreekLabirynth");
 		var player = Scenes.Go("Player", root.transform);
 		player.transform.position = Scenes.Ground(200, 384);
 		Scenes.Add<Rigidbody>(player);
@@ -333,7 +326,7 @@ public class PuzzleTests
 		Assert.True(Alpha(stone.renderers[0]) > 0.9f);
 		TestLevels.Click(exit);
 		Host.Run(4f);
-		Assert.Equal("return from greece comic", Profile.currentScene);
+		Assert.Equal("return from greece comic", GameHost.Profile.currentScene);
 	}
 
 	// ---- balance ----
@@ -369,7 +362,7 @@ public class PuzzleTests
 	// two scales: 2 and 1 on the left, 1 on the right
 	static void BuildBalance()
 	{
-		var root = Root("AncientCityBalance");
+		var root = Scenes.Go("AncientCityBalance");
 		scales = new[] { Scale(root, "Left", 300, Weight(2), Weight(1)), Scale(root, "Right", 700, Weight(1)) };
 		TestLevels.Calculator(root, Other());
 		var level = Scenes.Add<AncientCityBalanceLevelController>(Scenes.Go("LevelController", root.transform));
@@ -393,7 +386,7 @@ public class PuzzleTests
 		Move(scales[0], 2, scales[1]);
 		Assert.Equal(1f, scales[0].GetMyWeight());
 		Assert.Equal(3f, scales[1].GetMyWeight());
-		Assert.NotEqual("ancientcityfreerobin", Profile.currentScene);
+		Assert.NotEqual("ancientcityfreerobin", GameHost.Profile.currentScene);
 
 		// dropped off any scale, a weight goes back to its slot
 		var w = (WeightController)scales[1].GetComponentInChildren(typeof(WeightController));
@@ -406,7 +399,7 @@ public class PuzzleTests
 		Move(scales[0], 1, scales[1]);
 		Assert.Equal(2f, scales[1].GetMyWeight());
 		Host.Run(2f);
-		Assert.Equal("ancientcityfreerobin", Profile.currentScene);
+		Assert.Equal("ancientcityfreerobin", GameHost.Profile.currentScene);
 		Host.Run(12f);
 		Assert.Equal(0f, Alpha(w.GetComponentInChildren(typeof(MeshRenderer))));
 	}
@@ -438,7 +431,7 @@ public class PuzzleTests
 	// light from the west; the first mirror must turn it south to the second, which sends it east to the goal
 	static void BuildMirrors()
 	{
-		var root = Root("EasterishMirrors");
+		var root = Scenes.Go("EasterishMirrors");
 		var light = Scenes.Add<LightController>(Scenes.Go("LightController", root.transform));
 		light.lightSourceTransform = Scenes.Go("Source", root.transform).transform;
 		light.lightSourceTransform.position = Scenes.Ground(100, 400) + Vector3.up * 0.5f;
@@ -463,10 +456,10 @@ public class PuzzleTests
 		Assert.NotNull(GameObject.Find("WrongLightFlare"));
 		TestLevels.Click(turning);
 		Host.Run(0.5f);
-		Assert.NotEqual("easterishart", Profile.currentScene);
+		Assert.NotEqual("easterishart", GameHost.Profile.currentScene);
 		TestLevels.Click(turning);
 		Host.Run(1f);
 		Assert.NotNull(GameObject.Find("LightFlare"));
-		Assert.Equal("easterishart", Profile.currentScene);
+		Assert.Equal("easterishart", GameHost.Profile.currentScene);
 	}
 }

@@ -5,10 +5,6 @@ using Xunit;
 // Story and media: comics, the world map, music and ambience, credits, and the start at a named scene
 public class StoryTests
 {
-	static ProfileDesc Profile { get { return ProfilesDatabase.instance.GetActiveProfile(); } }
-
-	static LocObject Loc(int id) { return new LocObject { stringId = id }; }
-
 	/// A comic: a calculator with one phase a shot, and the IntroController that plays them
 	static IntroController Comic(GameObject root, string next, params GameObject[] shots)
 	{
@@ -32,10 +28,9 @@ public class StoryTests
 	}
 
 	static ComicDialogController dialog;
-	static bool theEnd;
 
 	// a dialog shot with its music, then a caption
-	static void BuildComic()
+	static void BuildComic(bool theEnd)
 	{
 		var root = Scenes.Go("Comic 1");
 		var first = Shot(root, "Shot1", false);
@@ -45,8 +40,8 @@ public class StoryTests
 		dialog.skin = Scenes.Skin("dialogSkin");
 		dialog.dialogEntries = new[]
 		{
-			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.drBergen, text = Loc(1510), audioEventOnEndEntry = "" },
-			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.Jodie, text = Loc(1511), audioEventOnEndEntry = "" },
+			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.drBergen, text = Scenes.Loc(1510), audioEventOnEndEntry = "" },
+			new ComicDialogController.DialogEntry { speakerName = ComicDialogController.eActorName.Jodie, text = Scenes.Loc(1511), audioEventOnEndEntry = "" },
 		};
 		if (theEnd)
 		{
@@ -58,7 +53,7 @@ public class StoryTests
 		}
 		var second = Shot(root, "Shot2", false);
 		var caption = Scenes.Add<TextShot>(second.gameObject);
-		caption.text = Loc(9);
+		caption.text = Scenes.Loc(9);
 		caption.myShotController = second;
 		caption.duration = 1f;
 		Comic(root, "GreekPathEntrance", first.gameObject, second.gameObject);
@@ -73,7 +68,7 @@ public class StoryTests
 	[Fact]
 	public void ComicPlaysItsDialogsStoresProgressAndLoadsTheNextScene()
 	{
-		TestLevels.Play("Comic 1", BuildComic, false);
+		TestLevels.Play("Comic 1", () => BuildComic(false), false);
 		Assert.True(GameHost.Shows("Dr. Bergen: The world is in peril, Jodie."));
 		Assert.Equal("15_1_bergen02", ((AudioSource)dialog.GetComponent(typeof(AudioSource))).clip.name);
 		Assert.True(System.Array.Exists((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.isPlaying && a.clip != null && a.clip.name == "Greece"));
@@ -82,18 +77,16 @@ public class StoryTests
 		Skip();
 		Assert.True(GameHost.Shows("How it all began"));
 		Host.Run(6f);
-		Assert.Contains("comic 1", Profile.comicsSeen);
-		Assert.Equal(1, Profile.currentChapter);
-		Assert.Equal("greekpathentrance", Profile.currentScene);
+		Assert.Contains("comic 1", GameHost.Profile.comicsSeen);
+		Assert.Equal(1, GameHost.Profile.currentChapter);
+		Assert.Equal("greekpathentrance", GameHost.Profile.currentScene);
 		Assert.Contains(Host.Log, l => l.Contains("Level 'GreekPathEntrance'"));
 	}
 
 	[Fact]
 	public void TheEndShowsTheCongratulationsThenTheComicGoesOn()
 	{
-		theEnd = true;
-		TestLevels.Play("Comic 1", BuildComic, false);
-		theEnd = false;
+		TestLevels.Play("Comic 1", () => BuildComic(true), false);
 		Skip();
 		Host.Run(1f);
 		Skip();
@@ -108,11 +101,11 @@ public class StoryTests
 	[Fact]
 	public void EscapeSkipsTheComic()
 	{
-		TestLevels.Play("Comic 1", BuildComic, false);
+		TestLevels.Play("Comic 1", () => BuildComic(false), false);
 		Host.Key(KeyCode.Escape);
 		Host.Run(4f);
 		Assert.False(GameHost.Shows("How it all began"));
-		Assert.Equal("greekpathentrance", Profile.currentScene);
+		Assert.Equal("greekpathentrance", GameHost.Profile.currentScene);
 	}
 
 	// ---- dialogs in levels ----
@@ -123,7 +116,7 @@ public class StoryTests
 	{
 		return new InGameDialogController.DialogEntry
 		{
-			text = Loc(text), speakerName = speaker,
+			text = Scenes.Loc(text), speakerName = speaker,
 			leftActor = new InGameDialogController.Actor { image = left == null ? null : Scenes.Tex(left, 200, 300) },
 			rightActor = new InGameDialogController.Actor { image = right == null ? null : Scenes.Tex(right, 200, 300) },
 		};
@@ -204,18 +197,18 @@ public class StoryTests
 		journey.cityMarkerPrefab = Host.Prefab(Scenes.Go("CityMarker"));
 
 		var lockerGo = Place(choose.gameObject, "Locked", 300, 600).gameObject;
-		Scenes.Add<MapLocker>(lockerGo).tooltip = Loc(1099998);
+		Scenes.Add<MapLocker>(lockerGo).tooltip = Scenes.Loc(1099998);
 		var targetGo = Place(choose.gameObject, "Tibet", 700, 300).gameObject;
 		Scenes.Add<BoxCollider>(targetGo).size = new Vector3(0.5f, 0.2f, 0.5f);
 		target = Scenes.Add<WorldMapTravelTargetController>(targetGo);
-		target.placeName = Loc(1099997);
+		target.placeName = Scenes.Loc(1099997);
 		target.levelToLoad = "IndianTomb";
 		target.travelController = journey;
 		destination = Place(root, "Lhasa", 700, 300);
 		target.waypoints = new[]
 		{
-			new WorldMapTravelController.Waypoint { transform = Place(root, "Delhi", 300, 300), name = Loc(1099996) },
-			new WorldMapTravelController.Waypoint { transform = destination, name = Loc(1099997) },
+			new WorldMapTravelController.Waypoint { transform = Place(root, "Delhi", 300, 300), name = Scenes.Loc(1099996) },
+			new WorldMapTravelController.Waypoint { transform = destination, name = Scenes.Loc(1099997) },
 		};
 		map.targets = new[] { target };
 		Comic(root, "", choose.gameObject, travel.gameObject);
@@ -242,7 +235,7 @@ public class StoryTests
 		Assert.True(Vector3.Distance(avatar.position, destination.position) > 1f);
 		Host.Run(6f);
 		Assert.True(Vector3.Distance(avatar.position, destination.position) < 0.2f);
-		Assert.Equal("indiantomb", Profile.currentScene);
+		Assert.Equal("indiantomb", GameHost.Profile.currentScene);
 	}
 
 	// ---- music and ambience ----
@@ -330,7 +323,7 @@ public class StoryTests
 		GameHost.BootWithProfile("Bob");
 		TestLevels.Register("GreekPool", BuildMusicLevel);
 		var levels = LevelsDatabase.instance;
-		levels.levels = new[] { levels.levels[0], new LevelsDatabase.LevelDesc { sceneName = "greekpool", placeName = Loc(1150000) } };
+		levels.levels = new[] { levels.levels[0], new LevelsDatabase.LevelDesc { sceneName = "greekpool", placeName = Scenes.Loc(1150000) } };
 		Host.Click(512, 280);
 		Host.Run(1f);
 		Host.Click(570, 430);

@@ -32,7 +32,7 @@ public static class TestLevels
 
 	public static ObjectsCalculator.Phase Phase(ObjectsCalculator.eMechanicType type, int objectives, params TriggerController[] controllers)
 	{
-		return new ObjectsCalculator.Phase { mechanicType = type, objectives = new LocObject { stringId = objectives }, ambientClipName = "", controllers = controllers };
+		return new ObjectsCalculator.Phase { mechanicType = type, objectives = Scenes.Loc(objectives), ambientClipName = "", controllers = controllers };
 	}
 
 	/// A hidden object: its picture (a child, as the glow copies it), and the collider child that takes the click, on a GUI rect
@@ -45,7 +45,7 @@ public static class TestLevels
 		Scenes.Add<BoxCollider>(spot).size = new Vector3(40 / 102.4f, 0.2f, 40 / 102.4f);
 		Scenes.Add<FotoTriggerBoxCollider>(spot);
 		var item = Scenes.Add<FotoTriggerController>(go);
-		item.objectName = new LocObject { stringId = nameId };
+		item.objectName = Scenes.Loc(nameId);
 		item.objectId = objectId;
 		item.collectionParameters = new FotoTriggerController.Collecting { length = 0.5f };
 		item.rotationParameters = new FotoTriggerController.Rotation();
@@ -62,17 +62,6 @@ public static class TestLevels
 		Scenes.Renderer(go, "shape" + item.objectId);
 		item.guiShape = Scenes.Add<GUIShapeController>(go);
 		return item.guiShape;
-	}
-
-	/// A tutorial book of the scene, with one page
-	public static TutorialBookController Tutorial<T>(GameObject root) where T : TutorialDescriptor
-	{
-		var go = Scenes.Go("TutorialBook", root.transform);
-		Scenes.Audio(go, "BookArrives", "BookDeparts", "Click");
-		var book = Scenes.Add<TutorialBookController>(go);
-		book.bookPrefab = Scenes.BookPrefab();
-		book.tutorials = new TutorialDescriptor[] { Scenes.Tutorial<T>(typeof(T).Name) };
-		return book;
 	}
 
 	/// Registers a scene and makes it the profile's next one, as the end of the previous level leaves it,
