@@ -201,8 +201,20 @@ public static class Scenes
 		Add<BoxCollider>(blockade).size = new Vector3(20, 1, 20);
 
 		var levels = Add<LevelsDatabase>(Go("LevelsDatabase", persistent.transform));
-		levels.levels = new[] { new LevelsDatabase.LevelDesc { sceneName = "mainmenu", placeName = Loc(7) } };
-		levels.levelOrder = new string[0];
+		// the levels in story order, as the level controllers, the comics and the world map lead from one to the next;
+		// their place names are strings 200 on, in the same order
+		levels.levelOrder = new[]
+		{
+			"AztecJungle", "AztecLabirynth", "AztecCavern", "AztecArt", "AztecTreasury", "AztecGates", "AztecCliff",
+			"GreekPathEntrance", "GreekMatchTwo", "GreekCliff", "GreekTemple", "GreekJigsaw", "GreekAmphitheatre", "GreekBalance", "GreekBaths", "GreekFlow", "GreekPool", "GreekChest", "GreekLabirynth",
+			"EgyptianOasis", "EgyptianPyramideEntrance", "EgyptianLabirynth", "EgyptianTombEntrance", "EgyptianBalance", "EgyptianGuardians", "EgyptianMatchTwo", "EgyptianAnubis", "EgyptianLabirynth2", "EgyptianTomb", "EgyptianJigsaw", "EgyptianArt",
+			"IndianTempleEntrance", "IndianMechanism", "IndianFlow", "IndianFort", "IndianArt", "IndianTomb", "IndianLabirynth", "IndianUnderground", "IndianMirrors", "IndianStarMap",
+			"ChineseRiver", "ChineseJigsaw", "ChineseMansion", "ChineseJungle", "ChineseLabirynth", "ChineseTemple", "ChineseTempleInterior", "ChineseMatchTwo", "ChineseStatue", "ChineseBalance", "ChineseDifferences", "ChineseArt",
+		};
+		var descs = new List<LevelsDatabase.LevelDesc> { new LevelsDatabase.LevelDesc { sceneName = "mainmenu", placeName = Loc(7) } };
+		for (int i = 0; i < levels.levelOrder.Length; i++)
+			descs.Add(new LevelsDatabase.LevelDesc { sceneName = levels.levelOrder[i].ToLower(), placeName = Loc(200 + i) });
+		levels.levels = descs.ToArray();
 
 		var comics = Add<ComicDatabase>(Go("ComicDatabase", persistent.transform));
 		comics.comics = new[]
@@ -372,6 +384,15 @@ public static class Scenes
 		menu.sky = Go("Sky", root.transform).transform;
 		menu.logoRenderer = Renderer(Go("Logo", root.transform), "logo");
 		menu.roadSign = Go("RoadSign", root.transform).transform;
+
+		// clouds drifting left over the sky: each fades in at x 3 to 2 and out at -12 to -13
+		var clouds = Add<MainMenuCloudsAnimation>(Go("Clouds", menu.sky));
+		clouds.backgroundClouds = new MeshRenderer[3];
+		for (int i = 0; i < clouds.backgroundClouds.Length; i++)
+		{
+			clouds.backgroundClouds[i] = Renderer(Go("Cloud" + i, clouds.transform), "cloud");
+			clouds.backgroundClouds[i].transform.localPosition = new Vector3(2f - 5f * i, 0f, 0f);
+		}
 
 		var buttons = new List<GameObject>();
 		buttons.Add(start);

@@ -113,6 +113,9 @@ public class LevelTests
 		Assert.Equal("GreekTemple", Application.loadedLevelName);
 		Assert.True(GameHost.Shows("ART"));
 		Assert.False(GameHost.Shows("GAME DESIGN"));
+		Host.Click(185, 30);
+		Host.Run(1.5f);
+		Assert.True(GameHost.Shows("Find the objects whose shapes are shown."));
 		Find(items[2]);
 		Host.Run(2f);
 		Assert.True(GameHost.ShowsTexture("templeCompleted"));

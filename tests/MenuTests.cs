@@ -14,6 +14,10 @@ public class MenuTests
 	public void ProfilesAreCreatedSelectedAndDeleted()
 	{
 		GameHost.BootWithProfile("Bob");
+		OpenOptions();
+		Host.Click(130 + 370 * 0.25f, 325);
+		Host.Click(704, 646);
+		Host.Run(2f);
 		OpenProfiles();
 		Assert.True(GameHost.Shows("Profiles"));
 
@@ -32,6 +36,7 @@ public class MenuTests
 		Host.Run(2f);
 		Assert.Equal(2, ProfilesDatabase.instance.profiles.Count);
 		Assert.Equal("Ann", ProfilesDatabase.instance.GetActiveProfile().name);
+		Assert.Equal(0.8f, LevelMusicController.profileVolume, 2);
 
 		// select Bob (second row) and choose him: he moves to the front and the panel closes
 		Host.Click(300, 290);
@@ -39,6 +44,7 @@ public class MenuTests
 		Host.Click(700, 646);
 		Host.Run(2f);
 		Assert.Equal("Bob", ProfilesDatabase.instance.GetActiveProfile().name);
+		Assert.Equal(0.25f, LevelMusicController.profileVolume, 2);
 		Assert.False(GameHost.Shows("Profiles"));
 
 		// delete Ann (the list is sorted by name) after confirming
@@ -137,6 +143,16 @@ public class MenuTests
 		Host.Run(4f);
 		Assert.Equal(ProfileDesc.GameMode.Relaxed, ProfilesDatabase.instance.GetActiveProfile().mode);
 		Assert.Contains(Host.Log, l => l.ToLower().Contains("level 'comic 1'"));
+	}
+
+	[Fact]
+	public void CloudsFadeOutAsTheyLeaveTheMenu()
+	{
+		GameHost.BootWithProfile("Bob");
+		var cloud = ((MainMenuCloudsAnimation)Object.FindObjectOfType(typeof(MainMenuCloudsAnimation))).backgroundClouds[0];
+		cloud.transform.localPosition = new Vector3(-11.9f, 0f, 0f);
+		Host.Run(2.5f);
+		Assert.Equal(0.6f, cloud.material.GetFloat("_Alpha"), 1);
 	}
 
 	[Fact]

@@ -224,6 +224,7 @@ public class StoryTests
 	public void TheAvatarTravelsToTheClickedDestination()
 	{
 		TestLevels.Play("Travel to Nepal", BuildMap, false);
+		Assert.True(Host.Screen.Exists(d => d.text == "Select your destination" && d.rect.width > 0 && d.rect.height > 0));
 		Vector2 locker = OnScreen(((MapLocker)Object.FindObjectOfType(typeof(MapLocker))).transform);
 		Host.MouseMove(locker.x, locker.y);
 		Host.Run(0.5f);
@@ -233,6 +234,7 @@ public class StoryTests
 		Host.Click(p.x, p.y);
 		Host.Run(1f);
 		Assert.True(Vector3.Distance(avatar.position, destination.position) > 1f);
+		Assert.True(Host.Screen.Exists(d => d.text == "Tibet" && d.rect.width == 1024f));
 		Host.Run(6f);
 		Assert.True(Vector3.Distance(avatar.position, destination.position) < 0.2f);
 		Assert.Equal("indiantomb", GameHost.Profile.currentScene);
@@ -245,14 +247,14 @@ public class StoryTests
 	static void BuildMusicLevel()
 	{
 		var root = Scenes.Go("GreekPool");
-		var item = TestLevels.Item(root, 61, 0, 300, 300);
+		item = TestLevels.Item(root, 61, 0, 300, 300);
 		var phase = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, item);
 		phase.ambientClipName = "Temple";
 		TestLevels.Calculator(root, phase);
 		var musicGo = Scenes.Go("LevelMusicController", root.transform);
 		music = Scenes.Add<AudioSource>(musicGo);
 		Scenes.Add<LevelMusicController>(musicGo).musicClips = new[] { new LevelMusicController.MusicTrackProperties { musicTrackClipName = "Greece", afterSilenceDuration = 60f } };
-		Scenes.Add<GreekPoolLevelController>(Scenes.Go("LevelController", root.transform));
+		Scenes.Add<GreekPoolLevelController>(Scenes.Go("LevelController", root.transform)).onStageCompletedPicture = Scenes.Tex("poolCompleted", 512, 384);
 	}
 
 	static AudioSource Ambience()
@@ -317,20 +319,35 @@ public class StoryTests
 		}
 	}
 
+	// the game's own list of levels names the place on the loading screen, counts the progress and shows the visited places
 	[Fact]
-	public void LoadingScreenNamesThePlace()
+	public void LevelsDatabaseNamesThePlacesAndCountsTheProgress()
 	{
 		GameHost.BootWithProfile("Bob");
 		TestLevels.Register("GreekPool", BuildMusicLevel);
-		var levels = LevelsDatabase.instance;
-		levels.levels = new[] { levels.levels[0], new LevelsDatabase.LevelDesc { sceneName = "greekpool", placeName = Scenes.Loc(1150000) } };
+		Host.RegisterScene("GreekChest", BuildMusicLevel);
 		Host.Click(512, 280);
 		Host.Run(1f);
 		Host.Click(570, 430);
 		Host.Run(0.5f);
-		var label = Host.Screen.FindLast(d => d.text == "The monastery");
+		var label = Host.Screen.FindLast(d => d.text == "Greek pool");
 		Assert.NotNull(label);
 		Assert.Equal(1024f, label.rect.width);
+
+		Host.Run(6f);
+		TestLevels.Click(item);
+		Host.Run(4f);
+		Assert.Single(Host.Screen.FindAll(d => d.texture == "emptyPhoto"));
+		Host.Run(10f);
+		Assert.Equal("GreekChest", Application.loadedLevelName);
+		Host.Key(KeyCode.Escape);
+		Host.Run(2f);
+		Assert.True(GameHost.Shows("Game finished: 2%"));
+		Host.Click(310, 280);
+		Host.Run(2f);
+		TestLevels.Click(item);
+		Host.Run(4f);
+		Assert.Equal(2, Host.Screen.FindAll(d => d.texture == "emptyPhoto").Count);
 	}
 
 	// ---- cursor ----

@@ -54,6 +54,7 @@ public class InGameGUI : MonoBehaviour {
 
 	private void OnProfileChanged(string newProfile)
 	{
+		ProfilesDatabase.instance.ActiveProfileApplySettings();
 	}
 	
 	// When the level is loaded, find the fade controller and the full screen grayscale effect controller

@@ -50,6 +50,8 @@ public class WorldMapTravelController : ComicComponent
 	IEnumerator Start()
 	{
 		usingProfile = LevelTransitionsController.instance.useProfile;
+		topLeftRect = new Rect(20, 20, 500, 40);
+		fullScreenRect = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 		
 		yield return new WaitForEndOfFrame();
 		
