@@ -10,6 +10,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		// the application-data folder that the profiles go in exists on a machine where the game is installed
+		Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create);
 		Host.Reset();
 		Scenes.Register();
 		Host.LoadScene("StartingScene");

@@ -72,6 +72,13 @@ public static class Scenes
 		return r;
 	}
 
+	/// Shows a localised texture: its slot in Localization/textures.txt
+	static void Localized(GameObject go, int slot)
+	{
+		if (go.GetComponent(typeof(Renderer)) == null) Renderer(go);
+		Add<UseLocalizedTexture>(go).textureId = slot;
+	}
+
 	public static OneShotAudioController Audio(GameObject go, params string[] events)
 	{
 		var audio = (OneShotAudioController)go.GetComponent(typeof(OneShotAudioController)) ?? Add<OneShotAudioController>(go);
@@ -226,7 +233,11 @@ public static class Scenes
 		var gui = Go("InGameGUI", persistent.transform);
 		var inGameGui = Add<InGameGUI>(gui);
 		inGameGui.inGameGUISkin = Skin("inGameGUISkin");
-		inGameGui.guiBackground = Renderer(Go("GuiBackground", gui.transform), "guiBackground");
+		inGameGui.guiBackground = Renderer(Go("GuiBackground", gui.transform));
+		Localized(inGameGui.guiBackground.gameObject, 3);
+		var needle = Go("Needle");
+		Renderer(needle, "needle");
+		inGameGui.needlePrefab = Host.Prefab(needle);
 		var items = Add<ItemListController>(Go("ItemListController", gui.transform));
 		items.inGameGUISkin = inGameGui.inGameGUISkin;
 		items.deleteTexture = Tex("delete");
@@ -242,6 +253,9 @@ public static class Scenes
 		var stage = Add<StageCompletedController>(Go("StageCompletedController", gui.transform));
 		stage.skin = inGameGui.inGameGUISkin;
 		stage.emptyTex = Tex("emptyPhoto", 128, 96);
+		var stageBackground = Go("StageCompletedBackground");
+		Localized(stageBackground, 4);
+		stage.stageCompletedBackgroundPrefab = Host.Prefab(stageBackground);
 		var combo = Go("SuperSnapshotComboController", gui.transform);
 		Add<ParticleEmitter>(combo);
 		var comboController = Add<SuperSnapshotComboController>(combo);
@@ -292,6 +306,7 @@ public static class Scenes
 	{
 		var pause = Add<InGamePauseToggler>(HudButton("InGamePauseToggler", gui.transform, 0, 708, 60));
 		pause.inGameGui = inGameGui;
+		Localized(pause.gameObject, 0);
 		var pausePanel = Descriptor<InGamePausePanelDescriptor>("InGamePausePanel");
 		pausePanel.gear = Tex("gear");
 		pausePanel.smallGear = Tex("smallGear", 44, 44);
@@ -302,8 +317,9 @@ public static class Scenes
 		var notepad = Add<NotepadController>(HudButton("NotepadController", gui.transform, 155, 0, 60));
 		notepad.skin = inGameGui.inGameGUISkin;
 		notepad.notepadTexture = Tex("notepad", 320, 120);
+		Localized(notepad.gameObject, 1);
 		var staticNotepad = Go("StaticNotepadController", gui.transform);
-		Renderer(staticNotepad, "staticNotepad");
+		Localized(staticNotepad, 2);
 		Add<StaticNotepadController>(staticNotepad);
 
 		var hint = HudButton("HintButtonController", gui.transform, 904, 648, 120);
@@ -358,6 +374,7 @@ public static class Scenes
 		Add<TextMesh>(Go("Text", line.transform));
 		credits.outline3dTextPrefab = Host.Prefab(line);
 		credits.jodieLogoRenderer = Renderer(Go("JodieLogo", root.transform), "jodieLogo");
+		credits.jodieLogoRenderer.sharedMaterial.SetFloat("_Alpha", 0f);
 	}
 
 	// ---- MainMenu ----
@@ -384,6 +401,9 @@ public static class Scenes
 		menu.sky = Go("Sky", root.transform).transform;
 		menu.logoRenderer = Renderer(Go("Logo", root.transform), "logo");
 		menu.roadSign = Go("RoadSign", root.transform).transform;
+		// the signs that blink at the end of the first player's intro
+		foreach (string sign in new[] { "SELECT00", "SELECT01" })
+			Renderer(Go("Glow", Go(sign, root.transform).transform), sign);
 
 		// clouds drifting left over the sky: each fades in at x 3 to 2 and out at -12 to -13
 		var clouds = Add<MainMenuCloudsAnimation>(Go("Clouds", menu.sky));
@@ -412,6 +432,8 @@ public static class Scenes
 		profilesPanel.selectionColorTexture = Tex("selectionColor");
 		var comicsPanel = Descriptor<ComicBrowserPanelDescriptor>("ComicBrowserPanel");
 		comicsPanel.selectionTexture = Tex("selection");
+		comicsPanel.playNormal = Tex("playNormal", 32, 32);
+		comicsPanel.playHilight = Tex("playHilight", 32, 32);
 		var help = Descriptor<HelpPanelDescriptor>("HelpPanel");
 		help.masterOverlay = true;
 		help.tutorialPrefabs = new TutorialDescriptor[] { Tutorial<ItemListTutorial>("ItemListTutorial"), Tutorial<ShapeListTutorial>("ShapeListTutorial"), Tutorial<PenalityTutorial>("PenalityTutorial") };

@@ -17,6 +17,27 @@ public class BootTests
 		Assert.False(GameHost.ShowsTexture("logo"));
 		Assert.True(GameHost.Shows("Enter your name:"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// the HUD shows the localised textures loaded at boot
+		var textures = LevelTransitionsController.instance.localizedTextures;
+		var hud = ((Component)Object.FindObjectOfType(typeof(InGameGUI))).transform;
+		Assert.Same(textures[0], hud.Find("InGamePauseToggler").renderer.material.mainTexture);
+		Assert.Same(textures[1], hud.Find("NotepadController").renderer.material.mainTexture);
+	}
+
+	[Fact]
+	public void PlayerOnesIntroEndsByNamingTheNextProfile()
+	{
+		GameHost.BootWithProfile("Player 1");
+		Host.Run(8f);
+		Assert.False(GameHost.Shows("Enter your name:"));
+		Host.Run(3f);
+		Assert.True(GameHost.Shows("Enter your name:"));
+		Host.Type("Ann");
+		Host.Key(KeyCode.Return, '\n');
+		Host.Run(2f);
+		Assert.Equal(2, ProfilesDatabase.instance.profiles.Count);
+		Assert.Equal("Ann", GameHost.Profile.name);
 	}
 
 	[Fact]

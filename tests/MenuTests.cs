@@ -117,10 +117,14 @@ public class MenuTests
 	public void ComicBrowserOpens()
 	{
 		GameHost.BootWithProfile("Bob");
+		GameHost.Profile.comicsSeen.Add("comic 1");
 		Host.Click(512, 500);
 		Host.Run(2f);
 		Assert.True(GameHost.ShowsTexture("ComicBrowserPanelBook"));
 		Assert.True(GameHost.Shows("Comics"));
+		Host.Click(300, 250);
+		Host.Run(0.5f);
+		Assert.True(GameHost.ShowsTexture("playNormal"));
 	}
 
 	[Fact]

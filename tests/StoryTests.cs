@@ -296,6 +296,7 @@ public class StoryTests
 		Host.Click(700, 286);
 		Host.Run(4f);
 		Assert.Equal("Credits", Application.loadedLevelName);
+		Assert.Equal(0f, ((CreditsLevelController)Object.FindObjectOfType(typeof(CreditsLevelController))).jodieLogoRenderer.material.GetFloat("_Alpha"));
 		Host.Run(100f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
