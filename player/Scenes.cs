@@ -257,7 +257,7 @@ public static class Scenes
 		Localized(stageBackground, 4);
 		stage.stageCompletedBackgroundPrefab = Host.Prefab(stageBackground);
 		var combo = Go("SuperSnapshotComboController", gui.transform);
-		Add<ParticleEmitter>(combo);
+		Add<ParticleEmitter>(combo).emit = false;
 		var comboController = Add<SuperSnapshotComboController>(combo);
 		comboController.guiSkin = inGameGui.inGameGUISkin;
 		comboController.guiCamera = camera;
@@ -326,7 +326,7 @@ public static class Scenes
 		Audio(hint, "HintReady", "UseHint");
 		foreach (var part in new[] { "Glow", "ButtonShadow", "Flash", "HintDisplay" }) Renderer(Go(part, hint.transform), part);
 		var particles = Go("HintParticles", hint.transform);
-		Add<ParticleEmitter>(particles);
+		Add<ParticleEmitter>(particles).emit = false;
 		Add<ParticleAnimator>(particles);
 		Add<ParticleRenderer>(particles);
 		Add<HintParticles>(particles);

@@ -100,6 +100,7 @@ public class PuzzleTests
 		level.switchCollector = collector;
 		level.gateObject = Scenes.Go("Gate", root.transform);
 		level.dustEmitter = Scenes.Add<ParticleEmitter>(Scenes.Go("Dust", root.transform));
+		level.dustEmitter.emit = false;
 	}
 
 	[Fact]
@@ -285,16 +286,25 @@ public class PuzzleTests
 
 	static LabirynthStone stone;
 	static FotoTriggerController exit;
+	static Transform figure;
 
 	static void BuildLabyrinth()
 	{
 		var root = Scenes.Go("GreekLabirynth");
 		var player = Scenes.Go("Player", root.transform);
 		player.transform.position = Scenes.Ground(200, 384);
-		Scenes.Add<Rigidbody>(player);
+		var body = Scenes.Add<Rigidbody>(player);
+		body.mass = 0.05f;
+		body.drag = 4f;
 		Scenes.Add<SphereCollider>(player).radius = 0.2f;
 		Scenes.Add<Light>(Scenes.Go("Torch", player.transform));
 		Scenes.Add<LabirynthPlayer>(player);
+		figure = player.transform;
+
+		// a wall between the figure and the stone, with a way round above it
+		var wall = Scenes.Go("Wall", root.transform);
+		wall.transform.position = Scenes.Ground(350, 384);
+		Scenes.Add<BoxCollider>(wall).size = new Vector3(0.5f, 4f, 2f);
 
 		var stoneGo = Scenes.Go("Stone", root.transform);
 		stoneGo.transform.position = Scenes.Ground(500, 384);
@@ -323,6 +333,14 @@ public class PuzzleTests
 		Assert.Equal(0f, Alpha(stone.renderers[0]));
 		Host.MouseMove(800, 384);
 		Host.Run(5f);
+		float stop = Scenes.Ground(350, 0).x - 0.25f - 0.2f; // the wall's face, less the figure's radius
+		Assert.InRange(figure.position.x, stop - 0.05f, stop);
+		Assert.Equal(0f, Alpha(stone.renderers[0]));
+		foreach (var p in new[] { new Vector2(200, 150), new Vector2(500, 150), new Vector2(500, 384) })
+		{
+			Host.MouseMove(p.x, p.y);
+			Host.Run(4f);
+		}
 		Assert.True(Alpha(stone.renderers[0]) > 0.9f);
 		TestLevels.Click(exit);
 		Host.Run(4f);

@@ -161,6 +161,56 @@ public class StoryTests
 		Assert.True(item.IsFound());
 	}
 
+	// ---- the Aztec treasury's outro ----
+
+	static ParticleEmitter butterfly;
+
+	static InGameDialogController Dialog(GameObject root, string name, InGameDialogController.DialogEntry line)
+	{
+		var dialog = Scenes.Add<InGameDialogController>(Scenes.Go(name, root.transform));
+		dialog.animations = new InGameDialogController.Animation[4];
+		dialog.dialogEntries = new[] { line };
+		return dialog;
+	}
+
+	static void BuildTreasury()
+	{
+		var root = Scenes.Go("AztecTreasury");
+		item = TestLevels.Item(root, 61, 0, 300, 300);
+		TestLevels.Calculator(root, TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, item));
+		var background = root.transform.Find("Background").gameObject;
+		background.tag = "Background";
+		Scenes.Renderer(background, "treasury");
+		Scenes.Add<SpriteTrigonometryMover>(background);
+		Scenes.Renderer(Scenes.Go("RocksBlockingGates", root.transform), "rocks");
+		var collapse = Scenes.Add<ParticleCutscene>(Scenes.Go("Collapse", root.transform));
+		Scenes.Add<ParticleEmitter>(Scenes.Go("Dust", collapse.transform)).emit = false;
+		butterfly = Scenes.Add<ParticleEmitter>(Scenes.Go("Butterfly", root.transform));
+		Scenes.Add<ButterflyController>(butterfly.gameObject);
+		var level = Scenes.Add<AztecTreasury>(Scenes.Go("LevelController", root.transform));
+		level.whatsHappeningDialog = Dialog(root, "WhatsHappening", Line(1511, InGameDialogController.eActorName.Jodie, "jodie", null));
+		level.theresThePassage = Dialog(root, "TheresThePassage", Line(1510, InGameDialogController.eActorName.Robin, null, "robin"));
+	}
+
+	[Fact]
+	public void TreasuryOutroShakesTheCaveFadesTheButterfliesAndOpensTheGates()
+	{
+		TestLevels.Play("AztecTreasury", BuildTreasury);
+		TestLevels.Click(item);
+		Host.Run(8f);
+		Assert.True(GameHost.Shows("Jodie: Then there is no time to lose."));
+		Skip();
+		Host.Run(6f);
+		Assert.False(butterfly.enabled);
+		Host.Run(10f);
+		Assert.True(GameHost.Shows("Robin: The world is in peril, Jodie."));
+		Assert.Equal(0f, GameObject.Find("RocksBlockingGates").renderer.material.GetFloat("_Alpha"));
+		Skip();
+		Host.Run(6f);
+		Assert.Equal("aztecgates", GameHost.Profile.currentScene);
+		Assert.Contains(Host.Log, l => l.Contains("Level 'AztecGates'"));
+	}
+
 	// ---- world map ----
 
 	static WorldMapTravelTargetController target;

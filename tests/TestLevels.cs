@@ -25,7 +25,7 @@ public static class TestLevels
 		var background = Scenes.Go("Background", root.transform);
 		Scenes.Clickable(background, 0, 0, 1024, 768);
 		background.transform.position += Vector3.down;
-		Scenes.Add<ParticleEmitter>(Scenes.Go("FailEmitter", background.transform));
+		Scenes.Add<ParticleEmitter>(Scenes.Go("FailEmitter", background.transform)).emit = false;
 		Scenes.Add<FailTriggerController>(background);
 		return calculator;
 	}

@@ -10,14 +10,8 @@ namespace UnityEngine
 
 	public sealed class Application
 	{
-		static string data;
-		public static string dataPath
-		{
-			get { return data ?? Path.Combine(AppContext.BaseDirectory, "Data"); }
-			set { data = value; }
-		}
+		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
 		public static void LoadLevel(string name) { Host.RequestLoad(name); }
@@ -30,23 +24,21 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 		internal static void Advance(float step)
 		{
-			frameCount++;
 			deltaTime = step * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 			realtimeSinceStartup += step;
 		}
 		internal static void LevelLoaded() { timeSinceLevelLoad = 0; }
-		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0; timeScale = 1f; }
 	}
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public sealed class Screen
@@ -55,7 +47,7 @@ namespace UnityEngine
 		public static int height { get; private set; }
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = 1024, height = 768, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = 1024, height = 768 }; } }
 		public static Resolution[] resolutions
 		{
 			get

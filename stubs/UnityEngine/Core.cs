@@ -66,7 +66,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return go.audio; } }
 		public Camera camera { get { return go.camera; } }
 		public Collider collider { get { return go.collider; } }
-		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Animation animation { get { return go.animation; } }
 		public Light light { get { return go.light; } }
 		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
@@ -183,7 +182,6 @@ namespace UnityEngine
 			get { return activeSelf; }
 			set { Host.SetActive(this, value); }
 		}
-		public void SetActive(bool value) { Host.SetActive(this, value); }
 		public void SetActiveRecursively(bool state)
 		{
 			foreach (var g in Hierarchy().ToList()) Host.SetActive(g, state);
@@ -239,7 +237,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
 		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
-		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
 		public Light light { get { return (Light)GetComponent(typeof(Light)); } }
 		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }

@@ -82,19 +82,16 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public int fontSize;
-		public bool wordWrap;
 		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name; }
-		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; hover = other.hover; active = other.active; fontSize = other.fontSize; wordWrap = other.wordWrap; }
-		/// A deterministic measure: 8 pixels a character (scaled by fontSize), 16 pixels a line.
+		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; hover = other.hover; active = other.active; }
+		/// A deterministic measure: 8 pixels a character, 16 pixels a line.
 		public Vector2 CalcSize(GUIContent content)
 		{
-			float unit = fontSize > 0 ? fontSize / 16f : 1f;
 			string[] lines = (content.text ?? "").Split('\n');
 			int longest = 0;
 			foreach (var l in lines) longest = Math.Max(longest, l.Length);
-			float w = longest * 8f * unit, h = lines.Length * 16f * unit;
+			float w = longest * 8f, h = lines.Length * 16f;
 			if (content.image != null) { w += content.image.width; h = Math.Max(h, content.image.height); }
 			return new Vector2(w, h);
 		}
@@ -152,12 +149,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white, backgroundColor = Color.white;
 		public static int depth;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static GUISkin skin { get { return currentSkin ?? (currentSkin = defaultSkin); } set { currentSkin = value; } }
 		public static string tooltip = "";
-		public static bool enabled = true, changed;
+		public static bool enabled = true;
 		static GUISkin currentSkin, defaultSkin = new GUISkin();
 		static Stack<Vector2> groups = new Stack<Vector2>();
 		static Vector2 offset;
@@ -172,7 +169,7 @@ namespace UnityEngine
 		internal static void BeginCall(MonoBehaviour mb, List<DrawItem> rec)
 		{
 			owner = mb; record = rec;
-			color = backgroundColor = contentColor = Color.white;
+			color = backgroundColor = Color.white;
 			matrix = Matrix4x4.identity;
 			currentSkin = null;
 			depth = mb.guiDepth;
@@ -263,7 +260,7 @@ namespace UnityEngine
 					if (e.button == 0 && enabled && MouseIn(r)) { downAt[key] = id; GUIUtility.hotControl = id.GetHashCode() | 1; e.Use(); }
 					break;
 				case EventType.MouseUp:
-					if (downAt.ContainsKey(key) && MouseIn(r)) { downAt.Remove(key); e.Use(); changed = true; return true; }
+					if (downAt.ContainsKey(key) && MouseIn(r)) { downAt.Remove(key); e.Use(); return true; }
 					downAt.Remove(key);
 					break;
 			}
@@ -292,7 +289,7 @@ namespace UnityEngine
 				if (e.type == EventType.MouseUp) downAt.Remove(key);
 				Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(e.mousePosition.x, e.mousePosition.y, 0));
 				float t = Mathf.Clamp01((p.x - offset.x - r.x) / r.width);
-				e.Use(); changed = true;
+				e.Use();
 				return left + (right - left) * t;
 			}
 			return value;
@@ -312,8 +309,8 @@ namespace UnityEngine
 			if (e.type == EventType.Repaint) Draw("text", r, text + (focused ? "|" : ""), null, style);
 			if (focused && e.type == EventType.KeyDown)
 			{
-				if (e.keyCode == KeyCode.Backspace) { if (text.Length > 0) text = text.Substring(0, text.Length - 1); e.Use(); changed = true; }
-				else if (e.character >= ' ' && (maxLength < 0 || text.Length < maxLength)) { text += e.character; e.Use(); changed = true; }
+				if (e.keyCode == KeyCode.Backspace) { if (text.Length > 0) text = text.Substring(0, text.Length - 1); e.Use(); }
+				else if (e.character >= ' ' && (maxLength < 0 || text.Length < maxLength)) { text += e.character; e.Use(); }
 			}
 			return text;
 		}

@@ -61,7 +61,7 @@ namespace UnityEngine
 			pendingLevel = null; pendingOp = null; hovered = null; pendingAwake = null; QuitRequested = false;
 			Log.Clear(); Screen.Clear();
 			Time.Reset(); Input.Reset(); GUI.Reset();
-			Application.loadedLevelName = ""; Application.loadedLevel = -1;
+			Application.loadedLevelName = "";
 			UnityEngine.Screen.Reset();
 		}
 
@@ -77,6 +77,7 @@ namespace UnityEngine
 			foreach (var inv in invokes.Where(i => i.Key <= Time.time).ToList()) { invokes.Remove(inv); inv.Value(); }
 			ResumeCoroutines(false);
 			foreach (var rb in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) if (!rb.destroyed) rb.Simulate(Time.deltaTime);
+			foreach (var pe in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components.OfType<ParticleEmitter>()).ToList()) if (!pe.destroyed) pe.Simulate(Time.deltaTime);
 			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "LateUpdate", null);
 			Hover();
 			if (ev != null) GuiPass(ev, false);
@@ -267,7 +268,6 @@ namespace UnityEngine
 			{
 				StopCoroutines(mb, null);
 				if (mb.enableSent) { mb.enableSent = false; Call(mb, "OnDisable", null); }
-				if (mb.awoken) Call(mb, "OnDestroy", null);
 			}
 			c.destroyed = true;
 		}
@@ -519,10 +519,8 @@ namespace UnityEngine
 			}
 			foreach (var g in objects.ToList()) if (!g.destroyed && g.transform.parentT == null && !g.keep) DestroyNow(g);
 			Application.loadedLevelName = name = scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase));
-			Application.loadedLevel = scenes.Keys.ToList().IndexOf(name);
 			Time.LevelLoaded();
 			Build(builder);
-			foreach (var mb in Behaviours().ToList()) Call(mb, "OnLevelWasLoaded", Application.loadedLevel);
 			op.done = true;
 		}
 

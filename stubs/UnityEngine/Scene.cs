@@ -157,36 +157,45 @@ namespace UnityEngine
 		}
 	}
 
-	/// Moves with its velocity and the forces added; sends OnTriggerEnter when its collider starts to overlap a trigger.
+	/// Moves with its velocity and the forces added, but not into a solid collider; sends OnTriggerEnter when its
+	/// collider starts to overlap a trigger.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool isKinematic, useGravity;
+		public bool isKinematic;
 		public float drag, mass = 1f;
 		Vector3 force;
 		HashSet<Collider> touching = new HashSet<Collider>();
 		public void AddForce(Vector3 f) { force += f; }
 		public void Sleep() { velocity = Vector3.zero; force = Vector3.zero; }
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			return Math.Abs(a.center.x - b.center.x) <= a.extents.x + b.extents.x && Math.Abs(a.center.y - b.center.y) <= a.extents.y + b.extents.y && Math.Abs(a.center.z - b.center.z) <= a.extents.z + b.extents.z;
+		}
 		internal void Simulate(float dt)
 		{
 			if (isKinematic) { force = Vector3.zero; return; }
 			velocity += force / mass * dt;
 			force = Vector3.zero;
 			velocity *= Math.Max(0f, 1f - drag * dt);
-			transform.position += velocity * dt;
 			var mine = collider;
-			if (mine == null) return;
+			if (mine == null) { transform.position += velocity * dt; return; }
+			var others = Host.LiveObjects().Where(g => g != gameObject && g.activeSelf).SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.destroyed && c.enabled).ToList();
+			var solidsBefore = others.Where(c => !c.isTrigger && Overlap(mine.bounds, c.bounds)).ToList();
+			transform.position += velocity * dt;
+			if (others.Any(c => !c.isTrigger && !solidsBefore.Contains(c) && Overlap(mine.bounds, c.bounds)))
+			{
+				transform.position -= velocity * dt;
+				velocity = Vector3.zero;
+			}
 			var b = mine.bounds;
-			foreach (var g in Host.LiveObjects().ToList())
-				if (g != gameObject && g.activeSelf)
-					foreach (var c in g.components.OfType<Collider>().ToList())
-					{
-						if (c.destroyed || !c.enabled || !c.isTrigger) continue;
-						var cb = c.bounds;
-						bool overlap = Math.Abs(cb.center.x - b.center.x) <= cb.extents.x + b.extents.x && Math.Abs(cb.center.y - b.center.y) <= cb.extents.y + b.extents.y && Math.Abs(cb.center.z - b.center.z) <= cb.extents.z + b.extents.z;
-						if (overlap && touching.Add(c)) { Host.Send(g, "OnTriggerEnter", mine); Host.Send(gameObject, "OnTriggerEnter", c); }
-						else if (!overlap) touching.Remove(c);
-					}
+			foreach (var c in others)
+			{
+				if (c.destroyed || !c.isTrigger) continue;
+				bool overlap = Overlap(b, c.bounds);
+				if (overlap && touching.Add(c)) { Host.Send(c.gameObject, "OnTriggerEnter", mine); Host.Send(gameObject, "OnTriggerEnter", c); }
+				else if (!overlap) touching.Remove(c);
+			}
 		}
 	}
 
@@ -263,8 +272,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		Mesh m;
-		public Mesh sharedMesh;
-		public Mesh mesh { get { if (m == null) { m = sharedMesh != null ? (Mesh)Object.Instantiate(sharedMesh) : new Mesh(); m.vertices = (Vector3[])m.vertices.Clone(); } return m; } set { m = value; } }
+		public Mesh mesh { get { if (m == null) m = new Mesh(); return m; } set { m = value; } }
 	}
 
 	public enum LightRenderMode { Auto = 0, ForcePixel = 1, ForceVertex = 2 }
@@ -293,16 +301,31 @@ namespace UnityEngine
 		public float energy, size;
 	}
 
-	/// Legacy particles: emitting adds particles that live for their energy.
+	/// Legacy particles: emitting adds particles that live for their energy. While enabled with emit on, an emitter
+	/// emits between minEmission and maxEmission particles a second (their mean).
 	public class ParticleEmitter : Component
 	{
 		public bool enabled = true, emit = true;
-		public float minEmission = 10, maxEmission = 10, minEnergy = 1, maxEnergy = 1;
+		public float minEmission = 10, maxEmission = 10, maxEnergy = 1;
 		List<Particle> list = new List<Particle>();
+		float owed;
 		public Particle[] particles { get { return list.ToArray(); } set { list = value.ToList(); } }
 		public int particleCount { get { return list.Count; } }
 		public void Emit() { Emit((int)maxEmission); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) list.Add(new Particle { position = transform.position, energy = maxEnergy, color = Color.white }); }
+		internal void Simulate(float dt)
+		{
+			for (int i = list.Count - 1; i >= 0; i--)
+			{
+				var p = list[i];
+				p.energy -= dt;
+				if (p.energy <= 0) list.RemoveAt(i); else list[i] = p;
+			}
+			if (!enabled || !emit) { owed = 0; return; }
+			owed += (minEmission + maxEmission) / 2 * dt;
+			Emit((int)owed);
+			owed -= (int)owed;
+		}
 	}
 	public class ParticleAnimator : Component { }
 
@@ -331,36 +354,30 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, rolloffFactor = 1f, minDistance = 1f, maxDistance = 500f, panLevel;
-		public bool loop, playOnAwake = true, mute, ignoreListenerVolume;
+		public float volume = 1f, pitch = 1f, rolloffFactor = 1f;
+		public bool loop, playOnAwake = true;
 		float startedAt = -1f, offset;
 		public float time { get { return isPlaying ? offset + Time.time - startedAt : offset; } set { offset = value; if (startedAt >= 0) startedAt = Time.time; } }
 		public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || offset + Time.time - startedAt < clip.length); } }
 		public void Play() { startedAt = Time.time; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { startedAt = -1f; offset = 0; }
 		public void Pause() { if (startedAt >= 0) { offset += Time.time - startedAt; startedAt = -1f; } }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
 	}
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public WrapMode wrapMode;
 	}
 
-	public class TrackedReference { }
-
-	public class AnimationState : TrackedReference
+	public class AnimationState
 	{
 		public AnimationClip clip;
 		public string name;
 		public float speed = 1f, time, weight;
 		public bool enabled;
-		public WrapMode wrapMode;
 		public float length { get { return clip != null ? clip.length : 0f; } }
 	}
 
@@ -368,8 +385,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		List<AnimationState> states = new List<AnimationState>();
 		string playing; float playStart;
 		public void AddClip(AnimationClip c, string name) { states.Add(new AnimationState { clip = c, name = name }); if (clip == null) clip = c; }
@@ -391,7 +406,6 @@ namespace UnityEngine
 			{
 				var s = playing != null ? this[playing] : null;
 				if (s == null) return false;
-				if (s.wrapMode == WrapMode.Loop || s.clip.wrapMode == WrapMode.Loop) return true;
 				return Time.time - playStart < s.clip.length / Math.Max(Math.Abs(s.speed), 1e-4f);
 			}
 		}
@@ -399,8 +413,8 @@ namespace UnityEngine
 		internal override void CopyFrom(Component src, Func<object, object> map)
 		{
 			var a = (Animation)src;
-			enabled = a.enabled; clip = a.clip; playAutomatically = a.playAutomatically;
-			foreach (var s in a.states) states.Add(new AnimationState { clip = s.clip, name = s.name, speed = s.speed, wrapMode = s.wrapMode });
+			enabled = a.enabled; clip = a.clip;
+			foreach (var s in a.states) states.Add(new AnimationState { clip = s.clip, name = s.name, speed = s.speed });
 		}
 	}
 }

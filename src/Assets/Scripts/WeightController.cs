@@ -38,14 +38,14 @@ public class WeightController : InputHandler, IDragHandler
 
 	public override void OnStopDragging()
 	{
-		gameObject.layer = 0;
-
+		// the ray down passes through the weight itself while it is still on the ignore-raycast layer
 		ScaleController from = ScaleUnder(transform.parent);
 		ScaleController to = null;
 		foreach (RaycastHit hit in Physics.RaycastAll(new Ray(transform.position, Vector3.down)))
 		{
 			to = to ?? ScaleUnder(hit.collider.transform);
 		}
+		gameObject.layer = 0;
 
 		if (to != null && to != from && to.IsReadyToReceiveWeight())
 		{

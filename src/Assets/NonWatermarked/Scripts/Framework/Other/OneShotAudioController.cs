@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // Plays short sounds by event name: each event of the table has its clips, played on a free
-// AudioSource of this object at the event's volume times the profile's sound volume.
+// AudioSource of this object at the profile's sound volume.
 public class OneShotAudioController : MonoBehaviour
 {
 	[System.Serializable]
@@ -10,7 +10,6 @@ public class OneShotAudioController : MonoBehaviour
 	{
 		public string eventName;
 		public AudioClip[] audioClips;
-		public float volume = 1.0f;
 	}
 
 	public AudioEvent[] eventsTable = new AudioEvent[0];
@@ -73,7 +72,7 @@ public class OneShotAudioController : MonoBehaviour
 		}
 
 		source.clip = audioEvent.audioClips[clip];
-		source.volume = audioEvent.volume * profileVolume;
+		source.volume = profileVolume;
 		source.pitch = pitch;
 		source.Play();
 	}
