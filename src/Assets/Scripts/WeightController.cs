@@ -38,7 +38,7 @@ public class WeightController : InputHandler, IDragHandler
 
 	public override void OnStopDragging()
 	{
-		// the ray down passes through the weight itself while it is still on the ignore-raycast layer
+		// the ray down misses the weight itself while it is still on the ignore-raycast layer
 		ScaleController from = ScaleUnder(transform.parent);
 		ScaleController to = null;
 		foreach (RaycastHit hit in Physics.RaycastAll(new Ray(transform.position, Vector3.down)))
