@@ -122,18 +122,22 @@ public class StoryTests
 		};
 	}
 
+	static InGameDialogController Dialog(GameObject root, string name, params InGameDialogController.DialogEntry[] lines)
+	{
+		var dialog = Scenes.Add<InGameDialogController>(Scenes.Go(name, root.transform));
+		dialog.animations = new InGameDialogController.Animation[4];
+		dialog.dialogEntries = lines;
+		return dialog;
+	}
+
 	static void BuildDialogLevel()
 	{
 		var root = Scenes.Go("GreekTemple");
 		item = TestLevels.Item(root, 61, 0, 300, 300);
 		var phase = TestLevels.Phase(ObjectsCalculator.eMechanicType.ItemList, 29, item);
-		phase.onStartDialog = Scenes.Add<InGameDialogController>(Scenes.Go("StartDialog", root.transform));
-		phase.onStartDialog.animations = new InGameDialogController.Animation[4];
-		phase.onStartDialog.dialogEntries = new[]
-		{
+		phase.onStartDialog = Dialog(root, "StartDialog",
 			Line(1511, InGameDialogController.eActorName.Jodie, "jodie", null),
-			Line(1510, InGameDialogController.eActorName.Robin, "jodie", "robin"),
-		};
+			Line(1510, InGameDialogController.eActorName.Robin, "jodie", "robin"));
 		TestLevels.Calculator(root, phase);
 		Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
 	}
@@ -165,13 +169,6 @@ public class StoryTests
 
 	static ParticleEmitter butterfly;
 
-	static InGameDialogController Dialog(GameObject root, string name, InGameDialogController.DialogEntry line)
-	{
-		var dialog = Scenes.Add<InGameDialogController>(Scenes.Go(name, root.transform));
-		dialog.animations = new InGameDialogController.Animation[4];
-		dialog.dialogEntries = new[] { line };
-		return dialog;
-	}
 
 	static void BuildTreasury()
 	{

@@ -76,8 +76,11 @@ namespace UnityEngine
 			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "Update", null);
 			foreach (var inv in invokes.Where(i => i.Key <= Time.time).ToList()) { invokes.Remove(inv); inv.Value(); }
 			ResumeCoroutines(false);
-			foreach (var rb in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) if (!rb.destroyed) rb.Simulate(Time.deltaTime);
-			foreach (var pe in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components.OfType<ParticleEmitter>()).ToList()) if (!pe.destroyed) pe.Simulate(Time.deltaTime);
+			foreach (var c in LiveObjects().Where(g => g.activeSelf).SelectMany(g => g.components).Where(c => c is Rigidbody || c is ParticleEmitter).ToList())
+			{
+				if (c.destroyed) continue;
+				if (c is Rigidbody) ((Rigidbody)c).Simulate(Time.deltaTime); else ((ParticleEmitter)c).Simulate(Time.deltaTime);
+			}
 			foreach (var mb in Behaviours().ToList()) if (mb.started && mb.enabled && Alive(mb)) Call(mb, "LateUpdate", null);
 			Hover();
 			if (ev != null) GuiPass(ev, false);

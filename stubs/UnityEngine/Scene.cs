@@ -181,9 +181,10 @@ namespace UnityEngine
 			var mine = collider;
 			if (mine == null) { transform.position += velocity * dt; return; }
 			var others = Host.LiveObjects().Where(g => g != gameObject && g.activeSelf).SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.destroyed && c.enabled).ToList();
-			var solidsBefore = others.Where(c => !c.isTrigger && Overlap(mine.bounds, c.bounds)).ToList();
+			var before = mine.bounds;
 			transform.position += velocity * dt;
-			if (others.Any(c => !c.isTrigger && !solidsBefore.Contains(c) && Overlap(mine.bounds, c.bounds)))
+			var after = mine.bounds;
+			if (others.Any(c => !c.isTrigger && Overlap(after, c.bounds) && !Overlap(before, c.bounds)))
 			{
 				transform.position -= velocity * dt;
 				velocity = Vector3.zero;
