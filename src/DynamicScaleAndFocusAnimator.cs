@@ -54,7 +54,9 @@ public class DynamicScaleAndFocusAnimator : MonoBehaviour {
             float progress = (Time.timeSinceLevelLoad - startTime)/duration;
             // if duration time was long enough
             if (progress > 1) {
-                //stop animation
+                //stop animation at its target
+                transform.position = targetPosition;
+                cameraComponent.orthographicSize = targetOrtographicSize;
                 Stop ();
                 return;
             }

@@ -43,7 +43,7 @@ public class ParticleFlow : MonoBehaviour {
 	
 	private void Stop() {
 		var particles = myEmitter.particles;
-		for(int i = 0; i<singleEmitCount; i++) {
+		for(int i = 0; i<particles.Length; i++) {
 			 particles[i].energy = 0.1f;
 		}
 		myEmitter.particles = particles;
@@ -52,14 +52,14 @@ public class ParticleFlow : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if(Time.timeSinceLevelLoad > 5) {
+		if(Time.timeSinceLevelLoad > 5 && state == eState.Emitting) {
 			Stop();
 		}
 		switch(state) {
         case eState.Emitting:
         {
 		var particles = myEmitter.particles;
-		for(int i = 0; i<singleEmitCount; i++) {
+		for(int i = 0; i<particles.Length; i++) {
 			tms[i] -= Time.deltaTime;
 			if(tms[i] < 0) {
 				wps[i] = (wps[i] + 1) % waypoints.Length;

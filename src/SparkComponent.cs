@@ -37,6 +37,7 @@ public class SparkComponent : MonoBehaviour {
 			
             trailMaterial.SetFloat("_Alpha", 1 - overTime);
 			if(overTime > 1.5f){
+				DestroyObject(trailMaterial);
 				DestroyObject(this.gameObject);
 			}
 		}

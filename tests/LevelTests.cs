@@ -5,6 +5,21 @@ using Xunit;
 public class LevelTests
 {
 	static FotoTriggerController[] items;
+	static ParticleEmitter[] flows;
+
+	// particles sent along two waypoints for the level's first five seconds
+	static ParticleEmitter Flow(GameObject root, float energy)
+	{
+		var go = Scenes.Go("Flow", root.transform);
+		var emitter = Scenes.Add<ParticleEmitter>(go);
+		emitter.emit = false;
+		emitter.maxEnergy = energy;
+		var flow = Scenes.Add<ParticleFlow>(go);
+		flow.singleEmitCount = 10;
+		flow.waypoints = new[] { go.transform, Scenes.Go("Waypoint", go.transform).transform };
+		flow.waypoints[1].position = Vector3.right;
+		return emitter;
+	}
 
 	// two phases: two items, then one; a tutorial book at the start
 	static void BuildTemple(ObjectsCalculator.eMechanicType hud, float timeLimit)
@@ -23,6 +38,7 @@ public class LevelTests
 		}
 		var level = Scenes.Add<GreekTempleLevelController>(Scenes.Go("LevelController", root.transform));
 		level.onStageCompletedPicture = Scenes.Tex("templeCompleted", 512, 384);
+		flows = new[] { Flow(root, 2f), Flow(root, 20f) };
 	}
 
 	static void Find(FotoTriggerController item)
@@ -50,10 +66,15 @@ public class LevelTests
 		CloseTutorial();
 		Assert.True(GameHost.Shows("GAME DESIGN") && GameHost.Shows("PROGRAMMING"));
 
+		// the flows stop after five seconds: particles that died earlier and those still alive then
+		Assert.True(Time.timeSinceLevelLoad > 5.5f);
+		Assert.Equal(0, flows[0].particleCount + flows[1].particleCount);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("IndexOutOfRange"));
+
 		// the notepad opens with the phase's objectives
 		Host.Click(185, 30);
 		Host.Run(1.5f);
-		Assert.True(GameHost.Shows("Find the objects on the list hidden in the picture."));
+		Assert.True(GameHost.Shows("FIND THE OBJECTS ON THE LIST HIDDEN IN THE PICTURE."));
 
 		Find(items[0]);
 		Assert.True(GameHost.ShowsTexture("delete"));
@@ -115,7 +136,7 @@ public class LevelTests
 		Assert.False(GameHost.Shows("GAME DESIGN"));
 		Host.Click(185, 30);
 		Host.Run(1.5f);
-		Assert.True(GameHost.Shows("Find the objects whose shapes are shown."));
+		Assert.True(GameHost.Shows("FIND THE OBJECTS WHOSE SHAPES ARE SHOWN."));
 		Find(items[2]);
 		Host.Run(2f);
 		Assert.True(GameHost.ShowsTexture("templeCompleted"));

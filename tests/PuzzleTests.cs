@@ -314,6 +314,7 @@ public class PuzzleTests
 		stone = Scenes.Add<LabirynthStone>(stoneGo);
 		stone.renderers = new[] { Part(stoneGo, "StonePicture") };
 		stone.emitters = new[] { Scenes.Add<ParticleEmitter>(stoneGo) };
+		stone.audioEventName = "Stone";
 
 		var marker = Scenes.Go("ExitMarker", root.transform);
 		Scenes.Renderer(marker, "exitMarker");

@@ -167,7 +167,7 @@ public class StoryTests
 
 	// ---- the Aztec treasury's outro ----
 
-	static ParticleEmitter butterfly;
+	static ParticleEmitter butterfly, flown;
 
 
 	static void BuildTreasury()
@@ -184,6 +184,10 @@ public class StoryTests
 		Scenes.Add<ParticleEmitter>(Scenes.Go("Dust", collapse.transform)).emit = false;
 		butterfly = Scenes.Add<ParticleEmitter>(Scenes.Go("Butterfly", root.transform));
 		Scenes.Add<ButterflyController>(butterfly.gameObject);
+		// butterflies that have all flown off: an empty emitter
+		flown = Scenes.Add<ParticleEmitter>(Scenes.Go("Flown", root.transform));
+		flown.emit = false;
+		Scenes.Add<ButterflyController>(flown.gameObject);
 		var level = Scenes.Add<AztecTreasury>(Scenes.Go("LevelController", root.transform));
 		level.whatsHappeningDialog = Dialog(root, "WhatsHappening", Line(1511, InGameDialogController.eActorName.Jodie, "jodie", null));
 		level.theresThePassage = Dialog(root, "TheresThePassage", Line(1510, InGameDialogController.eActorName.Robin, null, "robin"));
@@ -199,6 +203,7 @@ public class StoryTests
 		Skip();
 		Host.Run(6f);
 		Assert.False(butterfly.enabled);
+		Assert.False(flown.enabled);
 		Host.Run(10f);
 		Assert.True(GameHost.Shows("Robin: The world is in peril, Jodie."));
 		Assert.Equal(0f, GameObject.Find("RocksBlockingGates").renderer.material.GetFloat("_Alpha"));

@@ -513,7 +513,7 @@ public class ItemListController : MonoBehaviour
 				break;
 			}
 
-			int selectedIndex = Random.Range(0, allObjects.Count - 1);
+			int selectedIndex = Random.Range(0, allObjects.Count);
 			onScreenObjects.Add(allObjects[selectedIndex]);
 			allObjects.RemoveAt(selectedIndex);
 		}
@@ -547,7 +547,7 @@ public class ItemListController : MonoBehaviour
 
 			colWidths[col] = maxWidth;
 
-			if ((i % numRows) == 0)
+			if (((i + 1) % numRows) == 0)
 			{
 				maxWidth = 0.0f;
 			}

@@ -75,7 +75,14 @@ public class BookController : InputHandler
     
     public void ShowBook()
     {
-        StartCoroutine(ShowBookCoroutine());
+        StartCoroutine(ShowUpdateAndCloseBookCoroutine());
+    }
+    
+    private IEnumerator ShowUpdateAndCloseBookCoroutine()
+    {
+        yield return StartCoroutine(ShowBookCoroutine());
+        yield return StartCoroutine(UpdateBookContents());
+        yield return StartCoroutine(CloseBookCoroutine());
     }
     
     protected IEnumerator ShowBookCoroutine()

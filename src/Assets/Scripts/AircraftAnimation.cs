@@ -55,7 +55,7 @@ public class AircraftAnimation : MonoBehaviour
 		//Rotate the plane
 		Vector3 angles = planeObject.localEulerAngles;
 		angles.y = Mathf.Sin( Time.timeSinceLevelLoad * rotationSpeed );
-		planeObject.localEulerAngles = rotationAmplitude * angles * 57.29578f * 0.1f;
+		planeObject.localEulerAngles = new Vector3(angles.x, rotationAmplitude * angles.y * 57.29578f * 0.1f, angles.z);
 	
 
 		for (int i =0; i < wheels.Length; i++) { 

@@ -170,7 +170,8 @@ public class PuzzleElementController : TriggerController, IDragHandler
 		
 		Utilities.DebugLog("puzzleGroupObject.transform.GetChildCount()" + puzzleGroupObject.transform.GetChildCount());
 		
-		return ( (puzzleGroupObject.transform.GetChildCount() ) == 20 );
+		PuzzleOrganizer organizer = (PuzzleOrganizer)FindObjectOfType(typeof(PuzzleOrganizer));
+		return ( (puzzleGroupObject.transform.GetChildCount() ) == organizer.numRows * organizer.numCols );
 	}
 	
 	public override void OnStopDragging()
@@ -419,9 +420,9 @@ public class PuzzleElementController : TriggerController, IDragHandler
         {
             PuzzleSlot[] ps = (PuzzleSlot[])FindObjectsOfType(typeof(PuzzleSlot));
             int cnt = 0;
-            while(ps.Length>0)
+            while(ps.Length>cnt)
             {
-                PuzzleSlot slot = ps[0] as PuzzleSlot;
+                PuzzleSlot slot = ps[cnt] as PuzzleSlot;
                 if (slot == null) 
                 {
                     break;

@@ -8,7 +8,7 @@ public class PuzzleOrganizer : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Component[] puzzleElements = new Component[20];
+		Component[] puzzleElements = new Component[numRows * numCols];
 		
 		// store localizations by the Unity editor puzzle names
 		for(int i = 0; i < puzzleElements.Length; i++)

@@ -97,7 +97,7 @@ public class SuperSnapshotComboController : MonoBehaviour
 		{
 			for (int j=-1; j<=1; j++)
 			{
-				if (i!=j)
+				if (i!=0 || j!=0)
 				{
 					Rect outlineRect=new Rect(realScreenPosition.x-comboStringDimensions.x*0.5f+i*outlineWidth,realScreenPosition.y-comboStringDimensions.y*0.5f+j*outlineWidth,comboStringDimensions.x,comboStringDimensions.y);
 					GUI.Label(outlineRect , comboString, guiSkin.customStyles[4]);				

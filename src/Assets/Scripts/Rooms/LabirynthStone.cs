@@ -22,7 +22,7 @@ public class LabirynthStone : MonoBehaviour {
 				em.Emit ();
 			}
 
-			LevelTransitionsController.references.levelAudioController.TriggerEvent("Stone");
+			LevelTransitionsController.references.levelAudioController.TriggerEvent(audioEventName);
 
 			StartCoroutine (ShowRenderers ());
 	}

@@ -47,7 +47,7 @@ public class MeshSinusModifier : MonoBehaviour
 				
 				vertices[i] = v;
 
-				if (++currentVertexInRow > verticesInRow) {
+				if (++currentVertexInRow >= verticesInRow) {
 					currentVertexInRow = 0;
 					rightToLeft = !rightToLeft;
 					currentRow++;

@@ -7,14 +7,14 @@ public class ButterflyController : MonoBehaviour
 	{
 		ParticleEmitter emitter = (ParticleEmitter)GetComponent(typeof(ParticleEmitter));
 		
-		Particle[] particles = emitter.particles;
 		for(float progress = 0f; progress < 1f; progress += Time.deltaTime)
 		{
-			Color baseColor = particles[0].color;
-			baseColor.a = 1f - progress;
+			Particle[] particles = emitter.particles;
 			for(int i = 0; i < particles.Length; ++i)
 			{
 				Particle particle = particles[i];
+				Color baseColor = particle.color;
+				baseColor.a = 1f - progress;
 				particle.color = baseColor;
 				particles[i] = particle;
 			}

@@ -32,7 +32,7 @@ public class NotepadController : InputHandler
 		ObjectsCalculator.eMechanicType phase = LevelTransitionsController.references.calculator.GetMechanicType(LevelTransitionsController.instance.GetFirstPhaseNumber());
 		
 		Enable(phase != ObjectsCalculator.eMechanicType.ItemCounter && LevelTransitionsController.references.calculator.showGui);
-		line = LevelTransitionsController.references.calculator.GetObjectivesString(LevelTransitionsController.instance.GetFirstPhaseNumber());
+		line = LevelTransitionsController.references.calculator.GetObjectivesString(LevelTransitionsController.instance.GetFirstPhaseNumber()).ToUpper();
 	}
 	
 	// Message received when a new phase has been started (new objective available:

@@ -47,7 +47,7 @@ public class EgyptianBalanceLevelController : LevelController
 			foregroundOcclMat.SetFloat("_Alpha",2-factor*2);
 			for(int i=0;i<scales.Length;i++)
 			{
-				((ScaleController)scales[i]).renderer.material.SetFloat("_Alpha",2-factor);
+				((ScaleController)scales[i]).renderer.material.SetFloat("_Alpha",2-factor*2);
 			}
 			bgMaterial.SetFloat("_Factor",factor);
 			yield return 0;
