@@ -108,6 +108,48 @@ public class StoryTests
 		Assert.Equal("greekpathentrance", GameHost.Profile.currentScene);
 	}
 
+	// five plain shots, each with its own music and ambience, clicked through quickly with their Skip buttons
+	static void BuildQuickComic()
+	{
+		var root = Scenes.Go("Comic 1");
+		var shots = new GameObject[5];
+		for (int i = 0; i < shots.Length; i++)
+		{
+			var shot = Shot(root, "Shot" + i, false);
+			shot.musicEvent = i % 2 == 0 ? "Theme" : "Chase";
+			shot.ambientEvent.ambientPresent = true;
+			shot.ambientEvent.ambientEventName = i % 2 == 0 ? "Wind" : "Rain";
+			shot.fadeTime = 0.1f;
+			shots[i] = shot.gameObject;
+		}
+		Scenes.Add<ComicMusicController>(Scenes.Go("ComicMusic", root.transform)).musicTracks = new[]
+		{
+			new ComicMusicController.MusicSample { name = "Theme", clip = AudioClip.Create("Greece", 60f) },
+			new ComicMusicController.MusicSample { name = "Chase", clip = AudioClip.Create("Egypt", 60f) },
+		};
+		Scenes.Add<ComicAmbientController>(Scenes.Go("ComicAmbient", root.transform)).ambientTracks = new[]
+		{
+			new ComicAmbientController.AmbientSample { name = "Wind", clip = AudioClip.Create("Wind", 60f) },
+			new ComicAmbientController.AmbientSample { name = "Rain", clip = AudioClip.Create("Rain", 60f) },
+		};
+		Comic(root, "GreekPathEntrance", shots);
+	}
+
+	[Fact]
+	public void ShotsClickedThroughQuicklyCrossFadeTheirMusicAndAmbience()
+	{
+		TestLevels.Play("Comic 1", BuildQuickComic, false);
+		for (int i = 0; i < 12; i++)
+		{
+			Host.Click(350, 25);
+			Host.Run(0.2f);
+		}
+		Host.Run(2f);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("IndexOutOfRange"));
+		var playing = System.Array.FindAll((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.isPlaying && a.volume > 0.5f);
+		Assert.Equal(new[] { "Greece", "Wind" }, System.Array.ConvertAll(playing, a => a.clip.name));
+	}
+
 	// ---- dialogs in levels ----
 
 	static FotoTriggerController item;
@@ -294,7 +336,7 @@ public class StoryTests
 
 	// ---- music and ambience ----
 
-	static AudioSource music;
+	static AudioSource music, fountain;
 
 	static void BuildMusicLevel()
 	{
@@ -307,6 +349,10 @@ public class StoryTests
 		music = Scenes.Add<AudioSource>(musicGo);
 		Scenes.Add<LevelMusicController>(musicGo).musicClips = new[] { new LevelMusicController.MusicTrackProperties { musicTrackClipName = "Greece", afterSilenceDuration = 60f } };
 		Scenes.Add<GreekPoolLevelController>(Scenes.Go("LevelController", root.transform)).onStageCompletedPicture = Scenes.Tex("poolCompleted", 512, 384);
+		// a sound that plays while its object is enabled
+		fountain = Scenes.Add<AudioSource>(Scenes.Go("Fountain", root.transform));
+		fountain.clip = AudioClip.Create("fountain", 60f);
+		Scenes.Add<PlaySoundOnEnableAndStopOnDisable>(fountain.gameObject);
 	}
 
 	static AudioSource Ambience()
@@ -323,6 +369,12 @@ public class StoryTests
 		Assert.Equal("Greece", music.clip.name);
 		Assert.Equal(0.8f, music.volume, 2);
 		Assert.Equal(0.8f, Ambience().volume, 2);
+		fountain.gameObject.active = false;
+		Host.Run(0.5f);
+		Assert.False(fountain.isPlaying);
+		fountain.gameObject.active = true;
+		Host.Run(1.5f);
+		Assert.True(fountain.isPlaying);
 
 		// pause, options: lower the music and the ambience, apply, resume
 		Host.Key(KeyCode.Escape);

@@ -65,7 +65,7 @@ public class ComicAmbientController : MonoBehaviour {
 			ambientChannels[i].FadeOut();
 		}
 		
-		freeChannelIndex = -1;
+		freeChannelIndex = (freeChannelIndex + 1) % ambientChannels.Length; // until Update finds an empty one
 		
 		if (channel.audioSource == null)
 		{
@@ -153,7 +153,7 @@ public class ComicAmbientController : MonoBehaviour {
 						
 						if (factor >= 1f)
 						{
-							volume = ProfilesDatabase.instance.GetActiveProfile().ambientVolume;
+							volume = ProfilesDatabase.instance.GetActiveProfile().ambientVolume * ProgressBarController.audioMultiplier;
 							state = State.Playing;
 						}
 						

@@ -68,7 +68,7 @@ public class ComicMusicController : MonoBehaviour {
 			musicChannels[i].FadeOut();
 		}
 		
-		freeChannelIndex = -1;
+		freeChannelIndex = (freeChannelIndex + 1) % musicChannels.Length; // until Update finds an empty one
 		
 		if (channel.audioSource == null)
 		{

@@ -119,7 +119,7 @@ public class LevelMusicController : MonoBehaviour {
 			while(fadeToSilenceValue.DoLoop(Time.deltaTime)) {
 				currentTrackVolumeFactor = 1.0f - fadeToSilenceValue.GetFactorValue();
 				
-				audioSource.volume = profileVolume * currentTrackVolumeFactor * ProgressBarController.audioMultiplier;
+				audioSource.volume = profileVolume * musicClips[currentMusicClipIndex].volume * currentTrackVolumeFactor * ProgressBarController.audioMultiplier;
 				
 				yield return 0;
 			}

@@ -221,7 +221,7 @@ public class LevelAudioController : MonoBehaviour {
 
 		public void Stop()
 		{
-			volumeLevel = 1;
+			volumeLevel = Mathf.Min(volumeLevel, 1);
 			ChangeState(eControlState.FadeOut);
 		}
 	}

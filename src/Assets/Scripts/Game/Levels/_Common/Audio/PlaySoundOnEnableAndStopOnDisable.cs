@@ -37,6 +37,8 @@ public class PlaySoundOnEnableAndStopOnDisable : MonoBehaviour {
 	}
 
 	void OnEnable() {
+		state = State.Inactive;
+		factor = 0;
 		audio.volume = 0;
 		audio.time = startTime;
 		audio.rolloffFactor = 0;
