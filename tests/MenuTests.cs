@@ -9,6 +9,8 @@ public class MenuTests
 	static void OpenOptions() { Host.Click(512, 360); Host.Run(2f); }
 	static void Yes() { Host.Click(440, 452); Host.Run(1f); }
 	static void No() { Host.Click(584, 452); Host.Run(1f); }
+	/// replaces the three letters in the name box with another name, and confirms it
+	static void Retype(string name) { for (int i = 0; i < 3; i++) Host.Key(KeyCode.Backspace); Host.Type(name); Host.Key(KeyCode.Return, '\n'); }
 
 	[Fact]
 	public void ProfilesAreCreatedSelectedAndDeleted()
@@ -28,11 +30,7 @@ public class MenuTests
 		Host.Key(KeyCode.Return, '\n');
 		Host.Run(1f);
 		Assert.True(GameHost.Shows("Enter your name:"));
-		Host.Key(KeyCode.Backspace);
-		Host.Key(KeyCode.Backspace);
-		Host.Key(KeyCode.Backspace);
-		Host.Type("Ann");
-		Host.Key(KeyCode.Return, '\n');
+		Retype("Ann");
 		Host.Run(2f);
 		Assert.Equal(2, ProfilesDatabase.instance.profiles.Count);
 		Assert.Equal("Ann", ProfilesDatabase.instance.GetActiveProfile().name);
@@ -47,21 +45,29 @@ public class MenuTests
 		Assert.Equal(0.25f, LevelMusicController.profileVolume, 2);
 		Assert.False(GameHost.Shows("Profiles"));
 
-		// delete Ann (the list is sorted by name) after confirming
+		// rename Bob: his profile, with his settings, under the new name
 		OpenProfiles();
+		Host.Click(612, 606);
+		Host.Run(1f);
+		Retype("Rob");
+		Host.Run(2f);
+		Assert.Equal(new[] { "Rob", "Ann" }, ProfilesDatabase.instance.profiles.ConvertAll(p => p.name));
+		Assert.Equal(0.25f, GameHost.Profile.musicVolume, 2);
+
+		// delete Ann (the list is sorted by name) after confirming
 		Host.Click(300, 250);
 		Host.Click(796, 606);
 		Host.Run(1f);
 		Assert.True(GameHost.Shows("Are you sure?"));
 		Yes();
 		Assert.Single(ProfilesDatabase.instance.profiles);
-		Assert.Equal("Bob", ProfilesDatabase.instance.GetActiveProfile().name);
+		Assert.Equal("Rob", ProfilesDatabase.instance.GetActiveProfile().name);
 
 		// the saved profiles are what the next start finds
 		GameHost.Start();
 		Host.Run(4f);
 		Assert.Single(ProfilesDatabase.instance.profiles);
-		Assert.Equal("Bob", ProfilesDatabase.instance.GetActiveProfile().name);
+		Assert.Equal("Rob", ProfilesDatabase.instance.GetActiveProfile().name);
 	}
 
 	[Fact]

@@ -186,7 +186,7 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 				Rect position13 = new Rect(527f, 590f, 170f, 32f);
 				if (GUI.Button(position13, new GUIContent(this.editProfileButton, "edit"), this.skin.customStyles[17]))
 				{
-					EnterProfileNameBox.instance.EnterProfileNameBoxClosed += new EnterProfileNameBox.EnterProfileNameBoxDelegate(this.EnterProfileNameResult);
+					EnterProfileNameBox.instance.EnterProfileNameBoxClosed += new EnterProfileNameBox.EnterProfileNameBoxDelegate(this.EditProfileNameResult);
 					for (int k = 0; k < count; k++)
 					{
 						if (this.selection != k)
@@ -251,6 +251,19 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 		if (result == EnterProfileNameBox.eResult.Yes)
 		{
 			ProfilesDatabase.instance.CreateNewProfile(EnterProfileNameBox.instance.enteredText);
+			this.CreateProfileNamesList();
+			this.SelectProfileByName(EnterProfileNameBox.instance.enteredText);
+			ProfilesDatabase.instance.SetProfileActive(EnterProfileNameBox.instance.enteredText);
+		}
+	}
+
+	private void EditProfileNameResult(EnterProfileNameBox.eResult result)
+	{
+		if (result == EnterProfileNameBox.eResult.Yes)
+		{
+			ProfilesDatabase.instance.SetProfileActive(this.profileInfos[this.selection].name);
+			ProfilesDatabase.instance.GetActiveProfile().name = EnterProfileNameBox.instance.enteredText;
+			ProfilesDatabase.instance.SaveProfiles();
 			this.CreateProfileNamesList();
 			this.SelectProfileByName(EnterProfileNameBox.instance.enteredText);
 			ProfilesDatabase.instance.SetProfileActive(EnterProfileNameBox.instance.enteredText);

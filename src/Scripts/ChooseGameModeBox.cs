@@ -120,7 +120,7 @@ public class ChooseGameModeBox : InputHandler
 			result = eResult.Relaxed; 
 			StartState(eControlState.FadingOut);			
 		}
-		r3 = new Rect(1024 / 2 + 32, 400, skin.customStyles[13].CalcSize(new GUIContent (challangeText)).x + 10, 64);
+		r3 = new Rect(1024 / 2 + 32, 400, skin.customStyles[12].CalcSize(new GUIContent (challangeText)).x + 10, 64);
 		if (GUI.Button(r3, new GUIContent(challangeText, "challange"), skin.customStyles[12]))
 		{
 			result = eResult.Challange; 

@@ -144,12 +144,14 @@ public class LevelTransitionsController : InputHandler
 			
 			yield return loc;
 			
-			if(loc.texture == null)
+			Texture2D texture = loc.texture;
+			if(texture == null)
 			{
 				Utilities.DebugLogError("Cannot load localized texture: " + uri.Path);
 			}
 			
-			localizedTextures[i] = loc.texture;
+			localizedTextures[i] = texture;
+			loc.Dispose();
 			
 			DontDestroyOnLoad(localizedTextures[i]);
 		}

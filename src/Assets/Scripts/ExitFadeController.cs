@@ -97,6 +97,7 @@ public class FadeController : MonoBehaviour {
 			yield return 0;
 		}
 		fadePercentage = targetFade;
+		guiFadeMultiplier = 1f - fadePercentage;
 		isFading = false;
 	}
 }

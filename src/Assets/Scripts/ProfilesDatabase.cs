@@ -138,13 +138,13 @@ public class ProfilesDatabase : MonoBehaviour
 				//read the file
 				string result = System.IO.File.ReadAllText( filePath );
 				// Convert back to a profile instance
+				ProfileDesc profile = null;
+				try {
 			
 				MemoryStream dataStream = new MemoryStream( System.Convert.FromBase64String( result ) );
 				BinaryFormatter formatter = new BinaryFormatter();
 				formatter.Binder = new VersionDeserializationBinder();
 
-				ProfileDesc profile = null;
-				try {
 					profile = (ProfileDesc)formatter.Deserialize( dataStream);
 				} catch {
 					Utilities.DebugLog("Wrong profile version");

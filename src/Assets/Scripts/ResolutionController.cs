@@ -166,6 +166,7 @@ public class ResolutionController : MonoBehaviour
 			else
 			{
 				Debug.LogWarning("Cannot set fullscreen resolution!");
+				Time.timeScale = 1;
 				return false;
 			}
 		}

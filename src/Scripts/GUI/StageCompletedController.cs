@@ -166,6 +166,8 @@ public class StageCompletedController : MonoBehaviour
     public IEnumerator StageCompletedCoroutine(bool stage)
     {
         isStage=stage;
+        textWidth=skin.customStyles[6].CalcSize(new GUIContent(isStage?stageCompletedString:levelCompletedString)).x;
+        textHeight=skin.customStyles[6].CalcSize(new GUIContent(isStage?stageCompletedString:levelCompletedString)).y;
         texture=LevelTransitionsController.references.levelController.onStageCompletedPicture;
 
         string[] placeNames, visitedNames, unknownNames;

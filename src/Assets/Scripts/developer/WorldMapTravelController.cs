@@ -332,7 +332,7 @@ public class WorldMapTravelController : ComicComponent
 			{
 				string text = overlayTexts[id].GetString();
 				
-				float a = Mathf.Clamp(timeSinceStart, 0f, 0.5f);
+				float a = Mathf.Clamp(Time.timeSinceLevelLoad - timeSinceStart, 0f, 0.5f);
 				
 				Color oldColor = GUI.color;
 				Color shadowColor = Color.black;

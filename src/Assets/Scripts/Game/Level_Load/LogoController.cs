@@ -165,6 +165,7 @@ public class LogoController : InputHandler {
 				currentTimePoint+=Time.deltaTime;
 				yield return 0;
 			}
+			skippable = false;
 
 			LevelTransitionsController.references.guiController.UnregisterInputHandler(this);
 			factorComponent.Reset(currentLogo.fadeOut);
