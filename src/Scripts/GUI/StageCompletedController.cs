@@ -166,8 +166,9 @@ public class StageCompletedController : MonoBehaviour
     public IEnumerator StageCompletedCoroutine(bool stage)
     {
         isStage=stage;
-        textWidth=skin.customStyles[6].CalcSize(new GUIContent(isStage?stageCompletedString:levelCompletedString)).x;
-        textHeight=skin.customStyles[6].CalcSize(new GUIContent(isStage?stageCompletedString:levelCompletedString)).y;
+        Vector2 textSize=skin.customStyles[6].CalcSize(new GUIContent(isStage?stageCompletedString:levelCompletedString));
+        textWidth=textSize.x;
+        textHeight=textSize.y;
         texture=LevelTransitionsController.references.levelController.onStageCompletedPicture;
 
         string[] placeNames, visitedNames, unknownNames;
