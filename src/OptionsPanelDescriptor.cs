@@ -49,42 +49,32 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 	{
 		Color color = GUI.color;
 		GUI.color = Color.black;
-		Rect position = new Rect(120f, 175f, 785f, 512f);
-		GUI.Label(position, Version.value.ToString(), this.skin.customStyles[44]);
+		GUI.Label(new Rect(120f, 175f, 785f, 512f), Version.value.ToString(), this.skin.customStyles[44]);
 		GUI.color = color;
-		int result = 0;
+		int result = BookOverlayFlags.Command_Empty;
 		GUI.Label(this.labelRect, this.optionsPanel, this.skin.customStyles[10]);
 		ProfileDesc activeProfile = ProfilesDatabase.instance.GetActiveProfile();
 		GUI.Label(new Rect(160f, 270f, 370f, 30f), this.musicVolumeLabel, this.skin.customStyles[26]);
-		ProfileDesc arg_175_0 = activeProfile;
-		Rect position2 = new Rect(130f, 300f, 370f, 50f);
-		arg_175_0.musicVolume = GUI.HorizontalSlider(position2, activeProfile.musicVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
+		activeProfile.musicVolume = GUI.HorizontalSlider(new Rect(130f, 300f, 370f, 50f), activeProfile.musicVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
 		GUI.Label(new Rect(160f, 365f, 370f, 30f), this.ambientVolumeLabel, this.skin.customStyles[26]);
-		ProfileDesc arg_24C_0 = activeProfile;
-		Rect position3 = new Rect(130f, 395f, 370f, 50f);
-		arg_24C_0.ambientVolume = GUI.HorizontalSlider(position3, activeProfile.ambientVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
+		activeProfile.ambientVolume = GUI.HorizontalSlider(new Rect(130f, 395f, 370f, 50f), activeProfile.ambientVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
 		GUI.Label(new Rect(160f, 460f, 370f, 30f), this.soundVolumeLabel, this.skin.customStyles[26]);
-		ProfileDesc arg_321_0 = activeProfile;
-		Rect position4 = new Rect(130f, 490f, 370f, 50f);
-		arg_321_0.soundVolume = GUI.HorizontalSlider(position4, activeProfile.soundVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
-		Vector2 vector = new Vector2(((float)this.gear.width * 0.5f + 645f) * ResolutionController.xFactor, ((float)this.gear.height * 0.5f + 429f) * ResolutionController.yFactor);
+		activeProfile.soundVolume = GUI.HorizontalSlider(new Rect(130f, 490f, 370f, 50f), activeProfile.soundVolume, 0f, 1f, this.skin.customStyles[23], this.skin.customStyles[24]);
+		Vector2 vector = new Vector2((this.gear.width * 0.5f + 645f) * ResolutionController.xFactor, (this.gear.height * 0.5f + 429f) * ResolutionController.yFactor);
 		if (!Utilities.HasPoorProcessingPower())
 		{
 			GUIUtility.RotateAroundPivot(-this.angle, vector);
-			Rect position5 = new Rect(645f, 429f, (float)this.gear.width, (float)this.gear.height);
-			GUI.DrawTexture(position5, this.gear);
+			GUI.DrawTexture(new Rect(645f, 429f, this.gear.width, this.gear.height), this.gear);
 			GUIUtility.RotateAroundPivot(this.angle, vector);
-			vector.x = ((float)this.gear.width * 0.5f + 729f) * ResolutionController.xFactor;
-			vector.y = ((float)this.gear.height * 0.5f + 435f) * ResolutionController.yFactor;
+			vector.x = (this.gear.width * 0.5f + 729f) * ResolutionController.xFactor;
+			vector.y = (this.gear.height * 0.5f + 435f) * ResolutionController.yFactor;
 			GUIUtility.RotateAroundPivot(this.angle, vector);
-			Rect position6 = new Rect(729f, 435f, (float)this.gear.width, (float)this.gear.height);
-			GUI.DrawTexture(position6, this.gear);
+			GUI.DrawTexture(new Rect(729f, 435f, this.gear.width, this.gear.height), this.gear);
 			GUIUtility.RotateAroundPivot(-this.angle, vector);
-			vector.x = ((float)this.gear.width * 0.5f + 736f) * ResolutionController.xFactor;
-			vector.y = ((float)this.gear.height * 0.5f + 353f) * ResolutionController.yFactor;
+			vector.x = (this.gear.width * 0.5f + 736f) * ResolutionController.xFactor;
+			vector.y = (this.gear.height * 0.5f + 353f) * ResolutionController.yFactor;
 			GUIUtility.RotateAroundPivot(-this.angle, vector);
-			Rect position7 = new Rect(736f, 353f, (float)this.gear.width, (float)this.gear.height);
-			GUI.DrawTexture(position7, this.gear);
+			GUI.DrawTexture(new Rect(736f, 353f, this.gear.width, this.gear.height), this.gear);
 			GUIUtility.RotateAroundPivot(this.angle, vector);
 		}
 		this.fullScreen = GUI.Toggle(this.fullScreenToggleRect, this.fullScreen, this.fullScreenToggle, this.skin.customStyles[11]);
@@ -93,8 +83,7 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 			activeProfile.hardwareCursor = GUI.Toggle(this.hardwareCursorRect, activeProfile.hardwareCursor, this.hardwareCursorLabel, this.skin.customStyles[11]);
 			CursorController.hardwareCursor = activeProfile.hardwareCursor;
 		}
-		Rect position8 = new Rect(130f, 630f, 355f, 32f);
-		if (GUI.Button(position8, new GUIContent(this.cancelChangesButton, "close"), this.skin.customStyles[17]))
+		if (GUI.Button(new Rect(130f, 630f, 355f, 32f), new GUIContent(this.cancelChangesButton, "close"), this.skin.customStyles[17]))
 		{
 			result |= BookOverlayFlags.Command_CloseThePanel;
 			activeProfile.musicVolume = this.initialMusicValue;
@@ -103,8 +92,7 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 			activeProfile.hardwareCursor = this.initialHardwareCursor;
 			CursorController.hardwareCursor = this.initialHardwareCursor;
 		}
-		Rect position9 = new Rect(527f, 630f, 355f, 32f);
-		if (GUI.Button(position9, new GUIContent(this.applyChangesButton, "close"), this.skin.customStyles[17]))
+		if (GUI.Button(new Rect(527f, 630f, 355f, 32f), new GUIContent(this.applyChangesButton, "close"), this.skin.customStyles[17]))
 		{
 			result |= BookOverlayFlags.Command_CloseThePanel;
 			if (this.fullScreen != this.initialFullScreen && ResolutionController.instance.GoFullScreen(this.fullScreen))
@@ -115,8 +103,7 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 		}
 		if (this.mainMenu)
 		{
-			Rect position10 = new Rect(527f, 270f, 355f, 32f);
-			if (GUI.Button(position10, new GUIContent(this.creditsButton, "credits"), this.skin.customStyles[17]))
+			if (GUI.Button(new Rect(527f, 270f, 355f, 32f), new GUIContent(this.creditsButton, "credits"), this.skin.customStyles[17]))
 			{
 				result |= BookOverlayFlags.Command_CloseThePanel;
 				LTC.references.levelTransitions.LoadLevelAndReturnToMainMenu("Credits");
@@ -144,9 +131,7 @@ public class OptionsPanelDescriptor : PanelDescriptor, IBookOverlay
 			this.initialMusicValue = activeProfile.musicVolume;
 			this.initialAmbientValue = activeProfile.ambientVolume;
 			this.initialSoundVolume = activeProfile.soundVolume;
-			bool flag = Screen.fullScreen;
-			this.fullScreen = flag;
-			this.initialFullScreen = flag;
+			this.initialFullScreen = this.fullScreen = Screen.fullScreen;
 			this.initialHardwareCursor = CursorController.hardwareCursor;
 		}
 	}

@@ -9,8 +9,7 @@ public class PanelDescriptor : MonoBehaviour, IBookTextureContainer
 
 	protected void DrawHeader(GUIStyle style)
 	{
-		Rect position = new Rect(130f, 210f, 370f, 20f);
-		GUI.Label(position, PanelDescriptor.JodieNotes, style);
+		GUI.Label(new Rect(130f, 210f, 370f, 20f), PanelDescriptor.JodieNotes, style);
 	}
 
 	public virtual IBookOverlay FetchOverlayForMasterPanel()

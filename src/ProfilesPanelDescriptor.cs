@@ -8,7 +8,7 @@ using LTC = LevelTransitionsController;
 public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 {
 	[Serializable]
-	public class ProfileInfo : object
+	public class ProfileInfo
 	{
 		public string name;
 
@@ -21,9 +21,9 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 		public Texture2D scenePreviewTexture;
 	}
 
-	public class ProfileComparer : IComparer<ProfilesPanelDescriptor.ProfileInfo>
+	public class ProfileComparer : IComparer<ProfileInfo>
 	{
-		public int Compare(ProfilesPanelDescriptor.ProfileInfo a, ProfilesPanelDescriptor.ProfileInfo b)
+		public int Compare(ProfileInfo a, ProfileInfo b)
 		{
 			return a.name.CompareTo(b.name);
 		}
@@ -38,7 +38,7 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 	private string editProfileButton;
 	private string newProfileButton;
 	private int selection = -1;
-	private List<ProfilesPanelDescriptor.ProfileInfo> profileInfos = new List<ProfilesPanelDescriptor.ProfileInfo>();
+	private List<ProfileInfo> profileInfos = new List<ProfileInfo>();
 	private string chapterText;
 	private UnityEngine.Object panelToExpose;
 
@@ -63,13 +63,13 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 		{
 			for (int i = 0; i < numberOfProfiles; i++)
 			{
-				ProfilesPanelDescriptor.ProfileInfo profileInfo = new ProfilesPanelDescriptor.ProfileInfo();
+				ProfileInfo profileInfo = new ProfileInfo();
 				profileInfo.name = ProfilesDatabase.instance.GetProfileName(i);
 				ProfilesDatabase.instance.GetProfileInfo(i, out profileInfo.sceneFileName, out profileInfo.chapter);
 				LevelsDatabase.instance.GetSceneProperties(profileInfo.sceneFileName, out profileInfo.sceneFullName, out profileInfo.scenePreviewTexture);
 				this.profileInfos.Add(profileInfo);
 			}
-			this.profileInfos.Sort(new ProfilesPanelDescriptor.ProfileComparer());
+			this.profileInfos.Sort(new ProfileComparer());
 		}
 	}
 
@@ -105,37 +105,32 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 
 	public int DoOverlay()
 	{
-		int result = 0;
-		Rect position = new Rect(130f, 190f, 370f, 20f);
-		GUI.Label(position, this.profilesPanel, this.skin.customStyles[10]);
+		int result = BookOverlayFlags.Command_Empty;
+		GUI.Label(new Rect(130f, 190f, 370f, 20f), this.profilesPanel, this.skin.customStyles[10]);
 		int count = this.profileInfos.Count;
 		for (int i = 0; i < count; i++)
 		{
 			string name = this.profileInfos[i].name;
 			if (InputHandler.modalsActive == 0)
 			{
-				Rect position2 = new Rect(134f, 233f + (float)i * 39f, 350f, 39f);
-				if (GUI.Toggle(position2, this.selection == i, new GUIContent(name, i.ToString()), this.skin.customStyles[15]))
+				if (GUI.Toggle(new Rect(134f, 233f + i * 39f, 350f, 39f), this.selection == i, new GUIContent(name, i.ToString()), this.skin.customStyles[15]))
 				{
 					this.selection = i;
 				}
 			}
 			else
 			{
-				Rect position3 = new Rect(134f, 233f + (float)i * 39f, 350f, 39f);
-				GUI.Label(position3, new GUIContent(name, i.ToString()), this.skin.customStyles[15]);
+				GUI.Label(new Rect(134f, 233f + i * 39f, 350f, 39f), new GUIContent(name, i.ToString()), this.skin.customStyles[15]);
 			}
 		}
 		if (InputHandler.modalsActive == 0)
 		{
-			Rect position4 = new Rect(527f, 550f, 355f, 32f);
-			if (GUI.Button(position4, new GUIContent(this.newProfileButton, "new"), this.skin.customStyles[17]))
+			if (GUI.Button(new Rect(527f, 550f, 355f, 32f), new GUIContent(this.newProfileButton, "new"), this.skin.customStyles[17]))
 			{
 				EnterProfileNameBox.instance.EnterProfileNameBoxClosed += new EnterProfileNameBox.EnterProfileNameBoxDelegate(this.EnterProfileNameResult);
 				for (int j = 0; j < count; j++)
 				{
-					string item = this.profileInfos[j].name;
-					EnterProfileNameBox.instance.invalidNames.Add(item);
+					EnterProfileNameBox.instance.invalidNames.Add(this.profileInfos[j].name);
 				}
 				if (count == 0)
 				{
@@ -149,57 +144,46 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 		}
 		else
 		{
-			Rect position5 = new Rect(527f, 550f, 355f, 32f);
-			GUI.Label(position5, new GUIContent(this.newProfileButton, "new"), this.skin.customStyles[17]);
+			GUI.Label(new Rect(527f, 550f, 355f, 32f), new GUIContent(this.newProfileButton, "new"), this.skin.customStyles[17]);
 		}
 		if (this.selection != -1)
 		{
-			Rect position6 = new Rect(134f, 233f + (float)this.selection * 39f, 350f, 39f);
-			GUI.DrawTexture(position6, this.selectionColorTexture);
-			Rect position7 = new Rect(449f, 236f + (float)this.selection * 39f, 35f, 35f);
-			GUI.DrawTexture(position7, this.selectionTexture);
+			GUI.DrawTexture(new Rect(134f, 233f + this.selection * 39f, 350f, 39f), this.selectionColorTexture);
+			GUI.DrawTexture(new Rect(449f, 236f + this.selection * 39f, 35f, 35f), this.selectionTexture);
 			if (this.profileInfos[this.selection].scenePreviewTexture != null)
 			{
-				Rect position8 = new Rect(580f, 200f, 256f, 256f);
-				GUI.DrawTexture(position8, this.profileInfos[this.selection].scenePreviewTexture);
+				GUI.DrawTexture(new Rect(580f, 200f, 256f, 256f), this.profileInfos[this.selection].scenePreviewTexture);
 			}
 			string text = "";
 			if (this.profileInfos[this.selection].chapter > 0 && this.profileInfos[this.selection].sceneFileName != "credits")
 			{
 				text = this.chapterText + " " + this.profileInfos[this.selection].chapter.ToString();
-				Rect position9 = new Rect(580f, 390f, 256f, 30f);
-				GUI.Label(position9, text, this.skin.customStyles[16]);
+				GUI.Label(new Rect(580f, 390f, 256f, 30f), text, this.skin.customStyles[16]);
 			}
 			text = this.profileInfos[this.selection].sceneFullName;
-			Rect position10 = new Rect(580f, 430f, 256f, 50f);
-			GUI.Label(position10, text, this.skin.customStyles[16]);
-			Rect position11 = new Rect(580f, 490f, 256f, 30f);
-			GUI.Label(position11, this.profileInfos[this.selection].name, this.skin.customStyles[17]);
+			GUI.Label(new Rect(580f, 430f, 256f, 50f), text, this.skin.customStyles[16]);
+			GUI.Label(new Rect(580f, 490f, 256f, 30f), this.profileInfos[this.selection].name, this.skin.customStyles[17]);
 			if (InputHandler.modalsActive == 0)
 			{
-				Rect position12 = new Rect(711f, 590f, 170f, 32f);
-				if (GUI.Button(position12, new GUIContent(this.removeProfileButton, "remove"), this.skin.customStyles[17]))
+				if (GUI.Button(new Rect(711f, 590f, 170f, 32f), new GUIContent(this.removeProfileButton, "remove"), this.skin.customStyles[17]))
 				{
 					AreYouSureMessageBox.instance.AreYouSureClosed += new AreYouSureMessageBox.AreYouSureClosedDelegate(this.AreYouSureResult);
 					AreYouSureMessageBox.instance.Ask();
 				}
-				Rect position13 = new Rect(527f, 590f, 170f, 32f);
-				if (GUI.Button(position13, new GUIContent(this.editProfileButton, "edit"), this.skin.customStyles[17]))
+				if (GUI.Button(new Rect(527f, 590f, 170f, 32f), new GUIContent(this.editProfileButton, "edit"), this.skin.customStyles[17]))
 				{
 					EnterProfileNameBox.instance.EnterProfileNameBoxClosed += new EnterProfileNameBox.EnterProfileNameBoxDelegate(this.EditProfileNameResult);
 					for (int k = 0; k < count; k++)
 					{
 						if (this.selection != k)
 						{
-							string item2 = this.profileInfos[k].name;
-							EnterProfileNameBox.instance.invalidNames.Add(item2);
+							EnterProfileNameBox.instance.invalidNames.Add(this.profileInfos[k].name);
 						}
 					}
 					EnterProfileNameBox.instance.initialText = this.profileInfos[this.selection].name;
 					EnterProfileNameBox.instance.Ask();
 				}
-				Rect position14 = new Rect(527f, 630f, 355f, 32f);
-				if (GUI.Button(position14, new GUIContent(this.chooseProfileButton, "choose"), this.skin.customStyles[17]))
+				if (GUI.Button(new Rect(527f, 630f, 355f, 32f), new GUIContent(this.chooseProfileButton, "choose"), this.skin.customStyles[17]))
 				{
 					result |= BookOverlayFlags.Command_CloseThePanel;
 					ProfilesDatabase.instance.SetProfileActive(this.profileInfos[this.selection].name);
@@ -207,19 +191,10 @@ public class ProfilesPanelDescriptor : PanelDescriptor, IBookOverlay
 			}
 			else
 			{
-				Rect position15 = new Rect(711f, 590f, 170f, 32f);
-				GUI.Label(position15, new GUIContent(this.removeProfileButton, "remove"), this.skin.customStyles[17]);
-				Rect position16 = new Rect(527f, 590f, 170f, 32f);
-				GUI.Label(position16, new GUIContent(this.editProfileButton, "edit"), this.skin.customStyles[17]);
-				Rect position17 = new Rect(527f, 630f, 355f, 32f);
-				GUI.Label(position17, new GUIContent(this.chooseProfileButton, "choose"), this.skin.customStyles[17]);
+				GUI.Label(new Rect(711f, 590f, 170f, 32f), new GUIContent(this.removeProfileButton, "remove"), this.skin.customStyles[17]);
+				GUI.Label(new Rect(527f, 590f, 170f, 32f), new GUIContent(this.editProfileButton, "edit"), this.skin.customStyles[17]);
+				GUI.Label(new Rect(527f, 630f, 355f, 32f), new GUIContent(this.chooseProfileButton, "choose"), this.skin.customStyles[17]);
 			}
-		}
-		if (GUI.tooltip == "play")
-		{
-		}
-		if (GUI.tooltip == "close")
-		{
 		}
 		return result;
 	}

@@ -84,16 +84,16 @@ public class ProgressController : MonoBehaviour
 		{
 			return;
 		}
-		float num = (float)Screen.width * Constants.oneAbove1024;
-		float num2 = (float)Screen.height * Constants.oneAbove768;
+		float scaleX = Screen.width * Constants.oneAbove1024;
+		float scaleY = Screen.height * Constants.oneAbove768;
 		this.screenPosition = this.guiCamera.WorldToScreenPoint(base.transform.position);
 		Color color = GUI.color;
 		color.a = FadeController.guiFadeMultiplier;
 		GUI.color = color;
 		GUI.depth = this.guiDepth;
-		GUIUtility.ScaleAroundPivot(new Vector2(num, num2), Vector2.zero);
-		GUIUtility.RotateAroundPivot(this.angle, new Vector2(this.screenPosition.x, (float)Screen.height - this.screenPosition.y));
-		Rect position = new Rect(this.screenPosition.x / num - (float)this.progressBackgroundTexture.width * 0.5f, ((float)Screen.height - this.screenPosition.y) / num2 - (float)this.progressBackgroundTexture.height * 0.5f, (float)this.progressBackgroundTexture.width, (float)this.progressBackgroundTexture.height);
+		GUIUtility.ScaleAroundPivot(new Vector2(scaleX, scaleY), Vector2.zero);
+		GUIUtility.RotateAroundPivot(this.angle, new Vector2(this.screenPosition.x, Screen.height - this.screenPosition.y));
+		Rect position = new Rect(this.screenPosition.x / scaleX - this.progressBackgroundTexture.width * 0.5f, (Screen.height - this.screenPosition.y) / scaleY - this.progressBackgroundTexture.height * 0.5f, this.progressBackgroundTexture.width, this.progressBackgroundTexture.height);
 		GUI.Label(position, this.value + "%", this.skin.customStyles[8]);
 	}
 
@@ -108,7 +108,7 @@ public class ProgressController : MonoBehaviour
 
 	public float GetValue()
 	{
-		return (float)this.value;
+		return this.value;
 	}
 
 	private void SetGlowAlpha(float val)
