@@ -134,11 +134,11 @@ public class BookController : InputHandler
     
     protected IEnumerator UpdateBookContents()
     {
-        bool overlayChangeConitunue = false;
+        bool overlayChangeContinue = false;
         float startedOverlayChangeTime = 0;
         while(!closeDemand)
         {
-            if (overlayChangeConitunue) {
+            if (overlayChangeContinue) {
                 float quarterDuration = 1f;
                 if (Time.time - startedOverlayChangeTime < quarterDuration * 0.5f) {
                     textureAlpha = Mathf.Lerp(1f, 0f, (Time.time - startedOverlayChangeTime)/(0.5f*quarterDuration));    
@@ -163,12 +163,12 @@ public class BookController : InputHandler
                     }
                     else {
                         textureAlpha = 1f;
-                        overlayChangeConitunue = false;
+                        overlayChangeContinue = false;
                     }
                 }
             }
             else if (activeOverlayIndex != switchToPanelIndex ) {
-                overlayChangeConitunue = true;
+                overlayChangeContinue = true;
                 startedOverlayChangeTime = Time.time;
             }
             yield return 0;
@@ -220,8 +220,8 @@ public class BookController : InputHandler
         
         for (int i = 0; textureAlpha > 0f && i < fullScreenTextures.Length; i++) {
             Texture2D curTexture = fullScreenTextures[i];
-            float xTexture = 1024f/2f - ((float)curTexture.width)/2f;
-            float yTexture = 768f/2f - ((float)curTexture.height)/2f;
+            float xTexture = Constants.screenWidth/2f - curTexture.width/2f;
+            float yTexture = Constants.screenHeight/2f - curTexture.height/2f;
             Rect textureRect = new Rect(xTexture, yTexture, curTexture.width, curTexture.height);
             GUI.DrawTexture(textureRect, curTexture); 
         }
@@ -235,8 +235,7 @@ public class BookController : InputHandler
                 CloseThePanel();
             }
             if ((overlayResult & BookOverlayFlags.Command_SwitchToPanel) != 0) {
-				var value = bookOverlay.FetchCommandArgument();
-                bookOverlays.Add(value as IBookOverlay);
+                bookOverlays.Add(bookOverlay.FetchCommandArgument() as IBookOverlay);
                 behaviourStack.Add(behaviour);
                 Utilities.DebugLog("BookController: Adding behaviour: " + behaviour.ToString());
                 if ((overlayResult & BookOverlayFlags.Command_ChangeBehavior) != 0) {

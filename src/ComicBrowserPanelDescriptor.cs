@@ -131,7 +131,7 @@ public class ComicBrowserPanelDescriptor : PanelDescriptor, IBookOverlay {
 	
 	public void OnShow () 
 	{
-		int compute								= 0;
+		int comicIndex								= 0;
 		
 		for(int i = 0; i < numberOfComicSequences; ++i)
 		{
@@ -141,15 +141,15 @@ public class ComicBrowserPanelDescriptor : PanelDescriptor, IBookOverlay {
 			
 			if(ProfilesDatabase.instance.WasComicSeen(cd.sceneName))
 			{
-				if(cd.chapter == 0) comicDescs[compute].comicLabel = LocManager.GetTextBySTRID((int)STRID.GUI_COMIC_PANEL_PROLOGUE_NCHAPTER_1);
-				else comicDescs[compute].comicLabel	= cd.comicName.GetString();
+				if(cd.chapter == 0) comicDescs[comicIndex].comicLabel = LocManager.GetTextBySTRID((int)STRID.GUI_COMIC_PANEL_PROLOGUE_NCHAPTER_1);
+				else comicDescs[comicIndex].comicLabel	= cd.comicName.GetString();
 				
-				comicDescs[compute].comicDesc		= cd.comicDescription.GetString();
-				comicDescs[compute].comicScene		= cd.sceneName;
-				comicDescs[compute].comicTexture	= cd.previewTexture;
+				comicDescs[comicIndex].comicDesc		= cd.comicDescription.GetString();
+				comicDescs[comicIndex].comicScene		= cd.sceneName;
+				comicDescs[comicIndex].comicTexture	= cd.previewTexture;
 			}
 			
-			++compute;
+			++comicIndex;
 		}
 	}
 	

@@ -62,7 +62,7 @@ public class HelpPanelDescriptor : PanelDescriptor, IBookOverlay {
 					tutorialInstances[currentPageIndex].transform.parent = transform;
 				}
 				
-				panelToExpose					= (Object)tutorialInstances[currentPageIndex];
+				panelToExpose					= tutorialInstances[currentPageIndex];
 			}
 		}
 		

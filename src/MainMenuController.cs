@@ -130,9 +130,9 @@ public class MainMenuController : NoProgressLevelController
 			GameObject needle1 = (GameObject)Instantiate(needlePrefab);
 			GameObject needle2 = (GameObject)Instantiate(needlePrefab);
 
-			UnityEngine.Material mat = ((GameObject)GameObject.Find("SELECT00")).transform.GetChild(0).renderer.sharedMaterial;
+			Material mat = GameObject.Find("SELECT00").transform.GetChild(0).renderer.sharedMaterial;
 			mat.SetFloat("_Alpha", 0f);
-			((GameObject)GameObject.Find("SELECT01")).transform.GetChild(0).renderer.sharedMaterial.SetFloat("_Alpha", 0f);
+			GameObject.Find("SELECT01").transform.GetChild(0).renderer.sharedMaterial.SetFloat("_Alpha", 0f);
 
 			float blinkDuration = 0.2f;
 			float blinkStartTime = Time.timeSinceLevelLoad;
@@ -181,7 +181,7 @@ public class MainMenuController : NoProgressLevelController
 				mat.SetFloat("_Alpha", ff);
 				if (ff > 0.5f)
 				{
-					mat = ((GameObject)GameObject.Find("SELECT01")).transform.GetChild(0).renderer.sharedMaterial;
+					mat = GameObject.Find("SELECT01").transform.GetChild(0).renderer.sharedMaterial;
 				}
 				yield return null;
 			}

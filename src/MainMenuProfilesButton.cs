@@ -134,8 +134,8 @@ public class MainMenuProfilesButton : MonoBehaviour
 		Rect r1 = new Rect(442f + left + welcomeLabelWidth + separator, 272f, 500f, 50f);
 		GUI.Label(r1, playerLabel, skin.customStyles[40]);
 
-		Color shadowColorGreen = new Color(0.87f, 0.87f, 0.64f, alpha * FadeController.guiFadeMultiplier);
-		GUI.color = shadowColorGreen;
+		Color textColor = new Color(0.87f, 0.87f, 0.64f, alpha * FadeController.guiFadeMultiplier);
+		GUI.color = textColor;
 
 		Rect r2 = new Rect(440f + left, 270f, 500f, 50f);
 		GUI.Label(r2, welcomeLabel, skin.customStyles[40]);
@@ -150,14 +150,14 @@ public class MainMenuProfilesButton : MonoBehaviour
 		GUI.Label(o, playerLabel, skin.customStyles[40]);
 
 
-		Color shadowColorClickHere = new Color(0f, 0f, 0f, alpha * FadeController.guiFadeMultiplier);
-		GUI.color = shadowColorClickHere;
+		Color clickHereShadowColor = new Color(0f, 0f, 0f, alpha * FadeController.guiFadeMultiplier);
+		GUI.color = clickHereShadowColor;
 
 		Rect r4 = new Rect(442f, 302f, 500f, 50f);
 		GUI.Label(r4, clickToChange, skin.customStyles[41]);
 
-		Color shadowColorClickHereGreen = new Color(0.87f, 0.87f, 0.64f, alpha * FadeController.guiFadeMultiplier);
-		GUI.color = shadowColorClickHereGreen;
+		Color clickHereColor = new Color(0.87f, 0.87f, 0.64f, alpha * FadeController.guiFadeMultiplier);
+		GUI.color = clickHereColor;
 
 		Rect r5 = new Rect(440f, 300f, 500f, 50f);
 
@@ -173,8 +173,8 @@ public class MainMenuProfilesButton : MonoBehaviour
 		{
 			if (InGameGUI.modalPanelsActive == 0 && InputHandler.modalsActive == 0)
 			{
-				Color shadowColorClickHereGreen1 = new Color(1f, 1f, 1f, alpha * FadeController.guiFadeMultiplier);
-				GUI.color = shadowColorClickHereGreen1;
+				Color clickHereHoverColor = new Color(1f, 1f, 1f, alpha * FadeController.guiFadeMultiplier);
+				GUI.color = clickHereHoverColor;
 
 				Rect r6 = new Rect(440f, 300f, 500f, 50f);
 				GUI.Label(r6, new GUIContent(clickToChange), skin.customStyles[41]);

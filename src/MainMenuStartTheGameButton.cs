@@ -125,7 +125,7 @@ public class MainMenuStartTheGameButton : MainMenuGUI3dButton
 			Vector2 pivot = new Vector2(512f, 384f);
 			GUIUtility.ScaleAroundPivot(scaleVec, pivot);
 
-			Rect rect = new Rect(0f, 0f, 1024f, 768f);
+			Rect rect = new Rect(0f, 0f, Constants.screenWidth, Constants.screenHeight);
 			GUI.Label(rect, "Cheats enabled!", LevelTransitionsController.references.guiController.inGameGUISkin.customStyles[47]);
 
 			GUI.color = oldColor;

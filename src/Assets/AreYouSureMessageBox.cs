@@ -21,7 +21,7 @@ public class AreYouSureMessageBox : InputHandler
     public eResult result;
 	float guiAlpha;
 	
-	Rect r = new Rect(256, 256, 512, 256), r2 = new Rect(408, 420, 64, 64), r3 = new Rect(552, 420, 64, 64), r4 = new Rect(0, 0, 1024, 768);
+	Rect r = new Rect(256, 256, 512, 256), r2 = new Rect(408, 420, 64, 64), r3 = new Rect(552, 420, 64, 64), r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 	string oldTooltip;
 	
 	void StartState( eControlState s ){

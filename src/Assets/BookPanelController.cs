@@ -20,17 +20,17 @@ public class BookPanelController : BookController
     public IEnumerator ShowPanel()
     {
         GameObject panelDescriptorCopy = (GameObject)Instantiate( panelDescriptor.gameObject );
-        PanelDescriptor movieCopy = (PanelDescriptor)panelDescriptorCopy.GetComponent( typeof( PanelDescriptor ));
+        PanelDescriptor descriptorCopy = (PanelDescriptor)panelDescriptorCopy.GetComponent( typeof( PanelDescriptor ));
         
-        if( movieCopy.masterOverlay )
+        if( descriptorCopy.masterOverlay )
         {
-            masterOverlay = movieCopy as IBookOverlay;
-            bookOverlays.Add( movieCopy.FetchOverlayForMasterPanel( ));
-            ( movieCopy.FetchOverlayForMasterPanel( ) as IBookTextureContainer ).FetchFullScreenTextures( out fullScreenTextures );
+            masterOverlay = descriptorCopy as IBookOverlay;
+            bookOverlays.Add( descriptorCopy.FetchOverlayForMasterPanel( ));
+            ( descriptorCopy.FetchOverlayForMasterPanel( ) as IBookTextureContainer ).FetchFullScreenTextures( out fullScreenTextures );
         }
         else
         {
-            bookOverlays.Add( movieCopy as IBookOverlay );
+            bookOverlays.Add( descriptorCopy as IBookOverlay );
             panelDescriptor.FetchFullScreenTextures( out fullScreenTextures );
         }
 

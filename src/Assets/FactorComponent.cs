@@ -30,8 +30,8 @@ public class FactorComponent
         if( !m_isPaused )
             m_currentTime += deltaTime;
 
-        bool moreThanTotalTime = m_currentTime < m_totalTime;
-        if( !moreThanTotalTime )
+        bool lessThanTotalTime = m_currentTime < m_totalTime;
+        if( !lessThanTotalTime )
             return false;
 
         m_factor = m_currentTime / m_totalTime;

@@ -120,7 +120,7 @@ public class ChooseGameModeBox : InputHandler
 			result = eResult.Relaxed; 
 			StartState(eControlState.FadingOut);			
 		}
-		r3 = new Rect(1024 / 2 + 32, 400, skin.customStyles[12].CalcSize(new GUIContent (challangeText)).x + 10, 64);
+		r3 = new Rect(Constants.screenWidth / 2 + 32, 400, skin.customStyles[12].CalcSize(new GUIContent (challangeText)).x + 10, 64);
 		if (GUI.Button(r3, new GUIContent(challangeText, "challange"), skin.customStyles[12]))
 		{
 			result = eResult.Challange; 
@@ -134,15 +134,15 @@ public class ChooseGameModeBox : InputHandler
 				tooltip = normalDescriptionText;
 
 			Vector2 v = skin.customStyles[49].CalcSize(new GUIContent (tooltip));
-			Rect r15 = new Rect((Input.mousePosition.x - ResolutionController.gameViewport.x + 35f) / ResolutionController.guiScaleFactor.x, 
+			Rect tooltipRect = new Rect((Input.mousePosition.x - ResolutionController.gameViewport.x + 35f) / ResolutionController.guiScaleFactor.x, 
 				ResolutionController.guiHeight - Input.mousePosition.y + 15f - ResolutionController.gameViewport.y,
 				v.x + 30f, v.y + 30f);
 
-			PrintOutlineString (r15,tooltip, skin.customStyles[49]);
+			PrintOutlineString (tooltipRect,tooltip, skin.customStyles[49]);
 
 		}
 
-		r4 = new Rect(0, 0, 1024, 768);
+		r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 		GUI.Button(r4, @"", skin.customStyles[4]);
 
 		GUI.color = oldColor;

@@ -130,7 +130,7 @@ public class CongratulationsBox : InputHandler
 " + accuracyText + @"
 " + playTimeText, skin.customStyles[51])
 ;
-		r4 = new Rect(0, 0, 1024, 768);
+		r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 		if (GUI.Button(r4, @"", skin.customStyles[4]))
 		{
 			StartState(eControlState.FadingOut);	

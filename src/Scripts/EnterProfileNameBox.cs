@@ -227,7 +227,7 @@ public class EnterProfileNameBox : InputHandler
 
 		GUI.color = oldColor;
 		
-		Rect r4 = new Rect(0, 0, 1024, 768);
+		Rect r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
 		GUI.Button(r4, @"", skin.customStyles[4]);
 
 		if (Event.current.type == EventType.Repaint && oldTooltip != GUI.tooltip && GUI.tooltip != "")

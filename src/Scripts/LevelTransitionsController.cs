@@ -133,11 +133,11 @@ public class LevelTransitionsController : InputHandler
 	IEnumerator LoadLocalizedTextures()
 	{
 		UriBuilder uri = new UriBuilder();
-		int texturePaths = LocManager.LoadTexturePaths();
+		int textureCount = LocManager.LoadTexturePaths();
 		
-		localizedTextures = new Texture2D[texturePaths];
+		localizedTextures = new Texture2D[textureCount];
 		
-		for(int i = 0; i < texturePaths; i++)
+		for(int i = 0; i < textureCount; i++)
 		{
 			uri.Path = Application.dataPath + "/" + LocManager.GetTexturePathByID(i) + ".png";
 			WWW loc = new WWW("file://" + uri.Uri.LocalPath);
@@ -460,17 +460,17 @@ public class LevelTransitionsController : InputHandler
 			GUI.color = Color.white;
 			GUI.depth = -1;
 		
-			Rect topRect = new Rect(0, 0, ResolutionController.gameViewport.x + 1.0f, Screen.height );
-			GUI.DrawTexture(topRect, blackTexture);
+			Rect leftBarRect = new Rect(0, 0, ResolutionController.gameViewport.x + 1.0f, Screen.height );
+			GUI.DrawTexture(leftBarRect, blackTexture);
 		
-			Rect bottomRect = new Rect(ResolutionController.gameViewport.xMax - 1.0f, 0, ResolutionController.gameViewport.x + 1.0f, Screen.height );
-			GUI.DrawTexture(bottomRect, blackTexture);
+			Rect rightBarRect = new Rect(ResolutionController.gameViewport.xMax - 1.0f, 0, ResolutionController.gameViewport.x + 1.0f, Screen.height );
+			GUI.DrawTexture(rightBarRect, blackTexture);
 		
-			Rect leftRect = new Rect(0, 0, Screen.width , ResolutionController.gameViewport.y + 1.0f);
-			GUI.DrawTexture(leftRect, blackTexture);
+			Rect topBarRect = new Rect(0, 0, Screen.width , ResolutionController.gameViewport.y + 1.0f);
+			GUI.DrawTexture(topBarRect, blackTexture);
 		
-			Rect rightRect = new Rect(0, ResolutionController.gameViewport.yMax - 1.0f, Screen.width, ResolutionController.gameViewport.y );
-			GUI.DrawTexture(rightRect, blackTexture);
+			Rect bottomBarRect = new Rect(0, ResolutionController.gameViewport.yMax - 1.0f, Screen.width, ResolutionController.gameViewport.y );
+			GUI.DrawTexture(bottomBarRect, blackTexture);
 			
 			GUI.color = c;
 		}

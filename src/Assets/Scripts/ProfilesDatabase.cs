@@ -330,7 +330,7 @@ public class ProfilesDatabase : MonoBehaviour
 		}
 		profile.currentScene = newLevel.ToLower();
 				
-		profile.itemsFound = (ulong)0;
+		profile.itemsFound = 0;
 		SaveActiveProfile();
 
 	}

@@ -95,8 +95,8 @@ public class ResolutionController : MonoBehaviour
 					Utilities.DebugLog("Checking resolution: " + resolution.width + " x " + resolution.height + ", aspect: " + resolutionAspectRatio);
 					if(initAspectRatio == resolutionAspectRatio && resolution.width >= Constants.screenWidth && resolution.height >= Constants.screenHeight)
 					{
-						float difw = Mathf.Abs(resolution.width - 1024); //x
-						float difh = Mathf.Abs(resolution.height - 768); //y
+						float difw = Mathf.Abs(resolution.width - Constants.screenWidth); //x
+						float difh = Mathf.Abs(resolution.height - Constants.screenHeight); //y
 						
 						
 						float diff = Mathf.Min(difw,difh);
@@ -116,8 +116,8 @@ public class ResolutionController : MonoBehaviour
 				{
 					if(resolution.width == 1280 && resolution.height == 768) //select 1280x768 resolution
 					{
-						float difw = Mathf.Abs(resolution.width - 1024); //x
-						float difh = Mathf.Abs(resolution.height - 768); //y
+						float difw = Mathf.Abs(resolution.width - Constants.screenWidth); //x
+						float difh = Mathf.Abs(resolution.height - Constants.screenHeight); //y
 						
 						
 						float diff = Mathf.Min(difw,difh);
@@ -137,10 +137,10 @@ public class ResolutionController : MonoBehaviour
 				float screenW = bestResolution.width;
 				
 				//new calculation that will work with anamorphic resolutions
-				float minResourceFactor = Mathf.Min( screenH / 768f, screenW / 1024f ); 
+				float minResourceFactor = Mathf.Min( screenH / Constants.screenHeight, screenW / Constants.screenWidth ); 
 				
-				float gameResolutionHeight = 768f * minResourceFactor;
-				float gameResolutionWidth = 1024f * minResourceFactor; // baseAspectRatio is 1.3333
+				float gameResolutionHeight = Constants.screenHeight * minResourceFactor;
+				float gameResolutionWidth = Constants.screenWidth * minResourceFactor; // baseAspectRatio is 1.3333
 				
 				cameraRect.x = 0;
 				cameraRect.width = 1;
@@ -191,9 +191,9 @@ public class ResolutionController : MonoBehaviour
 			//to display screen accordingly
 			if(!(Screen.width > Constants.screenWidth && Screen.height > Constants.screenHeight))
 			{
-				float minResourceFactor = Mathf.Min(Screen.height / 768f, Screen.width / 1024f );
-				float gameResolutionWidth = 1024f * minResourceFactor;
-				float gameResolutionHeight = 768f * minResourceFactor; // baseAspectRatio is 1.3333
+				float minResourceFactor = Mathf.Min(Screen.height / Constants.screenHeight, Screen.width / Constants.screenWidth );
+				float gameResolutionWidth = Constants.screenWidth * minResourceFactor;
+				float gameResolutionHeight = Constants.screenHeight * minResourceFactor; // baseAspectRatio is 1.3333
 				
 				guiWidth = cGuiWidth = gameResolutionWidth;
 				guiHeight = cGuiHeight = gameResolutionHeight;

@@ -67,12 +67,12 @@ public class LogoController : InputHandler {
 
 				element.textures.Add(tex);
 
-				var lco = LevelTransitionsController.references.levelController;
-				GameType gameType = lco != null ? lco.gameType : GameType.SINGLE_PLAYER;
+				var levelController = LevelTransitionsController.references.levelController;
+				GameType gameType = levelController != null ? levelController.gameType : GameType.SINGLE_PLAYER;
 
 				Debug.Log("Load picture with gameType "+gameType);
 
-				var serverData = lco != null ? lco.serverData : null;
+				var serverData = levelController != null ? levelController.serverData : null;
 
 				string resourcePath = layer.Attributes["resource"].InnerText;
 				switch(gameType) {
@@ -240,7 +240,7 @@ public class LogoController : InputHandler {
 		GUI.color = temp;
 		
 		// Draw the background texture
-		Rect backgroundRect = new Rect (0, 0, 1024, 768);
+		Rect backgroundRect = new Rect (0, 0, Constants.screenWidth, Constants.screenHeight);
 		GUI.DrawTexture(backgroundRect, whiteTexture);
 		
 		// Set the text color
@@ -261,7 +261,7 @@ public class LogoController : InputHandler {
 
 		temp.a = fadeAlpha;
 		GUI.color = temp;
-		Rect rect2 = new Rect (0, 0, 1024, 768);
+		Rect rect2 = new Rect (0, 0, Constants.screenWidth, Constants.screenHeight);
 		GUI.DrawTexture(rect2, blackTexture);
 		
 		// Reset the last color

@@ -32,7 +32,7 @@ public class VersionDisplay: InputHandler {
 			c.a = FadeController.guiFadeMultiplier;
 			GUI.color = c;
 			
-			float unityInAwardsX = Mathf.PingPong(Time.time*25, 1024.0f-unityAwardsWidth-6);
+			float unityInAwardsX = Mathf.PingPong(Time.time*25, Constants.screenWidth-unityAwardsWidth-6);
 			
 			Rect rect = 		new Rect(4 + unityInAwardsX, 744, 500, 20);
 			GUI.Label(rect, !unityAwards ? Application.loadedLevelName : "For Unity Awards 2010 purposes only...");
