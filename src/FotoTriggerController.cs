@@ -339,17 +339,17 @@ public class FotoTriggerController : TriggerController, ILocalizedBehaviour
             startingAngle = Vector3.Angle(-Vector3.right, pathDirection);
         }
 
-        double invCubelength = collectionParameters.length * collectionParameters.length * collectionParameters.length;
-        float flipFactor = (float)(totalPathLength / invCubelength);
+        double cubedLength = collectionParameters.length * collectionParameters.length * collectionParameters.length;
+        float flipFactor = (float)(totalPathLength / cubedLength);
         Vector3 newScreenPosition = Camera.mainCamera.WorldToScreenPoint(spawnedObject.transform.position);
         for (float t = 0; t <= collectionParameters.length; t += TimerController.deltaTime)
         {
-            float dAlpha = (float)(t * t * t);
+            float dAlpha = t * t * t;
             radialDistanceScaleFactor = flipFactor * dAlpha;
 
             angle = startingAngle * t / collectionParameters.length;
-            newScreenPosition.x = startPosition.x + directionScale * (float)(Mathf.Cos(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor);
-            newScreenPosition.y = startPosition.y + directionScaleVertical * (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor);
+            newScreenPosition.x = startPosition.x + directionScale * Mathf.Cos(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor;
+            newScreenPosition.y = startPosition.y + directionScaleVertical * Mathf.Sin(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor;
             spawnedObject.transform.position = Camera.mainCamera.ScreenToWorldPoint(newScreenPosition);
             yield return 0;
         }
@@ -544,24 +544,24 @@ public class FotoTriggerController : TriggerController, ILocalizedBehaviour
         Vector3 initialScale = polaroidTransform.localScale;
         float initialAlphaAux = initialAlpha;
         float initialScaleAux = 1.0f;
-        float initialTime = 0.3f;  //Relative scale the polaroid has shrunk to on arrival
+        float arrivalScale = 0.3f;  //Relative scale the polaroid has shrunk to on arrival
 
-        double length3 = collectionParameters.length * collectionParameters.length * collectionParameters.length;
-        float flipFactor = (float)(totalPathLength / length3);
-        flipFactorAlpha = (float)(initialAlphaAux / length3 / length3 / length3);
-        flipFactorScale = (float)((initialScaleAux - initialTime) / length3);
+        double cubedLength = collectionParameters.length * collectionParameters.length * collectionParameters.length;
+        float flipFactor = (float)(totalPathLength / cubedLength);
+        flipFactorAlpha = (float)(initialAlphaAux / cubedLength / cubedLength / cubedLength);
+        flipFactorScale = (float)((initialScaleAux - arrivalScale) / cubedLength);
         Vector3 newScreenPosition = Camera.mainCamera.WorldToScreenPoint(polaroidTransform.position);
 
         for (float t = 0; t <= collectionParameters.length; t += TimerController.deltaTime)
         {
-            float dAlpha = (float)(t * t * t);
+            float dAlpha = t * t * t;
 
             radialDistanceScaleFactor = flipFactor * dAlpha;
             angle = startingAngle * t / collectionParameters.length;
-            newScreenPosition.x = startPosition.x + directionScale * (float)(Mathf.Cos(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor);
-            newScreenPosition.y = startPosition.y + directionScaleVertical * (float)(Mathf.Sin(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor);
-            finalScale = initialScaleAux - (float)(flipFactorScale * dAlpha);
-            float alpha = (initialAlphaAux - (float)(flipFactorAlpha * dAlpha * dAlpha * dAlpha));
+            newScreenPosition.x = startPosition.x + directionScale * Mathf.Cos(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor;
+            newScreenPosition.y = startPosition.y + directionScaleVertical * Mathf.Sin(angle * Mathf.Deg2Rad) * radialDistanceScaleFactor;
+            finalScale = initialScaleAux - flipFactorScale * dAlpha;
+            float alpha = (initialAlphaAux - flipFactorAlpha * dAlpha * dAlpha * dAlpha);
 
             polaroidTransform.position = Camera.mainCamera.ScreenToWorldPoint(newScreenPosition);
             polaroidTransform.localScale = initialScale * finalScale;

@@ -142,7 +142,7 @@ public class TimesUpMessageBox : InputHandler
             StartState(eControlState.FadingOut);
         }
 
-        Rect bgRect = new Rect(0, 0, 1024, 768);
+        Rect bgRect = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
         GUI.Button(bgRect, "", skin.customStyles[4]);
 
         GUI.color = oldColor;

@@ -51,8 +51,8 @@ public class HintParticles : MonoBehaviour {
 		 
 	}
 	
-	public void ShowHint(Transform[] _t){
-		targets=_t;
+	public void ShowHint(Transform[] hintTargets){
+		targets=hintTargets;
 
         float minEmitt = particleCount * targets.Length;
         emitter.minEmission = minEmitt;

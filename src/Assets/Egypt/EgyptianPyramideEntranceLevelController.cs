@@ -16,12 +16,12 @@ public class EgyptianPyramideEntranceLevelController : LevelController
 	protected override IEnumerator PlayOutro()
 	{
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("GateOpening");
-		var factors = new FactorComponent(9.5f);
+		var factor = new FactorComponent(9.5f);
 		var oldZ = gateObject.transform.position.z;
 		var objectPosition = gateObject.transform.position;
-		for (; factors.DoLoop(Time.deltaTime); ) 
+		for (; factor.DoLoop(Time.deltaTime); ) 
 		{
-			var newZ = Mathf.Lerp(oldZ, gateTargetZ, factors.GetFactorValue());
+			var newZ = Mathf.Lerp(oldZ, gateTargetZ, factor.GetFactorValue());
 			objectPosition.z = newZ;
 			gateObject.transform.position = objectPosition;
 			

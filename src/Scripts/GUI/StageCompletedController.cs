@@ -192,7 +192,7 @@ public class StageCompletedController : MonoBehaviour
 
         screenCenter=new Vector2(512.0f, 384.0f);
         photoRect=new Rect(screenCenter.x-texture.width*0.5f, screenCenter.y-texture.height*0.5f, texture.width, texture.height);
-        groupRect=new Rect(0.0f, 0.0f, 1024.0f, 768.0f);
+        groupRect=new Rect(0.0f, 0.0f, Constants.screenWidth, Constants.screenHeight);
 
         GameObject background=stageCompletedBackgroundPrefab!=null?(GameObject)Instantiate(stageCompletedBackgroundPrefab):null;
         GameObject emitter=stageCompletedEmitterPrefab!=null?(GameObject)Instantiate(stageCompletedEmitterPrefab):null;
@@ -254,8 +254,8 @@ public class StageCompletedController : MonoBehaviour
 
         int cornerOffset=1;
 
-        float w=1024.0f;
-        float h=768.0f;
+        float w=Constants.screenWidth;
+        float h=Constants.screenHeight;
 
         c=Color.black;
         c.a=picturesAlpha*1.0f;
@@ -306,8 +306,8 @@ public class StageCompletedController : MonoBehaviour
         
         GUI.BeginGroup(groupRect);
         
-        Vector2 pivot=new Vector2(scale, scale);
-        GUIUtility.ScaleAroundPivot(pivot, new Vector2(w*0.5f*ResolutionController.guiScaleFactor.x,h*0.5f*ResolutionController.guiScaleFactor.y));
+        Vector2 scaleVector=new Vector2(scale, scale);
+        GUIUtility.ScaleAroundPivot(scaleVector, new Vector2(w*0.5f*ResolutionController.guiScaleFactor.x,h*0.5f*ResolutionController.guiScaleFactor.y));
         
         GUIUtility.RotateAroundPivot(angle*Mathf.Rad2Deg, new Vector2(w*0.5f*ResolutionController.guiScaleFactor.x,h*0.5f*ResolutionController.guiScaleFactor.y));
 

@@ -241,9 +241,9 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 		bool[] shown = new bool[2] {false, false};
 		LoopedSound ls = this.gameObject.AddComponent(typeof(LoopedSound)) as LoopedSound;
 		ls.Play(LevelTransitionsController.references.commonAudioController.eventsTable[10].audioClips[0]);
-		for(int numberOfextries = 0; numberOfextries < dialogEntries.Length; ++numberOfextries)
+		for(int entryIndex = 0; entryIndex < dialogEntries.Length; ++entryIndex)
 		{
-			entry = dialogEntries[numberOfextries];
+			entry = dialogEntries[entryIndex];
 
 			if(!shown[0] && entry.leftActor.image != null)
 			{
@@ -281,7 +281,7 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 			}
 
 			speakerName = LocManager.GetTextBySTRID((int)entry.speakerName);
-			activeEntry = preprocessedEntries[numberOfextries];
+			activeEntry = preprocessedEntries[entryIndex];
 			
 			SetupAnimations();
 
@@ -292,7 +292,7 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 			
 			yield return StartCoroutine(ClickToProceed());
 
-			if(++numberOfextries == dialogEntries.Length)
+			if(++entryIndex == dialogEntries.Length)
 			{
 				if(shown[0] && entry.leftActor.image)
 				{
@@ -312,7 +312,7 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 					shown[1] = false;
 				}
 			}
-			--numberOfextries;
+			--entryIndex;
 		}
 		ls.Stop();
 		
@@ -332,14 +332,14 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 	public IEnumerator ShowAvatar(AvatarParams avatarParams)
 	{
 		int actorIndex = (avatarParams.whereToDock == eDock.Left) ? 0 : 1;
-		avatarRect[actorIndex] = new Rect(0, 768 - avatarParams.actor.image.height, avatarParams.actor.image.width, avatarParams.actor.image.height);
+		avatarRect[actorIndex] = new Rect(0, Constants.screenHeight - avatarParams.actor.image.height, avatarParams.actor.image.width, avatarParams.actor.image.height);
 
 		float initial;
 		float final;
 		if(avatarParams.whereToDock == eDock.Right)
 		{
-			initial = 1024;
-			final = 1024 - avatarRect[actorIndex].width;
+			initial = Constants.screenWidth;
+			final = Constants.screenWidth - avatarRect[actorIndex].width;
 			animations[2] = null;
 			animations[3] = null;
 		}
@@ -374,8 +374,8 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 		float final;
 		if(avatarParams.whereToDock == eDock.Right)
 		{
-			initial = 1024;
-			final = 1024 - avatarRect[actorIndex].width;
+			initial = Constants.screenWidth;
+			final = Constants.screenWidth - avatarRect[actorIndex].width;
 			animations[2] = null;
 			animations[3] = null;
 		}

@@ -177,16 +177,14 @@ public class ProgressBarController : MonoBehaviour
 			{
 				if (i != j)
 				{
-					Rect position = new Rect(rect.x - 0.5f + (float)i * 1f, rect.y - 0.5f + (float)j * 1f, rect.width, rect.height);
-					GUI.Label(position, text, style);
+					GUI.Label(new Rect(rect.x - 0.5f + i, rect.y - 0.5f + j, rect.width, rect.height), text, style);
 				}
 			}
 		}
 		color2 = Color.white;
 		color2.a = alpha;
 		GUI.color = color2;
-		Rect position2 = new Rect(rect.x, rect.y, rect.width, rect.height);
-		GUI.Label(position2, text, style);
+		GUI.Label(rect, text, style);
 		GUI.color = color;
 	}
 

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class AztecJungle : LevelController {
 	
-	public AztecJungle () : base () {}
-
 	private	void	Start () {
 		if (!JodieDebug.speedRun)	{
 			levelToLoadOnCompletion = "AztecLabirynth";

@@ -15,10 +15,10 @@ public class ChineseJungleLevelController : LevelController {
 		
 		particle.Emit();
 		
-		FactorComponent tz = new FactorComponent(4);
+		FactorComponent factor = new FactorComponent(4);
 		
-		while(tz.DoLoop(Time.deltaTime)) {
-			plantsRenderer.material.SetFloat("_Alpha", 1 - tz.GetFactorValue());
+		while(factor.DoLoop(Time.deltaTime)) {
+			plantsRenderer.material.SetFloat("_Alpha", 1 - factor.GetFactorValue());
 			yield return 0;
 		}
 	}

@@ -18,9 +18,9 @@ public class ChineseTempleLevelController : LevelController {
 		
 		gateTransform.forward = normalisedVector;
 		
-		FactorComponent tz = new FactorComponent(2);
+		FactorComponent factor = new FactorComponent(2);
 		
-		while(tz.DoLoop(Time.deltaTime)) {
+		while(factor.DoLoop(Time.deltaTime)) {
 			gateTransform.Translate(gateTransform.up * 2 * Time.deltaTime, Space.World);
 			
 			yield return 0;
