@@ -48,9 +48,9 @@ public class NotepadController : InputHandler
 	
 	#endregion
 	
-	void Enable(bool _e)
+	void Enable(bool enable)
 	{
-		isEnabled						= _e;
+		isEnabled						= enable;
 		
 		collider.gameObject.active		= isEnabled;
 	}

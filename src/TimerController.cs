@@ -93,9 +93,9 @@ public class TimerController : MonoBehaviour
             oneShotAudio = (OneShotAudioController)GetComponent(typeof(OneShotAudioController));
     }
 
-    public void SetRelaxed(bool _r)
+    public void SetRelaxed(bool relaxedMode)
     {
-        if (_r)
+        if (relaxedMode)
         {
             backgroundRenderer.material = relaxedBackground;
             pointer1Renderer.material = relaxedBigPointerTexture;
@@ -133,13 +133,13 @@ public class TimerController : MonoBehaviour
         this.gameObject.SetActiveRecursively(showGui);
     }
 
-    public void PauseTimer(bool _e)
+    public void PauseTimer(bool paused)
     {
-        Utilities.DebugLog("TimerController::PauseLogic(" + _e + ")");
-        timeFlowEnabled = !_e;
+        Utilities.DebugLog("TimerController::PauseLogic(" + paused + ")");
+        timeFlowEnabled = !paused;
         if (ProfilesDatabase.instance.GetActiveProfile() != null)
         {
-            if (_e) ProfilesDatabase.instance.ActiveProfileStopTimer();
+            if (paused) ProfilesDatabase.instance.ActiveProfileStopTimer();
             else ProfilesDatabase.instance.ActiveProfileStartTimer();
         }
     }
@@ -245,13 +245,13 @@ public class TimerController : MonoBehaviour
     {
         clockGlowInstance = (GameObject)Instantiate(guiClockGlowPrefab);
         Material glowMaterial = clockGlowInstance.renderer.material;
-        Vector3 localPostion = Vector2.zero;
-        localPostion.y += 0.045f;
+        Vector3 localPosition = Vector2.zero;
+        localPosition.y += 0.045f;
         glowMaterial.SetFloat("_Alpha", 0);
 
         clockGlowInstance.layer = 20;
         clockGlowInstance.transform.parent = transform;
-        clockGlowInstance.transform.localPosition = localPostion;
+        clockGlowInstance.transform.localPosition = localPosition;
         clockGlowInstance.transform.rotation = Quaternion.identity;
 
         audio.rolloffFactor = 0f;

@@ -184,9 +184,9 @@ public class ItemListController : MonoBehaviour
 		fadeInMultiplier = 1.0f;
 	}
 
-	public void Enable(bool _e)
+	public void Enable(bool enable)
 	{
-		isEnabled = _e;
+		isEnabled = enable;
 	}
 
 	void ReplaceItemOnGui(int onScreenIndex)

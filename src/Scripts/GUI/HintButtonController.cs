@@ -76,8 +76,8 @@ public class HintButtonController : InputHandler  {
         this.gameObject.SetActiveRecursively(showGui);
     }
 	
-    public void PauseHint(bool _e) {
-        timeFlowEnabled = !_e;
+    public void PauseHint(bool paused) {
+        timeFlowEnabled = !paused;
     }
 
 	/// <summary>

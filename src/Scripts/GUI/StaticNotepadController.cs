@@ -63,9 +63,9 @@ public partial class StaticNotepadController : MonoBehaviour
 		}
 	}
 		
-	public void Enable(bool _e)
+	public void Enable(bool enable)
 	{
-		isEnabled=_e;
+		isEnabled=enable;
 		material.SetFloat("_Alpha", isEnabled?1.0f:0.0f);
 	}
 
