@@ -11,9 +11,9 @@ public class EasterishMirrorsLevelController : LevelController
     protected override IEnumerator PlayOutro()
     {
         LevelTransitionsController.references.levelAudioController.TriggerEvent("RayInPlace");
-        var rotator=new FactorComponent(2);
+        var factor=new FactorComponent(2);
         Component[] rotators=(Component[])(Object.FindObjectsOfType(typeof(ObjectRotator)));
-        while (rotator.DoLoop(Time.deltaTime))
+        while (factor.DoLoop(Time.deltaTime))
         {
             foreach(ObjectRotator r in rotators)
             {

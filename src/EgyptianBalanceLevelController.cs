@@ -31,8 +31,8 @@ public class EgyptianBalanceLevelController : LevelController
 		}
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("DematerializeWeights");
 		yield return new WaitForSeconds(3);
-		Material backgroundMaterial=foregroundBlurredRenderer.material;
-		Material foregroundMaterial=foregroundSharpRenderer.material;
+		Material foregroundBlurredMaterial=foregroundBlurredRenderer.material;
+		Material foregroundSharpMaterial=foregroundSharpRenderer.material;
 		Material foregroundOcclMat=foregroundOccluderRenderer.material;
 		Material bgMaterial=backgroundRenderer.material;
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("GateOpen");
@@ -42,8 +42,8 @@ public class EgyptianBalanceLevelController : LevelController
 		{
 			timePassed+=Time.deltaTime;
 			float factor=timePassed/totalTime;
-			backgroundMaterial.SetFloat("_Alpha",factor*2);
-			foregroundMaterial.SetFloat("_Alpha",2-factor*2);
+			foregroundBlurredMaterial.SetFloat("_Alpha",factor*2);
+			foregroundSharpMaterial.SetFloat("_Alpha",2-factor*2);
 			foregroundOcclMat.SetFloat("_Alpha",2-factor*2);
 			for(int i=0;i<scales.Length;i++)
 			{

@@ -22,10 +22,10 @@ public class EgyptianJigsawLevelController : LevelController
 
         Vector3 offsetDirection=(jigsawCenter-jigsaw.transform.position);
         offsetDirection.y=0;
-        var rotator=new FactorComponent(2);
-        while(rotator.DoLoop(Time.deltaTime))
+        var factor=new FactorComponent(2);
+        while(factor.DoLoop(Time.deltaTime))
         {
-            jigsaw.transform.position=Vector3.Lerp(jigsaw.transform.position,-offsetDirection,rotator.GetFactorValue());
+            jigsaw.transform.position=Vector3.Lerp(jigsaw.transform.position,-offsetDirection,factor.GetFactorValue());
             yield return 0;
         }
 

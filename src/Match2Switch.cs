@@ -98,7 +98,7 @@ public class Match2Switch : TriggerController
 
 			Transform t = this.buttonRenderer.transform;
 			Vector3 rotation = t.localEulerAngles;
-			Vector3 rotationAdd = new Vector3(0.0f, Random.value * Mathf.PI * 57.2957795f * newPhase, 0.0f);
+			Vector3 rotationAdd = new Vector3(0.0f, Random.value * Mathf.PI * Mathf.Rad2Deg * newPhase, 0.0f);
 			t.localEulerAngles = rotation + rotationAdd;
 		}
 

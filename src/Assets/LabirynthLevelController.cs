@@ -134,15 +134,15 @@ public class LabirynthLevelController : LevelController
 		
 		hintColor = Color.gray;
 		// Animate the ambient light from ambientColor (current) to hintColor.
-		var factors = new FactorComponent(2f);
+		var factor = new FactorComponent(2f);
 		var color = material.GetColor("_Color");
-		for (; factors.DoLoop(Time.deltaTime); )
+		for (; factor.DoLoop(Time.deltaTime); )
 		{
-			RenderSettings.ambientLight = Color.Lerp(ambientColor, hintColor, factors.GetFactorValue());
+			RenderSettings.ambientLight = Color.Lerp(ambientColor, hintColor, factor.GetFactorValue());
 			
 			#region Magic
 			{
-				color.a = factors.GetFactorValue();
+				color.a = factor.GetFactorValue();
 				material.SetColor("_Color", color);
 			}
 			#endregion
@@ -159,14 +159,14 @@ public class LabirynthLevelController : LevelController
 		yield return new WaitForSeconds(hintDuration);
 		
 		// Animate ambient light from hintColor (current) back to ambientColor.
-		factors.Reset(4f);
-		for (; factors.DoLoop(Time.deltaTime); )
+		factor.Reset(4f);
+		for (; factor.DoLoop(Time.deltaTime); )
 		{
-			RenderSettings.ambientLight = Color.Lerp(hintColor, ambientColor, factors.GetFactorValue());
+			RenderSettings.ambientLight = Color.Lerp(hintColor, ambientColor, factor.GetFactorValue());
 			
 			#region Magic
 			{
-				color.a = 1f - factors.GetFactorValue();
+				color.a = 1f - factor.GetFactorValue();
 				material.SetColor("_Color", color);
 			}
 			#endregion

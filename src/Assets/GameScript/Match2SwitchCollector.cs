@@ -236,7 +236,7 @@ public class Match2SwitchCollector : RightButtonInputHandler
 		drawnList.Clear();
 		
 		int numOfSwitches = switches.Count
-				/ (int)Mathf.Max(1, stageCompletedIndicators.Length - stageNumber);
+				/ Mathf.Max(1, stageCompletedIndicators.Length - stageNumber);
 		
 		if ((numOfSwitches & 1) == 1)
 		{

@@ -115,10 +115,10 @@ public class PuzzleElementController : TriggerController, IDragHandler
 			
 			foreach(Component component in components)
 			{
-				PuzzleElementController pec = component as PuzzleElementController;
+				PuzzleElementController piece = component as PuzzleElementController;
 				
-				if (pec.hilightRenderer != null) pec.hilightRenderer.enabled = true;
-				draggingPuzzles.Add(pec);
+				if (piece.hilightRenderer != null) piece.hilightRenderer.enabled = true;
+				draggingPuzzles.Add(piece);
 				component.gameObject.layer = 2;
 				Transform t = component.transform;
 				

@@ -12,7 +12,7 @@ public class PuzzleOrganizer : MonoBehaviour
 		
 		// store localizations by the Unity editor puzzle names
 		for(int i = 0; i < puzzleElements.Length; i++)
-			puzzleElements[i] = ((Transform)transform.FindChild("Puzzle " + (i+1).ToString())).GetComponent(typeof(PuzzleElementController));
+			puzzleElements[i] = transform.FindChild("Puzzle " + (i+1).ToString()).GetComponent(typeof(PuzzleElementController));
 		
 		// now iterating around neighborhood to set up links
 		for(int k = 0; k < puzzleElements.Length; k++)

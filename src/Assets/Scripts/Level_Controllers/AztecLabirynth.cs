@@ -5,8 +5,6 @@ using UnityEngine;
 
 public class AztecLabirynth : LabirynthLevelController {
 	
-	public AztecLabirynth () : base () {}
-	
 	public override void Start () {
 		
 		base.Start ();

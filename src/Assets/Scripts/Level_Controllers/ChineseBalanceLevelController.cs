@@ -9,26 +9,18 @@ public class ChineseBalanceLevelController : LevelController {
 	}
 	
 	protected override IEnumerator PlayOutro() {
-		Object[] scales;
-		Object o;
-		ScaleController scale;
-		WeightController[] weights;
-		WeightController weight;
-		
 		yield return new WaitForSeconds(2);
 		
-		scales = FindObjectsOfType(typeof(ScaleController));
-		foreach (Object oo in scales) {
-			o = oo;
-			scale = (ScaleController)o;
+		Object[] scales = FindObjectsOfType(typeof(ScaleController));
+		foreach (Object o in scales) {
+			ScaleController scale = (ScaleController)o;
 			scale.GoToBottom();
 		}
 		
 		yield return new WaitForSeconds(2);
 		
-		weights = (WeightController[])FindObjectsOfType(typeof(WeightController));
-		foreach (WeightController ww in weights) {
-			weight = ww;
+		WeightController[] weights = (WeightController[])FindObjectsOfType(typeof(WeightController));
+		foreach (WeightController weight in weights) {
 			weight.Dematerialize();
 		}
 

@@ -13,23 +13,18 @@ public class ChineseDifferencesLevelController : LevelController {
 
 	protected override IEnumerator PlayOutro()
 	{
-		DifferenceTriggerRendererHelper[] differences;
-		DifferenceTriggerRendererHelper difference;
-		Component[] buttons;
-		
 		CursorController.instance.SetCursorType(CursorController.CursorType.StandardCursor, 0.5f);
 		
-		differences = (DifferenceTriggerRendererHelper[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+		DifferenceTriggerRendererHelper[] differences = (DifferenceTriggerRendererHelper[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 		
 		yield return new WaitForSeconds(2);
 		
-		foreach (DifferenceTriggerRendererHelper d in differences) {
-			difference = (DifferenceTriggerRendererHelper)d;
+		foreach (DifferenceTriggerRendererHelper difference in differences) {
 			Material material = difference.renderer.material;
 			material.SetFloat("_Alpha", 1);
 		}
 		
-		buttons = (Component[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
+		Component[] buttons = (Component[])FindObjectsOfType(typeof(DifferenceTriggerRendererHelper));
 
 		// pull all the buttons.
 		LevelTransitionsController.references.levelAudioController.TriggerEvent("PullAllButtons");

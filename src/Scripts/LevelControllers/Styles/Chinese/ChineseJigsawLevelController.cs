@@ -21,10 +21,10 @@ public class ChineseJigsawLevelController : LevelController {
 		Vector3 finalVect = objectCenter - pgroup.transform.position;
 		finalVect.y = 0;		
 		
-		FactorComponent tz = new FactorComponent(2);
+		FactorComponent factor = new FactorComponent(2);
 		
-		while(tz.DoLoop(Time.deltaTime)) {
-			pgroup.transform.position = Vector3.Lerp(pgroup.transform.position, -finalVect,  tz.GetFactorValue());
+		while(factor.DoLoop(Time.deltaTime)) {
+			pgroup.transform.position = Vector3.Lerp(pgroup.transform.position, -finalVect,  factor.GetFactorValue());
 			yield return 0;
 		}
 		
