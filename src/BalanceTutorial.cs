@@ -24,7 +24,7 @@ public class BalanceTutorial : TutorialDescriptor, IBookOverlay
         infoRect = new Rect(540, 250, 350, 200);
         GUI.Label(infoRect, balanceInfo2, skin.customStyles[9]);
 
-        return 0;
+        return BookOverlayFlags.Command_Empty;
     }
 
     public object FetchCommandArgument()

@@ -24,7 +24,7 @@ public class DifferencesTutorial : TutorialDescriptor, IBookOverlay
         infoRect = new Rect(540, 550, 350, 120);
         GUI.Label(infoRect, differencesInfo2, skin.customStyles[9]);
 
-        return 0;
+        return BookOverlayFlags.Command_Empty;
     }
 
     public object FetchCommandArgument()

@@ -19,7 +19,7 @@ public class GreekFlowTutorial : TutorialDescriptor, IBookOverlay
         Rect infoRect = new Rect(150, 250, 350, 200);
         GUI.Label(infoRect, flowInfo1, skin.customStyles[9]);
 
-        return 0;
+        return BookOverlayFlags.Command_Empty;
     }
 
     public object FetchCommandArgument()

@@ -19,7 +19,7 @@ public class ItemCounterTutorial : TutorialDescriptor, IBookOverlay
         Rect infoRect = new Rect(300, 350, 180, 240);
         GUI.Label(infoRect, counterInfo, skin.customStyles[9]);
 
-        return 0;
+        return BookOverlayFlags.Command_Empty;
     }
 
     public object FetchCommandArgument()

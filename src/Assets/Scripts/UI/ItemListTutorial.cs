@@ -44,7 +44,7 @@ public class ItemListTutorial : TutorialDescriptor, IBookOverlay {
 		GUI.Label(rect5, (finding1 + "\n\n" + finding2).ToUpper(), skin.customStyles[5]);
 		GUIUtility.RotateAroundPivot(-14, centerScreen);
 		
-		return 0;
+		return BookOverlayFlags.Command_Empty;
 	}
 	
 	public object FetchCommandArgument() {

@@ -17,7 +17,7 @@ public class JigsawTutorial : TutorialDescriptor, IBookOverlay {
 		Rect rect = 		new Rect(150, 285, 340, 500);
 		GUI.Label(rect, jigSawInfo, skin.customStyles[9]);
 		
-		return 0;
+		return BookOverlayFlags.Command_Empty;
 	}
 	
 	public object FetchCommandArgument() {

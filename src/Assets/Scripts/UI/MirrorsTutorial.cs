@@ -17,7 +17,7 @@ public class MirrorsTutorial : TutorialDescriptor, IBookOverlay {
 		Rect rect = 		new Rect(150, 285, 360, 400);
 		GUI.Label(rect, mirrorInfo, skin.customStyles[9]);
 		
-		return 0;
+		return BookOverlayFlags.Command_Empty;
 	}
 	
 	public object FetchCommandArgument() {

@@ -18,7 +18,7 @@ public class ShapeListTutorial : TutorialDescriptor, IBookOverlay {
 		Rect rect = 		new Rect(350, 370, 150, 350);
 		GUI.Label(rect, shapesInfo, skin.customStyles[9]);
 		
-		return 0;
+		return BookOverlayFlags.Command_Empty;
 	}
 	
 	public object FetchCommandArgument() {
