@@ -55,13 +55,13 @@ public class AircraftAnimation : MonoBehaviour
 		//Rotate the plane
 		Vector3 angles = planeObject.localEulerAngles;
 		angles.y = Mathf.Sin( Time.timeSinceLevelLoad * rotationSpeed );
-		planeObject.localEulerAngles = new Vector3(angles.x, rotationAmplitude * angles.y * 57.29578f * 0.1f, angles.z);
+		planeObject.localEulerAngles = new Vector3(angles.x, rotationAmplitude * angles.y * Mathf.Rad2Deg * 0.1f, angles.z);
 	
 
 		for (int i =0; i < wheels.Length; i++) { 
 
 			var wheel = wheels[i];
-			wheel.localEulerAngles-= Vector3.up * Time.deltaTime * 57.29578f * 30;
+			wheel.localEulerAngles-= Vector3.up * Time.deltaTime * Mathf.Rad2Deg * 30;
 			Transform t = wheel.transform;
 			Vector3 v1 = t.localPosition;
 			Vector3 v2 = new Vector3(0,0,angles.y);

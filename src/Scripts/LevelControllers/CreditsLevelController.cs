@@ -115,8 +115,8 @@ public class CreditsLevelController : NoProgressLevelController {
 			
 			for(int j=1; j <= cs.names.Count; j++) {				
 				GameObject prefabInstanceName = GameObject.Instantiate(outline3dTextPrefab) as GameObject;
-				Component[] nameComponets = prefabInstanceName.GetComponentsInChildren(typeof(TextMesh));
-				foreach(TextMesh tm in nameComponets) {
+				Component[] nameComponents = prefabInstanceName.GetComponentsInChildren(typeof(TextMesh));
+				foreach(TextMesh tm in nameComponents) {
 					tm.text = cs.names[j-1];
 				}
 				

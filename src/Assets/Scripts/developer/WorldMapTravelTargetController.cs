@@ -28,9 +28,9 @@ public class WorldMapTravelTargetController : InputHandler
 		
 			foreach (Component c in comps)
 			{
-				WorldMapTravelTargetController lockk = c as WorldMapTravelTargetController;
+				WorldMapTravelTargetController target = c as WorldMapTravelTargetController;
 				
-				lockk.Disable();
+				target.Disable();
 			}
 		}
 	

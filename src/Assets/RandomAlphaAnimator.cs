@@ -32,16 +32,16 @@ public class RandomAlphaAnimator : MonoBehaviour
         while (true)
         {
             float t = 0;
-            float deltaTime = turningOn ? turnOnTime : turnOffTime;
+            float transitionDuration = turningOn ? turnOnTime : turnOffTime;
 
-            while (t < deltaTime)
+            while (t < transitionDuration)
             {
                 t += Time.deltaTime;
 
                 alpha =
                     (turningOn) ?
-                        Mathf.Lerp(minAlpha, maxAlpha, t / deltaTime) :
-                        Mathf.Lerp(maxAlpha, minAlpha, t / deltaTime);
+                        Mathf.Lerp(minAlpha, maxAlpha, t / transitionDuration) :
+                        Mathf.Lerp(maxAlpha, minAlpha, t / transitionDuration);
 
                 renderer.material.SetFloat("_Alpha", alpha);
 
