@@ -143,7 +143,7 @@ public class TimesUpMessageBox : InputHandler
         }
 
         Rect bgRect = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
-        GUI.Button(bgRect, "", skin.customStyles[4]);
+        GUI.Button(bgRect, "", skin.customStyles[(int)GUICustomStyles.BG_BTN]);
 
         GUI.color = oldColor;
 

@@ -143,7 +143,7 @@ public class ChooseGameModeBox : InputHandler
 		}
 
 		r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
-		GUI.Button(r4, @"", skin.customStyles[4]);
+		GUI.Button(r4, @"", skin.customStyles[(int)GUICustomStyles.BG_BTN]);
 
 		GUI.color = oldColor;
 

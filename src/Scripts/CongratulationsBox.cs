@@ -131,7 +131,7 @@ public class CongratulationsBox : InputHandler
 " + playTimeText, skin.customStyles[51])
 ;
 		r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
-		if (GUI.Button(r4, @"", skin.customStyles[4]))
+		if (GUI.Button(r4, @"", skin.customStyles[(int)GUICustomStyles.BG_BTN]))
 		{
 			StartState(eControlState.FadingOut);	
 		}		

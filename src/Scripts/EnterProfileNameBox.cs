@@ -202,13 +202,13 @@ public class EnterProfileNameBox : InputHandler
 		if (!okOnly)
 		{
 			Rect r2 = new Rect(408, 420, 64, 64);
-			if (GUI.Button(r2, new GUIContent(@"", "yes"), skin.customStyles[28]) && IsNameOk())
+			if (GUI.Button(r2, new GUIContent(@"", "yes"), skin.customStyles[(int)GUICustomStyles.YES_BTN]) && IsNameOk())
 			{
 				result = eResult.Yes;
 				StartState(eControlState.FadingOut);			
 			}
 			Rect r3 = new Rect(552, 420, 64, 64);
-			if (GUI.Button(r3, new GUIContent(@"", "no"), skin.customStyles[29]))
+			if (GUI.Button(r3, new GUIContent(@"", "no"), skin.customStyles[(int)GUICustomStyles.NO_BTN]))
 			{
 				result = eResult.No; 
 				StartState(eControlState.FadingOut);			
@@ -217,7 +217,7 @@ public class EnterProfileNameBox : InputHandler
 		else
 		{
 			Rect r3 = new Rect(552, 420, 64, 64);
-			if (GUI.Button(r3, new GUIContent(@"", "yes"), skin.customStyles[28]) && IsNameOk())
+			if (GUI.Button(r3, new GUIContent(@"", "yes"), skin.customStyles[(int)GUICustomStyles.YES_BTN]) && IsNameOk())
 			{
 				result = eResult.Yes; 
 				StartState(eControlState.FadingOut);			
@@ -228,7 +228,7 @@ public class EnterProfileNameBox : InputHandler
 		GUI.color = oldColor;
 		
 		Rect r4 = new Rect(0, 0, Constants.screenWidth, Constants.screenHeight);
-		GUI.Button(r4, @"", skin.customStyles[4]);
+		GUI.Button(r4, @"", skin.customStyles[(int)GUICustomStyles.BG_BTN]);
 
 		if (Event.current.type == EventType.Repaint && oldTooltip != GUI.tooltip && GUI.tooltip != "")
 		{

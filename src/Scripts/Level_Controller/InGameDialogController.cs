@@ -452,7 +452,7 @@ public class InGameDialogController : InputHandler, ILocalizedBehaviour
 		GUI.Box(r, textDisplayed, skin.customStyles[3]);
 		GUI.Label(r, speakerName + ": ", skin.customStyles[42]);
 		
-		if(GUI.Button(r2, LocManager.GetTextBySTRID(STRID_LABEL_SKIP), skin.customStyles[25]))
+		if(GUI.Button(r2, LocManager.GetTextBySTRID(STRID_LABEL_SKIP), skin.customStyles[(int)CS.SKIP]))
 		{
 			if(!fading)
 			{

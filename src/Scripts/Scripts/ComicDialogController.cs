@@ -217,7 +217,7 @@ public class ComicDialogController : InputHandler {
 			GUI.Label(r, speakerName + ": ", skin.customStyles[42]);
 		}
 
-		if( GUI.Button(r2, LocManager.GetTextBySTRID(STRID_LABEL_SKIP), skin.customStyles[25]) ) {
+		if( GUI.Button(r2, LocManager.GetTextBySTRID(STRID_LABEL_SKIP), skin.customStyles[(int)CS.SKIP]) ) {
 			skipRequest = true;
 		}
 		
