@@ -48,14 +48,9 @@ public class MainMenuController : NoProgressLevelController
 		StartCoroutine(Play());
 	}
 
-	class Factor
-	{
-		public FactorComponent fac;
-	}
-
 	IEnumerator Play()
 	{
-		Factor fac = new Factor();
+		FactorComponent fac;
 
 		ProfileDesc p = ProfilesDatabase.instance.GetActiveProfile();
 
@@ -77,32 +72,32 @@ public class MainMenuController : NoProgressLevelController
 			Vector3 startR = cliff.eulerAngles;
 			Vector3 endR = new Vector3(0f, 0f, 0f);
 
-			fac.fac = new FactorComponent(5f);
-			while (!fac.fac.IsFinished)
+			fac = new FactorComponent(5f);
+			while (!fac.IsFinished)
 			{
-				cliff.localPosition = Vector3.Lerp(start, end, fac.fac.Factor);
-				city.localPosition = Vector3.Lerp(start, end, fac.fac.Factor);
-				mountains.localPosition = Vector3.Lerp(start, end, fac.fac.Factor);
-				sky.localPosition = Vector3.Lerp(start, end, fac.fac.Factor);
+				cliff.localPosition = Vector3.Lerp(start, end, fac.Factor);
+				city.localPosition = Vector3.Lerp(start, end, fac.Factor);
+				mountains.localPosition = Vector3.Lerp(start, end, fac.Factor);
+				sky.localPosition = Vector3.Lerp(start, end, fac.Factor);
 
-				cliff.eulerAngles = Vector3.Lerp(startR, endR, fac.fac.Factor);
-				city.eulerAngles = Vector3.Lerp(startR, endR, fac.fac.Factor);
-				mountains.eulerAngles = Vector3.Lerp(startR, endR, fac.fac.Factor);
-				sky.eulerAngles = Vector3.Lerp(startR, endR, fac.fac.Factor);
+				cliff.eulerAngles = Vector3.Lerp(startR, endR, fac.Factor);
+				city.eulerAngles = Vector3.Lerp(startR, endR, fac.Factor);
+				mountains.eulerAngles = Vector3.Lerp(startR, endR, fac.Factor);
+				sky.eulerAngles = Vector3.Lerp(startR, endR, fac.Factor);
 				yield return null;
 			}
-			fac.fac = null;
+			fac = null;
 
 			start = logoRenderer.material.GetVector("voffset");
 			end = new Vector3(0f, 0f, 0f);
 
-			fac.fac = new FactorComponent(0.5f);
-			while (!fac.fac.IsFinished)
+			fac = new FactorComponent(0.5f);
+			while (!fac.IsFinished)
 			{
-				logoRenderer.material.SetVector("voffset", Vector3.Lerp(start, end, fac.fac.Factor));
+				logoRenderer.material.SetVector("voffset", Vector3.Lerp(start, end, fac.Factor));
 				yield return null;
 			}
-			fac.fac = null;
+			fac = null;
 
 			for (float timer = 0f; timer < 1f; timer += Time.deltaTime)
 			{
@@ -112,14 +107,14 @@ public class MainMenuController : NoProgressLevelController
 			Vector3 roadStart = roadSign.transform.localEulerAngles;
 			Vector3 roadEnd = new Vector3(0f, 0f, 0f);
 
-			fac.fac = new FactorComponent(3.5f);
-			while (!fac.fac.IsFinished)
+			fac = new FactorComponent(3.5f);
+			while (!fac.IsFinished)
 			{
-				roadSign.transform.localEulerAngles = Vector3.Lerp(roadStart, roadEnd, fac.fac.Factor);
+				roadSign.transform.localEulerAngles = Vector3.Lerp(roadStart, roadEnd, fac.Factor);
 
 				yield return null;
 			}
-			fac.fac = null;
+			fac = null;
 
 			foreach (GameObject g in enableOnCutsceneEnd)
 			{

@@ -211,11 +211,11 @@ public class ResolutionController : MonoBehaviour
 		
 		//Update camera
 		ResolutionController[] controllers = (ResolutionController[])GameObject.FindObjectsOfType(typeof(ResolutionController));
-		foreach(ResolutionController m_controller in controllers)
+		foreach(ResolutionController controller in controllers)
 		{
-			if(m_controller.myCamera == null) m_controller.myCamera = (Camera)m_controller.GetComponent(typeof(Camera));
+			if(controller.myCamera == null) controller.myCamera = (Camera)controller.GetComponent(typeof(Camera));
 			
-			m_controller.myCamera.rect = cameraRect;
+			controller.myCamera.rect = cameraRect;
 		}
 
 		guiScaleFactor.x = xFactor;

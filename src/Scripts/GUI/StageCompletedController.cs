@@ -286,9 +286,8 @@ public class StageCompletedController : MonoBehaviour
 
         for (int i=0; i<photos.Length; i++)
         {
-            float tmpAngle=photos[i].angle;
             Vector2 pos=new Vector2(photos[i].drawRect.x,photos[i].drawRect.y);
-            GUIUtility.RotateAroundPivot(tmpAngle, pos);
+            GUIUtility.RotateAroundPivot(photos[i].angle, pos);
 
             c.a=picturesAlpha*1.0f;
             if (i==specialPhoto)
@@ -299,9 +298,7 @@ public class StageCompletedController : MonoBehaviour
             GUI.color=c;
             GUI.DrawTexture(photos[i].drawRect, photos[i].tex);
 
-            float tmpAngle2=-photos[i].angle;
-            Vector2 pos2=new Vector2(photos[i].drawRect.x,photos[i].drawRect.y);
-            GUIUtility.RotateAroundPivot(tmpAngle2, pos2);
+            GUIUtility.RotateAroundPivot(-photos[i].angle, pos);
         }    
         
         GUI.BeginGroup(groupRect);

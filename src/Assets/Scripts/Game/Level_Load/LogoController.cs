@@ -232,11 +232,8 @@ public class LogoController : InputHandler {
 		// Cache the last color
 		Color last = GUI.color;
 		
-		Color temp = new Color();
-		
 		// Set the background color
-		temp = GUI.color;
-		temp = backgroundColor;
+		Color temp = backgroundColor;
 		GUI.color = temp;
 		
 		// Draw the background texture
