@@ -258,7 +258,7 @@ public class ItemListController : MonoBehaviour
 			OnScreenObjectDescriptor node = onScreenObjects[i];
 
 			float min = 1.0f;
-			float scalingCoefficient2 = 1.0f;
+			float scalingCoefficient = 1.0f;
 			if (node.state == OnScreenObjectDescriptor.ControlState.Appearing)
 			{
 				float fadeInTime = 0.5f;
@@ -268,7 +268,7 @@ public class ItemListController : MonoBehaviour
 					min = (Time.timeSinceLevelLoad - node.stateChangeTime) / fadeInTime;
 				}
 
-				scalingCoefficient2 = Mathf.Max(0.1f, 1.0f + Mathf.Sin(-Mathf.PI/2 + min*3.0f/2.0f*Mathf.PI));
+				scalingCoefficient = Mathf.Max(0.1f, 1.0f + Mathf.Sin(-Mathf.PI/2 + min*3.0f/2.0f*Mathf.PI));
 
 				if (min >= 1.0f)
 				{
@@ -338,7 +338,7 @@ public class ItemListController : MonoBehaviour
 				// note that the new GUI rotation and the new GUI scaling are absolute new states,
 				// not changes (for the scaling this means: you cannot scale back to 1 anymore)
 				Matrix4x4 oldMat = GUI.matrix;
-				Vector2 scale = new Vector2(scalingCoefficient2, scalingCoefficient2);
+				Vector2 scale = new Vector2(scalingCoefficient, scalingCoefficient);
 				GUIUtility.ScaleAroundPivot(scale, pivot);
 
 				Rect rect = new Rect(node.placement.x + width, node.placement.y, node.itemWidth, elementLabelHeight*2);
@@ -359,7 +359,7 @@ public class ItemListController : MonoBehaviour
 					Vector2 pivot = new Vector2(node.placement.x + node.displayWidth/2.0f, node.placement.y + elementLabelHeight/2.0f);
 					
 					Matrix4x4 oldMatToPush = GUI.matrix;    
-					Vector2 scale = new Vector2(scalingCoefficient2, scalingCoefficient2);
+					Vector2 scale = new Vector2(scalingCoefficient, scalingCoefficient);
 					GUIUtility.ScaleAroundPivot(scale, pivot);
 
 					Rect rect = new Rect(node.placement.x, node.placement.y, columnsLayout.columnWidth, elementLabelHeight*2);
@@ -380,7 +380,7 @@ public class ItemListController : MonoBehaviour
 					Vector2 pivot = new Vector2(node.placement.x + node.displayWidth/2.0f, node.placement.y + elementLabelHeight/2.0f);
 					
 					Matrix4x4 oldMatToPush = GUI.matrix;    
-					Vector2 scale = new Vector2(scalingCoefficient2, scalingCoefficient2);
+					Vector2 scale = new Vector2(scalingCoefficient, scalingCoefficient);
 					GUIUtility.ScaleAroundPivot(scale, pivot);
 
 					Rect rect = new Rect(node.placement.x, node.placement.y, node.displayWidth, elementLabelHeight*2);
