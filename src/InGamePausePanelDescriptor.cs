@@ -117,7 +117,7 @@ public class InGamePausePanelDescriptor : PanelDescriptor, IBookOverlay {
                     optionsPanelDescriptorInstance.transform.parent     = transform;
                 }
                 
-                panelToExpose                                           = (Object)optionsPanelDescriptorInstance;
+                panelToExpose                                           = optionsPanelDescriptorInstance;
             }
             
             if(tutorialDescriptor != null)
@@ -214,33 +214,33 @@ public class InGamePausePanelDescriptor : PanelDescriptor, IBookOverlay {
 		
         if(!Utilities.HasPoorProcessingPower())
         {
-		pivot									= new Vector2((645 + ((Texture)gear).width * 0.5f) * ResolutionController.xFactor, (529 + ((Texture)gear).height * 0.5f) * ResolutionController.yFactor);
+		pivot									= new Vector2((645 + gear.width * 0.5f) * ResolutionController.xFactor, (529 + gear.height * 0.5f) * ResolutionController.yFactor);
 		
 		GUIUtility.RotateAroundPivot(-angle, pivot);
 		
-		Rect r1									= new Rect(645, 529, ((Texture)gear).width, ((Texture)gear).height);
+		Rect r1									= new Rect(645, 529, gear.width, gear.height);
 		
 		GUI.DrawTexture(r1, gear);
 		
 		GUIUtility.RotateAroundPivot(angle, pivot);
 		
-		pivot.x									= (729 + ((Texture)gear).width * 0.5f) * ResolutionController.xFactor;
-		pivot.y									= (535 + ((Texture)gear).height * 0.5f) * ResolutionController.yFactor;
+		pivot.x									= (729 + gear.width * 0.5f) * ResolutionController.xFactor;
+		pivot.y									= (535 + gear.height * 0.5f) * ResolutionController.yFactor;
 		
 		GUIUtility.RotateAroundPivot(angle, pivot);
 		
-		Rect r2									= new Rect(729, 535, ((Texture)gear).width, ((Texture)gear).height);
+		Rect r2									= new Rect(729, 535, gear.width, gear.height);
 		
 		GUI.DrawTexture(r2, gear);
 
 		GUIUtility.RotateAroundPivot(-angle, pivot);
 		
-		pivot.x									= (736 + ((Texture)gear).width * 0.5f) * ResolutionController.xFactor;
-		pivot.y									= (453 + ((Texture)gear).height * 0.5f) * ResolutionController.yFactor;
+		pivot.x									= (736 + gear.width * 0.5f) * ResolutionController.xFactor;
+		pivot.y									= (453 + gear.height * 0.5f) * ResolutionController.yFactor;
 		
 		GUIUtility.RotateAroundPivot(-angle, pivot);
 		
-		Rect r3									= new Rect(736, 453, ((Texture)gear).width, ((Texture)gear).height);
+		Rect r3									= new Rect(736, 453, gear.width, gear.height);
 		
 		GUI.DrawTexture(r3, gear);
 		
