@@ -173,8 +173,8 @@ public class Match2Switch : TriggerController
 		if (this.switchType == eSwitchType.Memo)
 		{
 			float maxi = Mathf.Max(tex.width, tex.height);
-			float factorx = (float)tex.width / maxi;
-			float factory = (float)tex.height / maxi;
+			float factorx = tex.width / maxi;
+			float factory = tex.height / maxi;
 			this.symbolRenderer.transform.localScale = new Vector3(factorx, 1.0f, factory);
 			this.symbolRenderer.material.SetTexture("_MainTex", tex);
 			this.symbolRenderer.material.SetFloat("_Alpha", 0.0f);

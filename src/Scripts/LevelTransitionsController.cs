@@ -381,7 +381,7 @@ public class LevelTransitionsController : InputHandler
 		
 		if( (loadingReal && !storedProgressLoaded) || !LevelTransitionsController.instance.useProfile )
 		{
-			ProfilesDatabase.instance.GetActiveProfile().timeLeft = (float)references.calculator.levelTimeLimit;
+			ProfilesDatabase.instance.GetActiveProfile().timeLeft = references.calculator.levelTimeLimit;
 		}
 		
 		references.TriggerLevelStarted(loadedWithPhase);
