@@ -29,9 +29,9 @@ public class NotepadController : InputHandler
 	// Message received when a new level has been started
 	public void OnLevelStarted(int phaseNumber)
 	{
-		ObjectsCalculator.eMechanicType phase = LevelTransitionsController.references.calculator.GetMechanicType(LevelTransitionsController.instance.GetFirstPhaseNumber());
+		ObjectsCalculator.eMechanicType mechanicType = LevelTransitionsController.references.calculator.GetMechanicType(LevelTransitionsController.instance.GetFirstPhaseNumber());
 		
-		Enable(phase != ObjectsCalculator.eMechanicType.ItemCounter && LevelTransitionsController.references.calculator.showGui);
+		Enable(mechanicType != ObjectsCalculator.eMechanicType.ItemCounter && LevelTransitionsController.references.calculator.showGui);
 		line = LevelTransitionsController.references.calculator.GetObjectivesString(LevelTransitionsController.instance.GetFirstPhaseNumber()).ToUpper();
 	}
 	
@@ -39,9 +39,9 @@ public class NotepadController : InputHandler
 	// you should refresh your GUI if this instantiates any)
 	public void OnPhaseSwitched(int newPhase)
 	{
-		ObjectsCalculator.eMechanicType phase = LevelTransitionsController.references.calculator.GetMechanicType(newPhase);
+		ObjectsCalculator.eMechanicType mechanicType = LevelTransitionsController.references.calculator.GetMechanicType(newPhase);
 		
-		Enable(phase != ObjectsCalculator.eMechanicType.ItemCounter && LevelTransitionsController.references.calculator.showGui);
+		Enable(mechanicType != ObjectsCalculator.eMechanicType.ItemCounter && LevelTransitionsController.references.calculator.showGui);
 		line = LevelTransitionsController.references.calculator.GetObjectivesString(newPhase);
 		line = line.ToUpper();
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent (typeof (Camera))]
 
 public class PictureTakerController : MonoBehaviour {
-    private Camera cameraController;
+    private Camera cameraComponent;
 
     private DynamicScaleAndFocusAnimator focusAnimator;
 
@@ -19,7 +19,7 @@ public class PictureTakerController : MonoBehaviour {
     // Start is called once before first Update
     private Vector3 draggingOffset = Vector3.zero;
 	private void Start ()  {
-        cameraController = (Camera)gameObject.GetComponent("Camera");
+        cameraComponent = (Camera)gameObject.GetComponent("Camera");
         focusAnimator = (DynamicScaleAndFocusAnimator) GetComponent(typeof(DynamicScaleAndFocusAnimator));
 
         LevelTransitionsController.references.LevelLoaded += OnLevelLoaded;
@@ -41,10 +41,10 @@ public class PictureTakerController : MonoBehaviour {
     }
     
     private void Reset() {
-        cameraController.fieldOfView = 61.59805f;
-        cameraController.orthographicSize = 3.75f;
-        cameraController.farClipPlane = 2000;
-        cameraController.nearClipPlane = 0.3f;
+        cameraComponent.fieldOfView = 61.59805f;
+        cameraComponent.orthographicSize = 3.75f;
+        cameraComponent.farClipPlane = 2000;
+        cameraComponent.nearClipPlane = 0.3f;
 
         transform.localPosition=Vector2.up * 1000;
         focusAnimator.Reset ();
@@ -62,7 +62,7 @@ public class PictureTakerController : MonoBehaviour {
 	        
         case EventType.mouseDrag:
             if(Event.current.button == 0 && draggingObject != null) {
-                Vector3 hitPosition =cameraController.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 hitPosition =cameraComponent.ScreenToWorldPoint(Input.mousePosition);
                 Vector3 newPosition = linkedTransform.position;
                 newPosition.x = hitPosition.x+draggingOffset.x;
                 newPosition.z = hitPosition.z+draggingOffset.z;
@@ -79,7 +79,7 @@ public class PictureTakerController : MonoBehaviour {
                 }
             }
             else {
-                Ray ray = cameraController.ScreenPointToRay(Input.mousePosition);
+                Ray ray = cameraComponent.ScreenPointToRay(Input.mousePosition);
                 RaycastHit[] hits = Physics.RaycastAll(ray);
                 
                 if(hits.Length > 0) {

@@ -39,7 +39,7 @@ public class CursorController : MonoBehaviour
 
 	static IntPtr cursorLoaded = IntPtr.Zero;
 
-	public static void laodArrowCursor() 
+	public static void LoadArrowCursor() 
 	{
 		cursorLoaded = LoadCursorFromFile(Application.dataPath + "/arrow.cur");
 		if (cursorLoaded != IntPtr.Zero) 
@@ -104,7 +104,7 @@ public class CursorController : MonoBehaviour
 		LevelTransitionsController.references.PhaseSwitched += OnPhaseSwitched;
 		LevelTransitionsController.references.PhaseEnded += OnPhaseEnded;
 
-		CursorController.laodArrowCursor();
+		CursorController.LoadArrowCursor();
 	}
 
 	void OnPhaseEnded(int phase)
