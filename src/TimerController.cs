@@ -260,28 +260,28 @@ public class TimerController : MonoBehaviour
         acceleratorGuard = true;
         currentAcceleratorMultiplier = timerAccelerationMultiplier;
 
-        float r = 0;
+        float elapsed = 0;
 
         float fadeDuration = timerAccelerationDuration * 0.25f;
-        float blackAlphaValue = 0;
+        float glowAlpha = 0;
 
         float speed = 1.0f / fadeDuration;
 
-        while (r < timerAccelerationDuration)
+        while (elapsed < timerAccelerationDuration)
         {
-            r += Time.deltaTime;
-            blackAlphaValue = 0;
+            elapsed += Time.deltaTime;
+            glowAlpha = 0;
 
-            if (r < fadeDuration)
-                blackAlphaValue = speed * r;
-            else if (r < fadeDuration * 2)
-                blackAlphaValue = 1.0f - speed * (r - fadeDuration);
-            else if (r < fadeDuration * 3)
-                blackAlphaValue = speed * (r - 2f * fadeDuration);
+            if (elapsed < fadeDuration)
+                glowAlpha = speed * elapsed;
+            else if (elapsed < fadeDuration * 2)
+                glowAlpha = 1.0f - speed * (elapsed - fadeDuration);
+            else if (elapsed < fadeDuration * 3)
+                glowAlpha = speed * (elapsed - 2f * fadeDuration);
             else
-                blackAlphaValue = 1.0f - speed * (r - 3f * fadeDuration); ;
+                glowAlpha = 1.0f - speed * (elapsed - 3f * fadeDuration); ;
 
-            glowMaterial.SetFloat("_Alpha", blackAlphaValue);
+            glowMaterial.SetFloat("_Alpha", glowAlpha);
             yield return 0;
         }
 
