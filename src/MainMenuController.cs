@@ -86,7 +86,6 @@ public class MainMenuController : NoProgressLevelController
 				sky.eulerAngles = Vector3.Lerp(startR, endR, fac.Factor);
 				yield return null;
 			}
-			fac = null;
 
 			start = logoRenderer.material.GetVector("voffset");
 			end = new Vector3(0f, 0f, 0f);
@@ -97,7 +96,6 @@ public class MainMenuController : NoProgressLevelController
 				logoRenderer.material.SetVector("voffset", Vector3.Lerp(start, end, fac.Factor));
 				yield return null;
 			}
-			fac = null;
 
 			for (float timer = 0f; timer < 1f; timer += Time.deltaTime)
 			{
@@ -114,7 +112,6 @@ public class MainMenuController : NoProgressLevelController
 
 				yield return null;
 			}
-			fac = null;
 
 			foreach (GameObject g in enableOnCutsceneEnd)
 			{
